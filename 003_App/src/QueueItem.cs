@@ -1,0 +1,16 @@
+namespace App 
+{ 
+    internal class QueueItem 
+    { 
+        /// <summary>
+        /// Typed SystemProbe.ProbeResult, a different type from App.ProbeResult.
+        /// </summary>
+        public SystemProbe.ProbeResult Endpoint; 
+
+        public int Attempts; 
+
+        public string Message; 
+
+        public int Code; 
+    } 
+} 
