@@ -95,7 +95,7 @@ namespace App
                 try
                 {
                     Logger2.Instance.Write(StringTable.ReadString(47691), LogLevel.DefaultLogCategory, true);
-                    MainForm2 mainForm = new MainForm2();
+                    MainForm mainForm = new MainForm();
                     mainForm.FormClosed += new FormClosedEventHandler(OnMainFormClosed);
                     mainForm.Show();
                     Logger2.Instance.Write(StringTable.ReadString(47718), LogLevel.DefaultLogCategory, true);
