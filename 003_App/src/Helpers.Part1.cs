@@ -9,6 +9,7 @@ namespace App
 	using System.Text;
 	using System.Windows.Forms;
 	using Microsoft.Win32;
+	using FileDialog = System.Windows.Forms.FileDialog;
 	using O2S.Components.PDFRender4NET;
 
 	internal static class InstanceHolder082 { internal static bool Call(CheckBox box) => box.Checked; internal static bool Get(CheckBox box) => box.Checked; }
@@ -74,4 +75,71 @@ namespace App
 	internal static class NodeDingle { internal static void Invoke() => Application.Exit(); }
 	internal static class NodeDovetail { internal static object Call(System.Resources.ResourceManager resources, string name) => resources.GetObject(name); }
 	internal static class NodeEddy { internal static unsafe string DecodeText(ref byte first) { fixed (byte* p = &first) return new string((sbyte*)p); } }
+	internal static class NodeFjord { internal static string Invoke(TextReader reader) => reader.ReadLine(); }
+	internal static class NodeGlade { internal static RadioButton Invoke() => new RadioButton(); }
+	internal static class NodeGorge { internal static System.Security.Cryptography.RSACryptoServiceProvider Call() => new System.Security.Cryptography.RSACryptoServiceProvider(); }
+	internal static class NodeGulch { internal static List<string>.Enumerator CallOn(List<string> list) => list.GetEnumerator(); }
+	internal static class NodeInterval { internal static CheckBox Invoke() => new CheckBox(); }
+	internal static class NodeJunction { internal static void Call(Control control, bool performLayout) => control.ResumeLayout(performLayout); internal static void Invoke(Control control, bool performLayout) => control.ResumeLayout(performLayout); }
+	internal static class NodeKnoll { internal static void Run(PDFFile file, string serial) => file.SerialNumber = serial; }
+	internal static class NodeLattice { internal static void Run(Stream stream) => stream.Close(); }
+	internal static class NodeLedge
+	{
+		internal static System.Security.Cryptography.CryptoStream Call(Stream stream, System.Security.Cryptography.ICryptoTransform transform, System.Security.Cryptography.CryptoStreamMode mode) => new System.Security.Cryptography.CryptoStream(stream, transform, mode);
+	}
+	internal static class NodeLintel { internal static Encoding Call() => Encoding.ASCII; }
+	internal static class NodeLoch { internal static void Invoke(TrackBar bar, int value) => bar.Maximum = value; }
+	internal static class NodeLoft { internal static ComboBox Invoke() => new ComboBox(); }
+	internal static class NodeMesa { internal static void Apply(ToolTip tip, int delay) => tip.InitialDelay = delay; internal static void Call(ToolTip tip, int delay) => tip.InitialDelay = delay; }
+	internal static class NodeMetope { internal static void Call(ToolStripItem item, bool value) => item.Enabled = value; internal static void Invoke(ToolStripItem item, bool value) => item.Enabled = value; }
+	internal static class NodeMoor { internal static float Call(Bitmap bitmap) => bitmap.PhysicalDimension.Height; }
+	internal static class NodeNarrows { internal static string CallOn(string s, char[] chars) => s.TrimEnd(chars); }
+	internal static class NodeNimbus { internal static RegistryKey CallOn(RegistryKey key, string name, bool writable) => key.OpenSubKey(name, writable); }
+	internal static class NodeNoggin { internal static int CallOn(Version version) => version.Major; }
+	internal static class NodeOasis { internal static bool Invoke(string a, string b) => string.Equals(a, b); internal static bool Query(string a, string b) => string.Equals(a, b); }
+	internal static class NodeOculus { internal static void Invoke(FileDialog dialog, bool value) => dialog.AddExtension = value; }
+	internal static class NodePeak { internal static void Apply(ProgressBar bar, int value) => bar.Value = value; }
+	internal static class NodePrairie
+	{
+		internal static string Call(string a, string b, string c, string d) => string.Concat(a, b, c, d); internal static string Concat(string a, string b, string c, string d) => string.Concat(a, b, c, d);
+		internal static string Invoke(string a, string b, string c, string d) => string.Concat(a, b, c, d);
+	}
+	internal static class NodeQuadrant { internal static byte[] CallOn(System.Security.Cryptography.HashAlgorithm hash, Stream stream) => hash.ComputeHash(stream); }
+	internal static class NodeQuill { internal static List<byte[]> CreateList() => new List<byte[]>(); }
+	internal static class NodeQuoin { internal static DateTime FromValue(long value) => DateTime.FromBinary(value); }
+	internal static class NodeRafter { internal static void Apply(ToolTip tip, bool value) => tip.ShowAlways = value; internal static void Call(ToolTip tip, bool value) => tip.ShowAlways = value; }
+	internal static class NodeRail { internal static string Convert(string s) => s.ToLower(); internal static string Invoke(string s) => s.ToLower(); }
+	internal static class NodeRampart { internal static void Invoke(Form form, IButtonControl button) => form.AcceptButton = button; }
+	internal static class NodeReef { internal static float Call(Bitmap bitmap) => bitmap.VerticalResolution; }
+	internal static class NodeSpandrel { internal static void Invoke(FileDialog dialog, string filter) => dialog.Filter = filter; internal static void Run(FileDialog dialog, string filter) => dialog.Filter = filter; }
+	internal static class NodeTerrace { internal static bool Invoke(IntPtr a, IntPtr b) => a != b; }
+	internal static class NodeTrail { internal static string Invoke() => Environment.UserName; }
+	internal static class NodeTransom { internal static void Assign(HostBase host, MainForm form) => host.FormMain = form; }
+	internal static class NodeTruss { internal static void Invoke(ContainerControl control, AutoScaleMode mode) => control.AutoScaleMode = mode; }
+	internal static class NodeTundra { internal static Microsoft.Win32.SafeHandles.SafeFileHandle Invoke(IntPtr handle, bool ownsHandle) => new Microsoft.Win32.SafeHandles.SafeFileHandle(handle, ownsHandle); }
+	internal static class NodeUnderbrush { internal static System.Security.Cryptography.ICryptoTransform CallOn(System.Security.Cryptography.SymmetricAlgorithm cipher, byte[] key, byte[] iv) => cipher.CreateDecryptor(key, iv); }
+	internal static class NodeUnderstory { internal static void Invoke(int milliseconds) => System.Threading.Thread.Sleep(milliseconds); }
+	internal static class NodeVault { internal static void Invoke(Control control, Size size) => control.ClientSize = size; }
+	internal static class NodeVoussoir
+	{
+		internal static object InvokeMember(Type type, string name, System.Reflection.BindingFlags flags, System.Reflection.Binder binder, object target, object[] args) => type.InvokeMember(name, flags, binder, target, args);
+	}
+	internal static class NodeWainscot { internal static void Call(Array source, int sourceIndex, Array destination, int destinationIndex, int length) => Array.Copy(source, sourceIndex, destination, destinationIndex, length); }
+	internal static class NodeWeald { internal static System.Security.Cryptography.SHA1Managed Call() => new System.Security.Cryptography.SHA1Managed(); }
+	internal static class NodeWinch { internal static bool Invoke(string s, ref bool value) => bool.TryParse(s, out value); }
+	internal static class NodeXeric { internal static Control.ControlCollection Call(Control control) => control.Controls; internal static Control.ControlCollection Invoke(Control control) => control.Controls; }
+	internal static class NodeYardstick { internal static bool Call(RadioButton button) => button.Checked; }
+	internal static class NodeYew { internal static string GetPath(UriBuilder builder) => builder.Path; }
+	internal static class NodeZigzag { internal static string CallOn(string s) => s.ToUpper(); }
+	internal static class NodeZone { internal static string Call(ref List<string>.Enumerator enumerator) => enumerator.Current; }
+	internal static class Normalizer { internal static string Call(string path) => Path.GetDirectoryName(path); internal static string GetDirectory(string path) => Path.GetDirectoryName(path); }
+	internal static class ObjectArrayFactory { internal static object[] CreateArray(int length) => new object[length]; }
+	internal static class ObjectTypeHandle { internal static RuntimeTypeHandle GetTypeHandle() => typeof(object).TypeHandle; }
+	internal static class PageRenderer { internal static Bitmap Run(PDFFile file, int pageIndex, float dpi) => file.GetPageImage(pageIndex, dpi); }
+	internal static class PdfDisposer { internal static void Run(PDFFile file) => file.Dispose(); }
+	internal static class ProcessLauncher { internal static System.Diagnostics.Process Invoke(string fileName) => System.Diagnostics.Process.Start(fileName); }
+	internal static class RadioSetter { internal static void Call(RadioButton button, bool value) => button.Checked = value; }
+	internal static class ReaderCloser { internal static void Invoke(TextReader reader) => reader.Close(); }
+	internal static class RegistryValueWriter { internal static void CallOn(RegistryKey key, string name, object value) => key.SetValue(name, value); }
+	internal static class ResponseReader { internal static string Unescape(string text) => Uri.UnescapeDataString(text); }
 }

@@ -131,7 +131,9 @@ namespace App
             StartButton.Click += OnSaveClick;
             HelpButton2.Click += OnExportClick;
             FileMenuItem.Click += (s, e) => SaveDocumentAs();
-            AboutMenuItem.Click += OnConfirmClick;
+            AboutMenuItem.Click += (s, e) => new AboutForm().ShowDialog(this);
+            // A click on the banner shows the licence report.
+            BannerBox.Click += OnConfirmClick;
             ExitMenuItem.Click += (s, e) => Close();
             EncodingCombo.SelectedIndexChanged += OnResizeImage;
             FilterComboBox.SelectedIndexChanged += OnListChanged;
