@@ -47,6 +47,9 @@ namespace App
             this.registryValueName = registryValueName;
         }
 
+        /// <summary>The signature handed to the constructor as its last argument.</summary>
+        protected internal string PublicKey => registryValueName;
+
         private string Decrypt(string cipherText)
         {
             byte[] cipherBytes = Holder17.Call(cipherText);

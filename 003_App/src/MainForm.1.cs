@@ -82,6 +82,9 @@ namespace App
 
             // Column 1: scanner and option lists; column 2: sliders and check boxes; column 3: preview.
             EncodingCombo = AddCombo(10, 30);
+            // The scanners arrive from the client side; until then the list holds one empty
+            // entry, which OnFormLoad selects.
+            EncodingCombo.Items.Add("");
             PriorityCombo = AddCombo(10, 60);
             FontBox = AddCombo(10, 90);
             FormatCombo = AddCombo(10, 120);

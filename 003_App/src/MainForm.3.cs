@@ -31,11 +31,11 @@ namespace App
 			{
 				object[] storeParts = ObjectArrayFactory.CreateArray(4);
 				storeParts[0] = StringTable.ReadString(3581);
-				storeParts[1] = StartupChecker.Store.Label;
+				storeParts[1] = StartupChecker.Store.ProductName;
 				storeParts[2] = StringTable.ReadString(3682);
-				storeParts[3] = StartupChecker.Store.Value;
+				storeParts[3] = StartupChecker.Store.Status;
 				string storeInfo = MessageSerializer.Concat(storeParts);
-				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetTimeoutMs());
+				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
 				Logger2.Instance.Write(storeInfo, LogLevel.DefaultLogCategory);
 			}
 			Logger2.Instance.Write(StringTable.ReadString(27864), LogLevel.DefaultLogCategory);
@@ -45,11 +45,11 @@ namespace App
 			{
 				object[] storeParts = ObjectArrayFactory.CreateArray(4);
 				storeParts[0] = StringTable.ReadString(3581);
-				storeParts[1] = StartupChecker.Store.Label;
+				storeParts[1] = StartupChecker.Store.ProductName;
 				storeParts[2] = StringTable.ReadString(3682);
-				storeParts[3] = StartupChecker.Store.Value;
+				storeParts[3] = StartupChecker.Store.Status;
 				string storeInfo = MessageSerializer.Concat(storeParts);
-				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetTimeoutMs());
+				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
 				Logger2.Instance.Write(storeInfo, LogLevel.DefaultLogCategory);
 			}
 			Logger2.Instance.Write(StringTable.ReadString(27823), LogLevel.DefaultLogCategory);

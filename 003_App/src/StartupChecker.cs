@@ -48,11 +48,11 @@ namespace App
 					// file path.
 					if (num == 16)
 					{
-						MessageDisplay.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+						TopmostMessageBox.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 					else
 					{
-						MessageDisplay.Show(LineFormatter.Format(LicenseSettings.GetBackupFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+						TopmostMessageBox.Show(LineFormatter.Format(LicenseSettings.GetBackupFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 					return false;
 				}
@@ -69,11 +69,11 @@ namespace App
 					// file path.
 					if (num == 4)
 					{
-						MessageDisplay.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+						TopmostMessageBox.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 					else
 					{
-						MessageDisplay.Show(LineFormatter.Format(LicenseSettings.GetBackupFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+						TopmostMessageBox.Show(LineFormatter.Format(LicenseSettings.GetBackupFile(context), StringTable.ReadString(9170), num), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 					return false;
 				}
@@ -84,7 +84,7 @@ namespace App
 				{
 					Logger2.Instance.Write(StringTable.ReadString(9403), LogLevel.DefaultLogCategory);
 					// A record that fails to load is reported with the fixed code 128.
-					MessageDisplay.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9486), 128), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					TopmostMessageBox.Show(LineFormatter.Format(LicenseSettings.GetLogFile(context), StringTable.ReadString(9486), 128), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					return false;
 				}
 			}
@@ -147,7 +147,7 @@ namespace App
 				// down.
 				if (StringEquality.AreEqual(text, LicenseSettings.GetExecutableName(context)) || StringEquality.AreEqual(text, LicenseSettings.GetPurchaseUrl(context)))
 				{
-					MessageDisplay.Show(text, MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					TopmostMessageBox.Show(text, MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9197)), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					return false;
 				}
 				if (SharedHolder35.Matches(text, LicenseSettings.ExpiryNotice))
@@ -190,7 +190,7 @@ namespace App
 						// pass silently.
 						if (num3 == 0 || num3 % 5 == 0)
 						{
-							MessageDisplay.Show(LicenseSettings.GetCountLabel(num2), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9645)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+							TopmostMessageBox.Show(LicenseSettings.GetCountLabel(num2), MessageFormatter.Format(DefaultTitle, StringTable.ReadString(9645)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 						}
 						num3++;
 						NoticeCounter.SetCount(context, num3);
@@ -234,7 +234,7 @@ namespace App
 			// A non-empty message is shown as a warning, but the run still counts as successful.
 			if (!SingletonHolder048.IsEmpty(text))
 			{
-				DialogResult dialogResult = MessageDisplay.Show(text, LicenseSettings.GetMachineName(context), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				DialogResult dialogResult = TopmostMessageBox.Show(text, LicenseSettings.GetMachineName(context), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 			}
 			return true;
 		}
@@ -261,7 +261,7 @@ namespace App
 			}
 			if (!SingletonHolder048.IsEmpty(text))
 			{
-				MessageDisplay.Show(text, LicenseSettings.GetMachineName(context), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				TopmostMessageBox.Show(text, LicenseSettings.GetMachineName(context), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 			}
 			return true;
 		}

@@ -1,0 +1,66 @@
+namespace App
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The option panel for the client's scan engine: its colour modes, resolutions and page
+    /// source, the threshold slider, and the enable rules. The page sizes come from the client.
+    /// </summary>
+    internal class SettingsPage : HostBase
+    {
+        protected override void OnShow()
+        {
+            ComboBox colour = ControlAccessor.Get(this).FirstComboBox;
+            colour.Items.Clear();
+            colour.Items.AddRange(new object[] { "Black/White", "Mono", "Color" });
+            colour.Text = "Color";
+        }
+
+        protected override void OnInit()
+        {
+            ComboBox resolution = ControlAccessor.Get(this).SecondComboBox;
+            resolution.Items.Clear();
+            resolution.Items.AddRange(new object[] { "100", "150", "200", "300", "600" });
+            resolution.Text = "200";
+        }
+
+        protected override void OnHide()
+        {
+            ComboBox source = (ComboBox)ControlAccessor.Get(this).OptionControl1;
+            source.Items.Clear();
+            source.Items.AddRange(new object[] { "Flatbed", "Feeder" });
+            source.Text = "Flatbed";
+        }
+
+        protected override void OnClose()
+        {
+            TrackBar threshold = ControlAccessor.Get(this).ValueControl;
+            threshold.Minimum = 0;
+            threshold.Maximum = 255;
+            threshold.Value = 128;
+            ControlAccessor.Get(this).ValueLabel.Text = threshold.Value.ToString();
+        }
+
+        /// <summary>Fills the lists and the slider, reports completion, then applies the enable rules.</summary>
+        public override void Start()
+        {
+            this.OnShow();
+            this.OnInit();
+            this.OnHide();
+            this.OnClose();
+            Holder24.Invoke(this.OnCompleted);
+            this.Stop();
+        }
+
+        /// <summary>The threshold applies to black and white only; a checked FilterCheckBox keeps the scanner's own settings.</summary>
+        public override void Stop()
+        {
+            MainForm form = ControlAccessor.Get(this);
+            bool own = form.FilterCheckBox.Checked;
+            form.FirstComboBox.Enabled = !own;
+            form.SecondComboBox.Enabled = !own;
+            form.ValueControl.Enabled = !own && form.FirstComboBox.Text == "Black/White";
+            form.PreviewControl.Refresh();
+        }
+    }
+}
