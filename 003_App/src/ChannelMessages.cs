@@ -58,7 +58,6 @@ namespace App
     internal static class ErrorMessageShower
     {
         private static IntPtr channel = IntPtr.Zero;
-        private static Stream stream;
         private static ResponseHandler onResponse;
         private static ValueHandler onLog;
         private static ValueHandler onFile;
@@ -69,12 +68,7 @@ namespace App
             try
             {
                 channel = WtsVirtualChannelNative.WTSVirtualChannelOpen(IntPtr.Zero, -1, StringTable.ReadString(14836));
-                if (channel == IntPtr.Zero)
-                {
-                    return false;
-                }
-                stream = WtsVirtualChannelNative.OpenChannelStream(channel);
-                return true;
+                return channel != IntPtr.Zero;
             }
             catch (Exception)
             {
@@ -88,7 +82,8 @@ namespace App
             onResponse = response;
             onLog = log;
             onFile = file;
-            Thread reader = new Thread(() => Receive(new BinaryReader(stream, Encoding.UTF8), onResponse, onLog, onFile));
+            string folder = MainForm.Instance.PagesFolder;
+            Thread reader = new Thread(() => Receive(new BinaryReader(new ChannelReadStream(channel, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8), folder, onResponse, onLog, onFile));
             reader.IsBackground = true;
             reader.Start();
         }
@@ -105,11 +100,11 @@ namespace App
         }
 
         /// <summary>
-        /// Reads messages until the channel closes: "file" TAB name is followed by the file's
-        /// length (Int32) and bytes, saved under the temporary folder and handed on by its path;
+        /// Reads messages until the channel closes or a message is cut short: "file" TAB name is followed by the file's
+        /// length (Int32) and bytes, saved in the folder and handed on by its path;
         /// "log" TAB text goes to the log handler; any other message to the response handler.
         /// </summary>
-        internal static void Receive(BinaryReader reader, ResponseHandler response, ValueHandler log, ValueHandler file)
+        internal static void Receive(BinaryReader reader, string folder, ResponseHandler response, ValueHandler log, ValueHandler file)
         {
             while (true)
             {
@@ -118,14 +113,30 @@ namespace App
                 {
                     message = reader.ReadString();
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
                 {
                     return;
                 }
                 if (message.StartsWith("file\t"))
                 {
-                    string path = Path.Combine(Path.GetTempPath(), Path.GetFileName(message.Substring(5)));
-                    File.WriteAllBytes(path, reader.ReadBytes(reader.ReadInt32()));
+                    int length;
+                    byte[] bytes;
+                    try
+                    {
+                        length = reader.ReadInt32();
+                        bytes = reader.ReadBytes(length);
+                    }
+                    catch (IOException)
+                    {
+                        return;
+                    }
+                    // The channel closed inside the file: nothing is saved.
+                    if (bytes.Length < length)
+                    {
+                        return;
+                    }
+                    string path = Path.Combine(folder, Path.GetFileName(message.Substring(5)));
+                    File.WriteAllBytes(path, bytes);
                     file(path);
                 }
                 else if (message.StartsWith("log\t"))
@@ -138,5 +149,55 @@ namespace App
                 }
             }
         }
+    }
+
+    internal delegate bool ChannelRead(IntPtr channel, int timeout, byte[] buffer, int size, out int read);
+
+    /// <summary>
+    /// A channel read chunk by chunk as a stream; a read waits until data comes, the channel
+    /// closes (end of stream) or the stream is closed (ObjectDisposedException).
+    /// </summary>
+    internal class ChannelReadStream : Stream
+    {
+        private readonly IntPtr channel;
+        private readonly ChannelRead read;
+        private bool closed;
+
+        internal ChannelReadStream(IntPtr channel, ChannelRead read)
+        {
+            this.channel = channel;
+            this.read = read;
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            byte[] chunk = new byte[count];
+            int length = 0;
+            while (length == 0)
+            {
+                if (closed)
+                {
+                    throw new ObjectDisposedException(nameof(ChannelReadStream));
+                }
+                if (!read(channel, 1000, chunk, count, out length))
+                {
+                    return 0;
+                }
+            }
+            Array.Copy(chunk, 0, buffer, offset, length);
+            return length;
+        }
+
+        protected override void Dispose(bool disposing) => closed = true;
+
+        public override bool CanRead => true;
+        public override bool CanSeek => false;
+        public override bool CanWrite => false;
+        public override long Length => throw new NotSupportedException();
+        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        public override void Flush() { }
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+        public override void SetLength(long value) => throw new NotSupportedException();
+        public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
     }
 }

@@ -2,7 +2,9 @@ namespace App
 {
     using System;
     using System.Drawing;
+    using System.Globalization;
     using System.IO;
+    using System.Text;
     using System.Threading;
     using System.Windows.Forms;
 
@@ -121,6 +123,7 @@ namespace App
             InfoLabel = Add(new Label(), 10, 405, 730);
             DetailLabel = Add(new Label(), 10, 430, 730);
             ActionButton = Add(new Button(), 10, 460, 100);
+            ActionButton.Text = StringTable.ReadString(27126);
             BackButton = Add(new Button(), 120, 460, 100);
             SkipButton = Add(new Button(), 230, 460, 100);
             HelpButton2 = Add(new Button(), 340, 460, 100);
@@ -210,40 +213,114 @@ namespace App
             // The form's only tooltip (on BannerBox) is set up by ConfigureToolTip.
         }
 
-        // Channel work (not written yet): the loops below read the client's messages from
-        // InputReader / the channels and hand them to ProcessResponse; BuildAndSendReport sends the
-        // scan request built from the options; OpenResourceStream opens InputReader on the reopened
-        // session channel. Until then they do nothing.
+        /// <summary>The pages folder under the application data; received files land here.</summary>
+        internal string PagesFolder => MessageFormatter.Invoke(this.appDataPath, StringTable.ReadString(0x65C9));
+
+        /// <summary>Reads the client's messages from the Remote Desktop channel, chunk by chunk.</summary>
         private void ReadStreamLoop()
         {
+            InputReader = new BinaryReader(new ChannelReadStream(FirstHandle, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8);
+            Receive();
         }
 
+        /// <summary>The same channel through its file handle.</summary>
         private void DownloadLoop()
         {
+            InputReader = new BinaryReader(WtsVirtualChannelNative.OpenChannelStream(FirstHandle), Encoding.UTF8);
+            Receive();
         }
 
+        /// <summary>The extended (VDP bridge) channel through its file handle.</summary>
         private void ReceivePackets()
         {
+            InputReader = new BinaryReader(VdpVirtualChannelNative.OpenChannelStream(LicenseValidator2.ModuleHandle), Encoding.UTF8);
+            Receive();
         }
 
-        private void BuildAndSendReport()
+        private void Receive()
         {
+            SessionState.IsConnected = true;
+            ErrorMessageShower.Receive(InputReader, PagesFolder, ProcessResponse, LogValue, ReplayValue);
+            SessionState.IsConnected = false;
         }
 
+        /// <summary>Reads the reopened channel on a new thread.</summary>
         private void OpenResourceStream()
         {
+            if (FirstHandle != IntPtr.Zero)
+            {
+                LoaderThread = SharedHolder34.Invoke(new ThreadStart(this.ReadStreamLoop));
+                InstanceHolder47.Call(LoaderThread);
+            }
         }
 
+        /// <summary>
+        /// Sends the scan request: the client engine's ScanOptions.ini built from the window's
+        /// controls, with the region drawn on the preview in millimetres of a letter page.
+        /// </summary>
+        private void BuildAndSendReport()
+        {
+            string ini = "[scanoptions]\nscanner=" + EncodingCombo.Text + "\nadf=" + PriorityCombo.Text + "\ncolor=" + ModeCombo.Text
+                + "\nresolution=" + FormatCombo.Text + "\nsize=" + FontBox.Text + "\nformat=" + LanguageBox.Text
+                + "\nbrightness=" + BrightnessTrack.Value + "\ncontrast=" + SpeedTrack.Value + "\nthreshold=" + DepthTrackBar.Value + "\n";
+            if (FilterCheckBox.Checked)
+            {
+                ini += "localdialog=UIShow\n";
+            }
+            Rectangle region = formWatcher.SelectionBounds;
+            if (region.Width > 0 && region.Height > 0)
+            {
+                float x = 216f / IconPictureBox.Width, y = 279f / IconPictureBox.Height;
+                ini += string.Format(CultureInfo.InvariantCulture, "region=true\nleft={0:0.00}\ntop={1:0.00}\nright={2:0.00}\nbottom={3:0.00}\n",
+                    region.Left * x, region.Top * y, region.Width * x, region.Height * y);
+            }
+            if (IsBusy)
+            {
+                ErrorMessageShower.Show("scan", ini);
+            }
+            else
+            {
+                LicenseValidator2.CheckLicense("scan", ini);
+            }
+        }
+
+        /// <summary>
+        /// A message from the client side, kind TAB value: the scanners and the chosen one's page
+        /// sizes ('!'-separated lists), status, detail and info texts, progress (0 to 100), and
+        /// the scan state: while scanning only the action button, then captioned cancel, stays
+        /// enabled; ready enables them all. Anything else is logged and ignored.
+        /// </summary>
         private void ProcessResponse(string response)
         {
+            int tab = response.IndexOf('\t');
+            string kind = tab < 0 ? response : response.Substring(0, tab);
+            string value = tab < 0 ? "" : response.Substring(tab + 1);
+            int progress;
+            switch (kind)
+            {
+                case "scanners": ReloadLanguageItems(value); break;
+                case "sizes": ReloadProfileItems(value); break;
+                case "status": SetStatusText(value); break;
+                case "detail": SetDetailText(value); break;
+                case "info": SetInfoText(value); break;
+                case "progress" when int.TryParse(value, out progress): UpdateProgressValue(progress); break;
+                case "scanning": SessionState.IsRunning = true; UpdateRunButton(false); UpdateInstallButton(true); break;
+                case "ready": SessionState.IsRunning = false; UpdateRunButton(true); break;
+                default: LogValue("unknown message: " + response); break;
+            }
         }
 
         private void LogValue(string value)
         {
+            Logger2.Instance.Write(value, LogLevel.DefaultLogCategory, true);
         }
 
-        private void ReplayValue(string value)
+        /// <summary>A received file: listed alone in the file list, whose change shows and files it.</summary>
+        private void ReplayValue(string path)
         {
+            SessionState.ServerName = path;
+            ReadPathItems(null);
+            ReloadPathItems(path);
         }
     }
 

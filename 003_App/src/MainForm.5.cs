@@ -47,10 +47,10 @@ public partial class MainForm : System.Windows.Forms.Form
 	private void UpdateInstallButton(object value)
 	{
 		if (ControlStateChecker.Apply (this.SkipButton)) {
-			Holder123.Apply (this.ActionButton, new UiCallback(this.UpdateRunButton), new object[] {
+			Holder123.Apply (this.ActionButton, new UiCallback(this.UpdateInstallButton), new object[] {
 				value
 			});
-			Holder123.Apply (this.BackButton, new UiCallback(this.UpdateRunButton), new object[] {
+			Holder123.Apply (this.BackButton, new UiCallback(this.UpdateInstallButton), new object[] {
 				value
 			});
 		} else {

@@ -3,8 +3,8 @@ namespace App
     using System.Windows.Forms;
 
     /// <summary>
-    /// The option panel for the client's scan engine: its colour modes, resolutions and page
-    /// source, the threshold slider, and the enable rules. The page sizes come from the client.
+    /// The option panel for the client's scan engine: its colour modes, resolutions, page
+    /// sources and file formats, the threshold slider, and the enable rules. The page sizes come from the client.
     /// </summary>
     internal class SettingsPage : HostBase
     {
@@ -30,6 +30,10 @@ namespace App
             source.Items.Clear();
             source.Items.AddRange(new object[] { "Flatbed", "Feeder" });
             source.Text = "Flatbed";
+            ComboBox format = (ComboBox)ControlAccessor.Get(this).OptionControl2;
+            format.Items.Clear();
+            format.Items.AddRange(new object[] { "Auto", "pdf", "jpg", "tif" });
+            format.Text = "pdf";
         }
 
         protected override void OnClose()

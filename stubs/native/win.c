@@ -1,8 +1,11 @@
 /* Stand-in for the Windows DLLs that 003_App calls (Wtsapi32, vdp_rdpvcbridge, user32, advapi32):
- * one local session; a virtual channel is a connection to the local socket named by the
- * environment variable TSSCAN_CHANNEL (no variable or no listener: the open fails, as with no
- * client-side host); no clipboard viewer chain; account lookups answer for this machine's user. */
+ * one local session, whose client speaks the Remote Desktop protocol when TSSCAN_CHANNEL is set; a
+ * virtual channel is a connection to the local socket that variable names (no variable or no
+ * listener: the open fails, as with no client-side host), announced by its name and a newline; a
+ * read that times out succeeds with no bytes, one on a closed channel fails; no clipboard viewer
+ * chain; account lookups answer for this machine's user; kernel32's file calls are POSIX files. */
 #include <errno.h>
+#include <fcntl.h>
 #include <poll.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -44,7 +47,7 @@ int WTSQuerySessionInformation(void *server, int session, int cls, void **buffer
         *buffer = strdup(text);
     } else {
         int32_t *value = malloc(4);
-        *value = cls == 4 ? session : 0;
+        *value = cls == 4 ? session : cls == 16 && getenv("TSSCAN_CHANNEL") ? 2 : 0;
         *buffer = value;
         *bytes = 4;
     }
@@ -61,6 +64,7 @@ void *WTSVirtualChannelOpen(void *server, int session, const char *name)
     fd = socket(AF_UNIX, SOCK_STREAM, 0);
     if (fd < 0) return NULL;
     if (connect(fd, (struct sockaddr *)&address, sizeof address) != 0) { close(fd); return NULL; }
+    if (send(fd, name, strlen(name), MSG_NOSIGNAL) < 0 || send(fd, "\n", 1, MSG_NOSIGNAL) < 0) { close(fd); return NULL; }
     return (void *)(intptr_t)(fd + 1);
 }
 
@@ -85,7 +89,7 @@ int WTSVirtualChannelRead(void *channel, int timeout, unsigned char *data, int s
     struct pollfd p = { .fd = (int)((intptr_t)channel - 1), .events = POLLIN };
     ssize_t n = 0;
     *read = 0;
-    if (poll(&p, 1, timeout) <= 0) return 0;
+    if (poll(&p, 1, timeout) == 0) return 1;
     n = recv(p.fd, data, size, 0);
     if (n <= 0) return 0;
     *read = (int)n;
@@ -131,3 +135,28 @@ int LookupAccountName(const char *system, const char *account, unsigned char *si
     *use = 1; /* a user */
     return 1;
 }
+
+/* CreateFile's access and creation flags as the licence counters use them. */
+intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *security, uint32_t creation, uint32_t flags, void *template)
+{
+    int mode = (access & 0x80000000u) && (access & 0x40000000u) ? O_RDWR : (access & 0x40000000u) ? O_WRONLY : O_RDONLY;
+    int fd = open(name, mode | (creation == 4 || creation == 2 ? O_CREAT : 0) | (creation == 2 ? O_TRUNC : 0), 0644);
+    return fd < 0 ? -1 : fd;
+}
+
+int ReadFile(intptr_t file, char *buffer, int size, int *done, void *overlapped)
+{
+    ssize_t n = read((int)file, buffer, size > 0 ? size - 1 : 0);
+    *done = n < 0 ? 0 : (int)n;
+    if (size > 0) buffer[*done] = 0;
+    return n >= 0;
+}
+
+int WriteFile(intptr_t file, const char *buffer, uint32_t size, uint32_t *written, void *overlapped)
+{
+    ssize_t n = write((int)file, buffer, size);
+    *written = n < 0 ? 0 : (uint32_t)n;
+    return n >= 0;
+}
+
+int CloseHandle(intptr_t handle) { return close((int)handle) == 0; }
