@@ -14,7 +14,7 @@ namespace Tests
     // 003 in this process: the licence files' base folder (the environment variable the code
     // reads, named "12319" under the StringTable stand-in) and the application data folder are
     // fresh folders.
-    public class AppTests : IDisposable
+    public partial class AppTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
 
@@ -33,8 +33,9 @@ namespace Tests
         }
 
         // Runs the action while another thread answers each modal dialog (message boxes and
-        // reports) with its default button; returns the dialogs' captions and texts.
-        internal static List<string> AnswerDialogs(Action action)
+        // reports): by the answer when it takes the dialog, else by closing it; returns the
+        // dialogs' captions and texts.
+        internal static List<string> AnswerDialogs(Action action, Func<Form, bool> answer = null)
         {
             var seen = new List<string>();
             bool done = false;
@@ -49,7 +50,7 @@ namespace Tests
                         form.Invoke((Action)(() =>
                         {
                             seen.Add(form.Text + ": " + form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form));
-                            form.Close();
+                            if (answer == null || !answer(form)) form.Close();
                         }));
                     }
                 }

@@ -48,7 +48,7 @@ namespace App
         private readonly bool isWindowsVersionAtLeast = Environment.OSVersion.Version.Major >= 6;
 
         private MenuStrip menuStrip;
-        private ToolStripMenuItem FileMenuItem, AboutMenuItem, ExitMenuItem;
+        private ToolStripMenuItem FileMenuItem, OptionsMenuItem, AboutMenuItem, ExitMenuItem;
         private ComboBox EncodingCombo, PriorityCombo, FontBox, FormatCombo, ModeCombo, LanguageBox, PathBox, FilterComboBox;
         private CheckBox OptionCheckBox, AutoSaveCheck, HiddenCheck, ShowRulersCheck, CompactViewCheck;
         private TrackBar SpeedTrack, BrightnessTrack, DepthTrackBar;
@@ -77,9 +77,10 @@ namespace App
         {
             menuStrip = new MenuStrip();
             FileMenuItem = new ToolStripMenuItem("FileMenuItem");
+            OptionsMenuItem = new ToolStripMenuItem("OptionsMenuItem");
             AboutMenuItem = new ToolStripMenuItem("AboutMenuItem");
             ExitMenuItem = new ToolStripMenuItem("ExitMenuItem");
-            menuStrip.Items.AddRange(new ToolStripItem[] { FileMenuItem, AboutMenuItem, ExitMenuItem });
+            menuStrip.Items.AddRange(new ToolStripItem[] { FileMenuItem, OptionsMenuItem, AboutMenuItem, ExitMenuItem });
             errorProvider = new ErrorProvider();
 
             // Column 1: scanner and option lists; column 2: sliders and check boxes; column 3: preview.
@@ -137,6 +138,7 @@ namespace App
             StartButton.Click += OnSaveClick;
             HelpButton2.Click += OnExportClick;
             FileMenuItem.Click += (s, e) => SaveDocumentAs();
+            OptionsMenuItem.Click += (s, e) => new OptionsForm().ShowDialog(this);
             AboutMenuItem.Click += (s, e) => new AboutForm().ShowDialog(this);
             // A click on the banner shows the licence report.
             BannerBox.Click += OnConfirmClick;
