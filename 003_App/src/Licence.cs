@@ -25,12 +25,12 @@ namespace App
 
         internal static DateTime DecodeDate(byte[] bytes) => DateTime.FromBinary(BitConverter.ToInt64(bytes, 0));
 
-        /// <summary>The MD5 of the text's UTF-8 bytes as 32 uppercase hex digits.</summary>
+        /// <summary>The SHA-1 of the text's UTF-8 bytes as 40 uppercase hex digits, long enough for the key layout.</summary>
         internal static string ComputeHash(string text)
         {
-            using (MD5 md5 = MD5.Create())
+            using (SHA1 sha = SHA1.Create())
             {
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
+                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
             }
         }
 
