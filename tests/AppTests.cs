@@ -29,6 +29,9 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("12319", null);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+            // The options the windows share, which the settings file and Options set.
+            MainForm.AllowPrinting = false;
+            MainForm.UpdateUrl = "";
             Directory.Delete(root, true);
         }
 
@@ -47,11 +50,12 @@ namespace Tests
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                     {
                         if (!form.Modal || !form.IsHandleCreated) continue;
-                        form.Invoke((Action)(() =>
+                        // A dialog that closes meanwhile is left alone.
+                        try { form.Invoke((Action)(() =>
                         {
                             seen.Add(form.Text + ": " + form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form));
                             if (answer == null || !answer(form)) form.Close();
-                        }));
+                        })); } catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { }
                     }
                 }
             });

@@ -22,6 +22,7 @@ namespace Tests
         string Socket => Path.Combine(root, "channel");
         string Profile => Path.Combine(root, "home", ".config", "TSScan");
         Process host;
+        static readonly System.Text.StringBuilder hostLog = new System.Text.StringBuilder();
         MainForm form;
 
         public ChannelTests()
@@ -61,7 +62,10 @@ namespace Tests
             info.EnvironmentVariables["TMPDIR"] = Path.Combine(root, "tmp");
             info.EnvironmentVariables["TWAIN_SCANNERS"] = Path.Combine(root, "scanners");
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.RedirectStandardOutput = true;
             host = Process.Start(info);
+            host.OutputDataReceived += (s, e) => { lock (hostLog) hostLog.AppendLine(e.Data); };
+            host.BeginOutputReadLine();
             Until(() => File.Exists(Socket), "host listening");
         }
 
@@ -70,7 +74,7 @@ namespace Tests
             var clock = Stopwatch.StartNew();
             while (!done())
             {
-                Assert.True(clock.Elapsed.TotalSeconds < seconds, "waited for " + what + " " + state?.Invoke());
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, "waited for " + what + " " + state?.Invoke() + "\n" + hostLog);
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
@@ -106,7 +110,7 @@ namespace Tests
                 // StringTable stand-in the separator is "12332" and the date pattern matches none.
                 // (A PDF is previewed only where the hidden ".pdf" is a real text.)
                 string saved = Path.Combine(root, "out") + "12332.tif";
-                Until(() => { seen.Add(progress.Value); return File.Exists(saved); }, "the saved file");
+                Until(() => { seen.Add(progress.Value); return File.Exists(saved) && Status.StartsWith("scanned"); }, "the saved file");
                 Assert.Contains(100, seen);
                 try { Until(() => Get<PictureBox>(form, "IconPictureBox").Image != null, "the preview", 5); } catch (Exception) { }
             });
@@ -161,7 +165,7 @@ namespace Tests
                 Combo("PriorityCombo").Text = "Feeder";
                 Action.PerformClick();
                 // While the client scans, the button's caption is the cancel text.
-                Until(() => Action.Text == "27102", "the scan to start");
+                Until(() => Action.Text == "27102" && Action.Enabled, "the scan to start");
                 Action.PerformClick();
                 Until(() => Status == "cancelled", "the cancel", 60, () => Status + "|" + Action.Text);
                 Assert.Equal("27126", Action.Text);

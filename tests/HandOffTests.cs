@@ -42,6 +42,7 @@ namespace Tests
             Environment.CurrentDirectory = cwd;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             ScanState.ExitCode = 0;
+            ClipboardCaptureForm.defaultHidden = true;
             Directory.Delete(root, true);
         }
 

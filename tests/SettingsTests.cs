@@ -69,7 +69,6 @@ namespace Tests
             Assert.Equal(150, Get<TrackBar>(form, "BrightnessTrack").Value);
             Assert.True(MainForm.AllowPrinting);
             form.Close();
-            MainForm.AllowPrinting = false;
 
             File.WriteAllText(SettingsFile, "[27988]\n28095=Mono\n28150=500\n");
             var dialogs = new System.Collections.Generic.List<string>();
@@ -102,8 +101,6 @@ namespace Tests
             Assert.Equal("False", Setting("28599"));
             Assert.True(MainForm.AllowPrinting);
             Assert.Equal(chosen, MainForm.UpdateUrl);
-            MainForm.AllowPrinting = false;
-            MainForm.UpdateUrl = "";
 
             string before = File.ReadAllText(SettingsFile);
             options = new OptionsForm();

@@ -10,8 +10,8 @@ namespace App
     /// <summary>Logger2's settings, read from the TShareConfig section of its settings file.</summary>
     internal class Settings2
     {
-        public string AllowedCategories = "";
-        public string ExcludedCategories = "";
+        public string AllowedCategories;
+        public string ExcludedCategories;
         public string LogFileName = "";
         public string LogDirectory = "";
         public int FileCount = 1;
