@@ -58,9 +58,6 @@ namespace App
     internal static class ErrorMessageShower
     {
         private static IntPtr channel = IntPtr.Zero;
-        private static ResponseHandler onResponse;
-        private static ValueHandler onLog;
-        private static ValueHandler onFile;
 
         /// <summary>Opens the channel; false when the client side has none.</summary>
         internal static bool Initialize()
@@ -76,14 +73,11 @@ namespace App
             }
         }
 
-        /// <summary>Stores the handlers and starts reading the channel.</summary>
+        /// <summary>Starts reading the channel into the handlers.</summary>
         internal static void RegisterCallbacks(ResponseHandler response, ValueHandler log, ValueHandler file)
         {
-            onResponse = response;
-            onLog = log;
-            onFile = file;
             string folder = MainForm.Instance.PagesFolder;
-            Thread reader = new Thread(() => Receive(new BinaryReader(new ChannelReadStream(channel, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8), folder, onResponse, onLog, onFile));
+            Thread reader = new Thread(() => Receive(new BinaryReader(new ChannelReadStream(channel, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8), folder, response, log, file));
             reader.IsBackground = true;
             reader.Start();
         }

@@ -12,11 +12,7 @@ namespace App
     /// </summary>
     internal static class NativeMethods
     {
-        private const int ClientProtocolType = 16;
         private const ushort RdpProtocol = 2;
-
-        [DllImport("Wtsapi32.dll")]
-        private static extern bool WTSQuerySessionInformation(IntPtr server, int sessionId, int infoClass, out IntPtr buffer, out uint bytes);
 
         [DllImport("kernel32", SetLastError = true, CharSet = CharSet.Auto)]
         internal static extern IntPtr CreateFile(string fileName, int access, uint share, IntPtr security, uint creation, uint flags, IntPtr template);
@@ -45,7 +41,7 @@ namespace App
         {
             IntPtr buffer;
             uint bytes;
-            if (!WTSQuerySessionInformation(IntPtr.Zero, sessionId, ClientProtocolType, out buffer, out bytes))
+            if (!TerminalServices.WTSQuerySessionInformation(IntPtr.Zero, sessionId, (TerminalServices.ConnectState)SessionInterop.SessionInfoClass.ClientProtocolType, out buffer, out bytes))
             {
                 return false;
             }

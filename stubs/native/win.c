@@ -3,9 +3,8 @@
  * virtual channel is a connection to the local socket that variable names (no variable or no
  * listener: the open fails, as with no client-side host), announced by its name and a newline; a
  * read that times out succeeds with no bytes, one on a closed channel fails; no clipboard viewer
- * chain; account lookups answer for this machine's user; kernel32's file calls are POSIX files. */
+ * chain; account lookups answer for this machine's user. */
 #include <errno.h>
-#include <fcntl.h>
 #include <poll.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -150,27 +149,3 @@ int LookupAccountName(const char *system, const char *account, unsigned char *si
     return 1;
 }
 
-/* CreateFile's access and creation flags as the licence counters use them. */
-intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *security, uint32_t creation, uint32_t flags, void *template)
-{
-    int mode = (access & 0x80000000u) && (access & 0x40000000u) ? O_RDWR : (access & 0x40000000u) ? O_WRONLY : O_RDONLY;
-    int fd = open(name, mode | (creation == 4 || creation == 2 ? O_CREAT : 0) | (creation == 2 ? O_TRUNC : 0), 0644);
-    return fd < 0 ? -1 : fd;
-}
-
-int ReadFile(intptr_t file, char *buffer, int size, int *done, void *overlapped)
-{
-    ssize_t n = read((int)file, buffer, size > 0 ? size - 1 : 0);
-    *done = n < 0 ? 0 : (int)n;
-    if (size > 0) buffer[*done] = 0;
-    return n >= 0;
-}
-
-int WriteFile(intptr_t file, const char *buffer, uint32_t size, uint32_t *written, void *overlapped)
-{
-    ssize_t n = write((int)file, buffer, size);
-    *written = n < 0 ? 0 : (uint32_t)n;
-    return n >= 0;
-}
-
-int CloseHandle(intptr_t handle) { return close((int)handle) == 0; }
