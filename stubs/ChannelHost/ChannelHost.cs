@@ -4,8 +4,8 @@
 // newline), and answers 003_App by running the real engine (002): `savescanners` when a channel
 // opens, `pagesizes` when 003_App picks a scanner, and for a scan request ScanOptions.ini written
 // from it, then `scan`, the pages the engine reports as progress, then ScanStatus.ini's outcome and
-// the file. A message is a BinaryWriter string, kind TAB value; a file's message is followed by its
-// length and bytes.
+// the file; the INI files are read and written through 002's Ini.IniFile. A message is a
+// BinaryWriter string, kind TAB value; a file's message is followed by its length and bytes.
 // Usage: ChannelHost.exe <path of TSScanEngine3.exe>
 using System;
 using System.Collections.Generic;
@@ -102,7 +102,7 @@ namespace ChannelHost
             }
             else if (command.StartsWith(SelectScanner) && command.Length > SelectScanner.Length)
             {
-                IniSet("Scanners.ini", "SelectedScanner", "scanner", command.Substring(SelectScanner.Length));
+                new Ini.IniFile(Path.Combine(profile, "Scanners.ini")).IniWriteValue("SelectedScanner", "scanner", command.Substring(SelectScanner.Length));
                 Send("sizes", RunForList("pagesizes", "Scanners.ini"));
             }
             else if (command == Cancel && scan != null)
@@ -188,34 +188,6 @@ namespace ChannelHost
             }
         }
 
-        static string IniGet(string file, string section, string key)
-        {
-            string path = Path.Combine(profile, file), current = "";
-            if (!File.Exists(path)) return "";
-            foreach (string line in File.ReadAllLines(path))
-            {
-                string text = line.Trim();
-                if (text.StartsWith("[")) current = text.Trim('[', ']');
-                else if (current == section && text.StartsWith(key + "=")) return text.Substring(key.Length + 1);
-            }
-            return "";
-        }
-
-        static void IniSet(string file, string section, string key, string value)
-        {
-            string path = Path.Combine(profile, file), current = "";
-            var lines = new List<string>();
-            if (File.Exists(path))
-                foreach (string line in File.ReadAllLines(path))
-                {
-                    string text = line.Trim();
-                    if (text.StartsWith("[")) current = text.Trim('[', ']');
-                    if (!(current == section && text.StartsWith(key + "="))) lines.Add(line);
-                }
-            int at = lines.IndexOf("[" + section + "]");
-            if (at < 0) { lines.Add("[" + section + "]"); at = lines.Count - 1; }
-            lines.Insert(at + 1, key + "=" + value);
-            File.WriteAllLines(path, lines);
-        }
+        static string IniGet(string file, string section, string key) => new Ini.IniFile(Path.Combine(profile, file)).IniReadValue(section, key);
     }
 }

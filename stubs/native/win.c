@@ -148,4 +148,3 @@ int LookupAccountName(const char *system, const char *account, unsigned char *si
     *use = 1; /* a user */
     return 1;
 }
-
