@@ -30,7 +30,7 @@ namespace Tests
             foreach (string dir in new[] { "config", "tmp", "out", "home/.config/TSScan", "scanners/Flatbed" })
                 Directory.CreateDirectory(Path.Combine(root, dir));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
-            Environment.SetEnvironmentVariable("TSSCAN_CHANNEL", Socket);
+            Environment.SetEnvironmentVariable("SCAN_CHANNEL", Socket);
         }
 
         public void Dispose()
@@ -38,7 +38,7 @@ namespace Tests
             form?.Close();
             if (host != null && !host.HasExited) host.Kill();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
-            Environment.SetEnvironmentVariable("TSSCAN_CHANNEL", null);
+            Environment.SetEnvironmentVariable("SCAN_CHANNEL", null);
             Directory.Delete(root, true);
         }
 

@@ -133,7 +133,7 @@ namespace Tests
         {
             Assert.Equal(1, TerminalServices.CountActiveSessions(""));
             Assert.False(SessionInterop.HasActiveUserSession());
-            Environment.SetEnvironmentVariable("TSSCAN_CHANNEL", Path.Combine(root, "none"));
+            Environment.SetEnvironmentVariable("SCAN_CHANNEL", Path.Combine(root, "none"));
             try
             {
                 Assert.True(NativeMethods.CheckSession(-1));
@@ -141,7 +141,7 @@ namespace Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("TSSCAN_CHANNEL", null);
+                Environment.SetEnvironmentVariable("SCAN_CHANNEL", null);
             }
         }
 

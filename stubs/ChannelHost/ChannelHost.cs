@@ -1,5 +1,5 @@
 // Stand-in for the client-side plug-in at the far end of 003_App's virtual channels (the channel's
-// host, not in this repository). It listens on the local socket named by TSSCAN_CHANNEL, where the
+// host, not in this repository). It listens on the local socket named by SCAN_CHANNEL, where the
 // C stand-in's channel calls connect (each connection first sends the channel's name and a
 // newline), and answers 003_App by running the real engine (002): `savescanners` when a channel
 // opens, `pagesizes` when 003_App picks a scanner, and for a scan request ScanOptions.ini written
@@ -53,7 +53,7 @@ namespace ChannelHost
             engine = Path.GetFullPath(args[0]);
             profile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TSScan");
             Directory.CreateDirectory(profile);
-            string path = Environment.GetEnvironmentVariable("TSSCAN_CHANNEL");
+            string path = Environment.GetEnvironmentVariable("SCAN_CHANNEL");
             File.Delete(path);
             var listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
             listener.Bind(new UnixEndPoint(path));

@@ -1,5 +1,5 @@
 /* Stand-in for the Windows DLLs that 003_App calls (Wtsapi32, vdp_rdpvcbridge, user32, advapi32):
- * one local session, whose client speaks the Remote Desktop protocol when TSSCAN_CHANNEL is set; a
+ * one local session, whose client speaks the Remote Desktop protocol when SCAN_CHANNEL is set; a
  * virtual channel is a connection to the local socket that variable names (no variable or no
  * listener: the open fails, as with no client-side host), announced by its name and a newline; a
  * read that times out succeeds with no bytes, one on a closed channel fails; no clipboard viewer
@@ -60,7 +60,7 @@ int WTSQuerySessionInformation(void *server, int session, int cls, void **buffer
         *buffer = strcpy(alloc_low(*bytes), text);
     } else {
         int32_t *value = alloc_low(4);
-        *value = cls == 4 ? session : cls == 16 && getenv("TSSCAN_CHANNEL") ? 2 : 0;
+        *value = cls == 4 ? session : cls == 16 && getenv("SCAN_CHANNEL") ? 2 : 0;
         *buffer = value;
         *bytes = 4;
     }
@@ -69,7 +69,7 @@ int WTSQuerySessionInformation(void *server, int session, int cls, void **buffer
 
 void *WTSVirtualChannelOpen(void *server, int session, const char *name)
 {
-    const char *path = getenv("TSSCAN_CHANNEL");
+    const char *path = getenv("SCAN_CHANNEL");
     struct sockaddr_un address = { .sun_family = AF_UNIX };
     int fd;
     if (!path || !*path || strlen(path) >= sizeof address.sun_path) return NULL;
