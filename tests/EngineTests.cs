@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ScanFeedsEveryPageIntoOnePdfSkippingBlanksAfterTheFirst()
+        public void ScanFeedsEveryPageIntoOnePdfOrNumberedJpegsSkippingBlanksAfterTheFirst()
         {
             Page("Feeder", "1.png", blank: true);
             Page("Feeder", "2.png");
@@ -130,6 +130,12 @@ namespace Tests
             Assert.EndsWith("/Image00.pdf", Scanned());
             Assert.Equal(2, PdfReader.Open(Scanned(), PdfDocumentOpenMode.Import).PageCount);
             Assert.Equal("Feeder", Ini("Scanners.ini").IniReadValue("Scanners", "Last"));
+            // A skipped JPEG page takes no number: two pages saved, the last one reported.
+            Options("scanner=Feeder;adf=Feeder;format=jpg;color=Color;resolution=50;skipifblank=skip");
+            Run("scan");
+            Assert.Equal("2", Status("copies"));
+            Assert.Equal(new[] { "Image00.jpg", "Image01.jpg" }, Directory.GetFiles(Path.GetDirectoryName(Scanned())).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.EndsWith("/Image01.jpg", Scanned());
         }
 
         [Fact]
@@ -167,7 +173,9 @@ namespace Tests
             so = new TwainConsoleDemo.ScanOptions();
             Assert.True(so.AutoCrop && !so.papersizesetup);
             RectangleF region = so.GetScanRegion(new RectangleF(0, 0, 850, 1100));
-            Assert.Equal(new[] { 85f, 110f, 425f, 550f }, new[] { region.X, region.Y, region.Width, region.Height }.Select(v => (float)Math.Round(v, 3)));
+            Assert.Equal(new[] { 85f, 110f, 340f, 440f }, new[] { region.X, region.Y, region.Width, region.Height }.Select(v => (float)Math.Round(v, 3)));
+            // The EZ page-size codes of the sizes that share no code with another.
+            Assert.Equal(new[] { 11, 22, 23 }, new[] { "A3", "A7", "A8" }.Select(size => { Options("size=" + size); return new TwainConsoleDemo.ScanOptions().EZPageSize; }));
         }
 
         [Fact]
@@ -182,11 +190,11 @@ namespace Tests
             settings.InitializeDeviceSettings(ref device);
             Assert.Equal(300f, device.Resolution.Horizontal);
             RectangleF layout = device.ImageLayout.Get();
-            Assert.Equal(new[] { 0.85f, 1.1f, 4.25f, 5.5f }, new[] { layout.X, layout.Y, layout.Width, layout.Height }.Select(v => (float)Math.Round(v, 3)));
+            Assert.Equal(new[] { 0.85f, 1.1f, 3.4f, 4.4f }, new[] { layout.X, layout.Y, layout.Width, layout.Height }.Select(v => (float)Math.Round(v, 3)));
             settings = new DeviceSettings { Resolution = 5000, ResolutionSetup = true, RegionSetup = true, RegionSetupDriver = true, regionLeft = 1, regionTop = 1, regionRight = 3, regionBottom = 2 };
             settings.InitializeDeviceSettings(ref device);
             Assert.Equal(300f, device.Resolution.Horizontal);
-            Assert.Equal(new RectangleF(1, 1, 3, 2), device.ImageLayout.Get());
+            Assert.Equal(RectangleF.FromLTRB(1, 1, 3, 2), device.ImageLayout.Get());
         }
 
         [Theory]

@@ -122,18 +122,18 @@ namespace Vintasoft.Twain
         public bool Enabled { get; set; }
     }
 
-    // The frame in inches, held as left, top, right, bottom: both Set forms get the edges.
+    // The frame in inches: a rectangle, or its left, top, right and bottom edges.
     public class ImageLayout
     {
         RectangleF frame;
         public RectangleF Get() { return frame; }
-        public void Set(RectangleF frame) { Set(frame.X, frame.Y, frame.Width, frame.Height); }
+        public void Set(RectangleF frame) { Set(frame.Left, frame.Top, frame.Right, frame.Bottom); }
 
         public void Set(float left, float top, float right, float bottom)
         {
             if (right <= left || bottom <= top)
                 throw new TwainException("Invalid image layout.");
-            frame = new RectangleF(left, top, right, bottom);
+            frame = RectangleF.FromLTRB(left, top, right, bottom);
         }
     }
 
@@ -242,7 +242,7 @@ namespace Vintasoft.Twain
         AcquiredImage Scan(string file)
         {
             RectangleF f = ImageLayout.Get();
-            float left = f.X, top = f.Y, right = f.Width, bottom = f.Height, rx = Resolution.Horizontal, ry = Resolution.Vertical;
+            float left = f.Left, top = f.Top, right = f.Right, bottom = f.Bottom, rx = Resolution.Horizontal, ry = Resolution.Vertical;
             Bitmap image = new Bitmap(Math.Max(1, (int)Math.Round((right - left) * rx)), Math.Max(1, (int)Math.Round((bottom - top) * ry)), PixelFormat.Format32bppArgb);
             image.SetResolution(rx, ry);
             using (Bitmap page = Load(file))

@@ -383,7 +383,7 @@ namespace Logging
                     // "; "[MEDIUM]" fills it exactly and longer text is not cut.
                     string SLogLevel = string.Format("{0,-8}", "[" + LogLevelToString(LogLevel) + "]");
                     string SPID = string.Format("{0,-8}", "[" + GetAppPID() + "]");
-                    LogWriter.WriteLine(CurrentTime.ToString("dd/MM/yyyy hh:mm:ss") + " " + SPID + SLogLevel + "-> " + message);
+                    LogWriter.WriteLine(CurrentTime.ToString("dd/MM/yyyy HH:mm:ss") + " " + SPID + SLogLevel + "-> " + message);
                     LogWriter.Flush();
                     LogWriter.Close();
                 }

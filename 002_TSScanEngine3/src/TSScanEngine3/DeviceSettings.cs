@@ -453,8 +453,7 @@ namespace TSScanEngine3
 
                 Logging.Logger.Instance.Log(Logging.LogLevel.INFO, "GetScanRegion -> left: " + left + ", top: " + top + ", right: " + right + ", bottom: " + bottom);
 
-                // The computed right and bottom go into the width and height parameters.
-                return new RectangleF(left, top, right, bottom);
+                return RectangleF.FromLTRB(left, top, right, bottom);
             }
             catch (Exception)
             {

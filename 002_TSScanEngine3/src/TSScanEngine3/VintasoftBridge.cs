@@ -368,6 +368,13 @@ namespace TSScanEngine3
                                         scanStatusIni.IniWriteValue("status", "info", "0");
 
                                 }
+                                else if (fileFormat.Equals("jpg"))
+                                {
+                                    // A skipped JPEG page takes no number, and the name reported
+                                    // stays the last one saved.
+                                    imageCount--;
+                                    fileName = Path.Combine(fileName1, "Image0" + (imageCount - 1) + ".jpg");
+                                }
 
                                 imageAcquiringProgress = 0;
                                 

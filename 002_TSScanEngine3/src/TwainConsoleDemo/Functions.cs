@@ -101,13 +101,14 @@ namespace TwainConsoleDemo
 
             if ((string)loggerregistry.GetValue("ScanEngine") == null)
             {
-
+                loggerregistry.Close();
                 return "V2.0";
 
             }
 
 
             String engine = (string)loggerregistry.GetValue("ScanEngine");
+            loggerregistry.Close();
 
             if (engine == "V3.0")
             {
@@ -258,6 +259,8 @@ namespace TwainConsoleDemo
                 registryprogress = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\QuaroRio\\TSScan\\TwainProgress");
 
             }
+            registry.Close();
+            registryprogress.Close();
 
 
 
@@ -309,6 +312,7 @@ namespace TwainConsoleDemo
             }
 
 
+            using (registryDSM)
             if ((string)registryDSM.GetValue("DSM") == "TWAIN2 DSM")
             {
 

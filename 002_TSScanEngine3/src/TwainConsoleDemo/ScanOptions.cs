@@ -949,7 +949,7 @@ namespace TwainConsoleDemo
             if (pagesize == "A3")
             {
 
-                return 2;
+                return 11;
 
 
             }
@@ -986,7 +986,7 @@ namespace TwainConsoleDemo
             if (pagesize == "A7")
             {
 
-                return 2;
+                return 22;
 
 
             }
@@ -994,7 +994,7 @@ namespace TwainConsoleDemo
             if (pagesize == "A8")
             {
 
-                return 2;
+                return 23;
 
 
             }
@@ -1241,7 +1241,7 @@ namespace TwainConsoleDemo
                 buttom = float.Parse(Bottom, new CultureInfo("nl-NL").NumberFormat) / height;
 
 
-                return new RectangleF(left, top, right, buttom);
+                return RectangleF.FromLTRB(left, top, right, buttom);
 
             }
             catch (Exception ex)
