@@ -81,6 +81,41 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedFileIsReleasedAFailedMoveKeepsTheSettingAndThePromptOpensFromAnyThread()
+        {
+            string bad = Path.Combine(root, "bad.tif");
+            File.WriteAllText(bad, "no image");
+            string before = null, status = null;
+            var dialogs = AnswerDialogs(() =>
+            {
+                var form = new MainForm();
+                form.Show();
+                SessionState.ServerName = bad;
+                form.SaveSettings(bad);
+                File.Open(bad, FileMode.Open).Dispose();
+                // Connected, and set to end after filing: the move into a missing folder fails.
+                MainForm.AllowPrinting = true;
+                SessionState.IsConnected = true;
+                try
+                {
+                    ChannelTests.Get<ComboBox>(form, "PathBox").Text = Path.Combine(root, "missing", "x");
+                    form.SaveSettings(bad);
+                }
+                finally { SessionState.IsConnected = false; }
+                Assert.True(MainForm.AllowPrinting);
+                before = ChannelTests.Get<Label>(form, "StatusLabel2").Text;
+                var prompt = new Thread(() => typeof(MainForm).GetMethod("RunConfirmPrompt", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { "x" }));
+                prompt.Start();
+                while (prompt.IsAlive) { Application.DoEvents(); Thread.Sleep(20); }
+                status = ChannelTests.Get<Label>(form, "StatusLabel2").Text;
+                form.Close();
+                SessionState.ServerName = "";
+            });
+            Assert.Equal(before, status);
+            Assert.Equal(new[] { "31346", "31572", "" }, dialogs.Select(d => d.Substring(0, d.IndexOf(':'))));
+        }
+
+        [Fact]
         public void FormsOpenWithTheirControls()
         {
             // The options' settings file (section and keys are StringTable ids) gives the quality

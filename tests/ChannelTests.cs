@@ -142,9 +142,11 @@ namespace Tests
             AppTests.AnswerDialogs(() =>
             {
                 Open();
-                Mouse("Down", 30, 60);
-                Mouse("Move", 180, 210);
-                Mouse("Up", 180, 210);
+                // Drawn from its bottom-right corner, past it and back across the press point.
+                Mouse("Down", 180, 210);
+                Mouse("Move", 250, 250);
+                Mouse("Move", 30, 60);
+                Mouse("Up", 30, 60);
                 Until(() => Get<SelectionOverlay>(form, "formWatcher").SelectionBounds.Width > 0, "the selection");
                 Action.PerformClick();
                 Until(() => Status.StartsWith("scanned"), "the scan", 60, () => Status + "|" + Action.Text);

@@ -46,15 +46,18 @@ namespace Tests
             Directory.Delete(root, true);
         }
 
-        // A zip of page images, handed off as the Base64 of its path.
-        string HandOff(int pages)
+        string HandOff(int pages) => HandOff(Enumerable.Range(1, pages).Select(i => "page" + i).ToArray());
+
+        // A zip of page images, each a pixel wider than the one before it, handed off as the
+        // Base64 of its path.
+        string HandOff(string[] names)
         {
             string zip = Path.Combine(root, "pages", "scan.zip");
             using (var output = new ZipOutputStream(File.Create(zip)))
-                for (int i = 1; i <= pages; i++)
+                for (int i = 0; i < names.Length; i++)
                 {
-                    output.PutNextEntry(new ZipEntry("page" + i + ".png"));
-                    using (var page = new Bitmap(200, 260))
+                    output.PutNextEntry(new ZipEntry(names[i] + ".png"));
+                    using (var page = new Bitmap(200 + i, 260))
                     {
                         using (Graphics g = Graphics.FromImage(page)) g.Clear(Color.White);
                         var bytes = new MemoryStream();
@@ -101,6 +104,52 @@ namespace Tests
             Assert.Equal(2, PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
             Assert.False(File.Exists("45343") || File.Exists("45408"));
             Assert.Empty(Directory.GetFiles(AppData + "47637"));
+        }
+
+        // The widths of a PDF's page images, in page order.
+        static int[] Widths(string pdf) => PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages.Cast<PdfSharp.Pdf.PdfPage>()
+            .Select(page => ((PdfSharp.Pdf.PdfDictionary)((PdfSharp.Pdf.Advanced.PdfReference)page.Resources.Elements.GetDictionary("/XObject").Elements.Values.First()).Value).Elements.GetInteger("/Width")).ToArray();
+
+        [Fact]
+        public void PdfPagesFollowTheNaturalOrderOrOnceEachTheirNumbers()
+        {
+            AppTests.AnswerDialogs(() =>
+            {
+                var form = new ClipboardCaptureForm();
+                Set(form, "outputFormat", "44426");
+                Call(form, "ProcessScan", HandOff(new[] { "page10", "page2", "page1" }));
+                // Numbered names: "<name>38678<number>" (the separator's id under the stand-in).
+                ScanOptions.SortByNumber = true;
+                try { Call(form, "ProcessScan", HandOff(new[] { "p386782", "p386781" })); }
+                finally { ScanOptions.SortByNumber = false; }
+                form.Close();
+            });
+            // Natural order with the last name first: page10, page1, page2.
+            Assert.Equal(new[] { 200, 202, 201 }, Widths(Assert.Single(Saved("page*31223"))));
+            Assert.Equal(new[] { 201, 200 }, Widths(Assert.Single(Saved("p31223"))));
+        }
+
+        [Fact]
+        public void AFlagWithoutItsDataShowsOneErrorAtATime()
+        {
+            var boxes = new HashSet<Form>();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            var thread = new System.Threading.Thread(() => AppTests.AnswerDialogs(() =>
+            {
+                var form = new ClipboardCaptureForm();
+                File.WriteAllText("45408", "");
+                while (clock.Elapsed.TotalSeconds < 4)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                File.Delete("45408");
+                form.Close();
+            }, box => { lock (boxes) boxes.Add(box); return clock.Elapsed.TotalSeconds < 3.5; }));
+            thread.Start();
+            thread.Join();
+            // The poll timer waits while its error is shown: one box in 3.5 seconds.
+            Assert.Single(boxes);
         }
 
         [Fact]

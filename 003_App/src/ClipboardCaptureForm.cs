@@ -148,6 +148,8 @@ namespace App
         {
             if (disposing)
             {
+                // Leaves the clipboard viewer chain that the constructor joined.
+                ChangeClipboardChain(this.Handle, nextClipboardViewer);
                 if (components != null)
                 {
                     components.Dispose();
@@ -159,11 +161,12 @@ namespace App
         {
             switch (m.Msg)
             {
-                // WM_DRAWCLIPBOARD: the clipboard contents changed. Neither handled message
-                // reaches base.WndProc.
+                // WM_DRAWCLIPBOARD: the clipboard contents changed; the notice is passed on to
+                // the next viewer. Neither handled message reaches base.WndProc.
                 case 0x0308:
 
                     OnClipboardChanged();
+                    SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
 
                     break;
                 // WM_CHANGECBCHAIN: a window is being removed from the clipboard viewer chain.
@@ -200,8 +203,7 @@ namespace App
                 if (File.Exists(flagFile))
                 {
                     // If the flag exists but reading throws, nothing is deleted. The same files
-                    // are tried again on the next tick, a second later, and each failure shows a
-                    // message box.
+                    // are tried again a second after the failure's message box is closed.
                     string content = File.ReadAllText(dataFile);
                     if (File.Exists(dataFile))
                     {
@@ -215,7 +217,9 @@ namespace App
             }
             catch (Exception ex)
             {
+                ((Timer)sender).Stop();
                 MessageBox.Show(ex.ToString());
+                ((Timer)sender).Start();
             }
         }
 
@@ -361,10 +365,11 @@ namespace App
                             cleanNumber = numberText.Replace(StringTable.ReadString(46046), "");
                             // When parsing fails, TryParse sets position to 0.
                             bool parsed = int.TryParse(cleanNumber, out position);
-
+                            // The file moves from its place in the list to its number's place.
+                            orderedFiles.Remove(scanFile);
                             if (position >= orderedFiles.Count)
                             {
-                                orderedFiles.Insert(position - 1, scanFile);
+                                orderedFiles.Insert(Math.Max(0, Math.Min(position - 1, orderedFiles.Count)), scanFile);
                             }
                             else
                             {
@@ -382,7 +387,7 @@ namespace App
                     baseName = Path.GetFileNameWithoutExtension(orderedFiles[0]);
                     Logger2.Instance.Write(StringTable.ReadString(46137), LogLevel.DefaultLogCategory, true);
                     NaturalStringComparer comparer = new NaturalStringComparer();
-                    Array.Sort(scanFiles, comparer);
+                    orderedFiles.Sort(comparer.Compare);
                     Logger2.Instance.Write(StringTable.ReadString(46180), LogLevel.DefaultLogCategory, true);
                     // Moves the last entry to the front. For example, [a, b, c] becomes [c, a, b].
                     string lastFile = orderedFiles[orderedFiles.Count - 1];

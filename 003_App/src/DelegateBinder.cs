@@ -106,12 +106,12 @@ namespace App
                         {
                             for (int l = 4; l < num; l++)
                             {
-                                ilgenerator.Emit(OpCodes.Ldarg_S, l);
+                                ilgenerator.Emit(OpCodes.Ldarg_S, (byte)l);
                             }
                         }
                         ilgenerator.Emit(fieldInfo.IsFamilyOrAssembly ? OpCodes.Callvirt : OpCodes.Call, methodInfo);
                         ilgenerator.Emit(OpCodes.Ret);
-                        @delegate = dynamicMethod.CreateDelegate(type);
+                        @delegate = dynamicMethod.CreateDelegate(fieldInfo.FieldType);
                     }
                     // The target is null because the fields are static.
                     fieldInfo.SetValue(null, @delegate);

@@ -50,6 +50,8 @@ namespace App
             // gives "doc". It reads filePath, not the path argument.
             int dotIdx = filePath.LastIndexOf(".");
             int lastPathIdx = filePath.LastIndexOf(@"\");
+            // A name without an extension ends at the end of the path.
+            if (dotIdx <= lastPathIdx) dotIdx = filePath.Length;
             return filePath.Substring(lastPathIdx + 1, dotIdx - lastPathIdx - 1);
         }
 
@@ -210,6 +212,7 @@ namespace App
                     }
                     i++;
                 }
+                bm.Dispose();
             }
             catch (Exception)
             {
@@ -226,7 +229,7 @@ namespace App
             {
                 ArrayList fileList;
                 fileList = CreateFrameFiles(destinationPath, compression);
-                string fileKey = String.Format("TMP_{0}_{1}_{2}", destinationPath, GetFileName(filePath), pageIndex);
+                string fileKey = (string)fileList[pageIndex];
                 fileList.Add(fileKey);
                 this.SaveMultiPageTiff(fileList, outputPath, compression);
             }

@@ -39,11 +39,7 @@ namespace App
 		internal static bool Query(string a, string b) => a != b;
 	}
 	internal static class SharedHolder36 { internal static Image Invoke(Stream stream) => Image.FromStream(stream); }
-	internal static class SharedHolder38
-	{
-		internal static ToolTip Invoke() => new ToolTip();
-		internal static ToolTip Query() => new ToolTip();
-	}
+	internal static class SharedHolder38 { internal static ToolTip Query() => new ToolTip(); }
 	internal static class SharedHolder40 { internal static void Invoke(Form form, FormBorderStyle style) => form.FormBorderStyle = style; }
 	internal static class SharedHolder41 { internal static bool Call(ref List<string>.Enumerator e) => e.MoveNext(); }
 	internal static class SharedHolder46

@@ -131,7 +131,7 @@ public partial class MainForm : System.Windows.Forms.Form
 	private void RunConfirmPrompt(object value)
 	{
 		if (ControlStateChecker.Apply (this.StatusLabel2)) {
-			Holder123.Apply (this.StatusLabel2, new UiCallback(this.SetStatusText), new object[] {
+			Holder123.Apply (this.StatusLabel2, new UiCallback(this.RunConfirmPrompt), new object[] {
 				value
 			});
 		} else {

@@ -50,11 +50,13 @@ namespace App
 			bool canPreview = !SessionState.IsConnected || (!MainForm.StartMinimized && !MainForm.AllowPrinting);
 			if (canPreview)
 			{
+				FileStream fileStream = null;
+				PDFFile pdffile = null;
 				try
 				{
 					// The stream is opened from SessionState.ServerName; fileName only supplies
 					// the value compared with string 31223 and the name used when renaming.
-					FileStream fileStream = FileOpener.Invoke(SessionState.ServerName, FileMode.Open);
+					fileStream = FileOpener.Invoke(SessionState.ServerName, FileMode.Open);
 					bool isImage = SharedHolder35.Invoke(SingletonHolder143.Invoke(fileName), StringTable.ReadString(31223));
 					if (isImage)
 					{
@@ -81,7 +83,7 @@ namespace App
 					{
 						Logger2.Instance.Write(SharedHolder46.Invoke(StringTable.ReadString(31021), (object)SingletonHolder044.Run(fileStream)), LogLevel.DefaultLogCategory, true);
 						this.ResetViewState();
-						PDFFile pdffile = DefaultHolder30.Invoke(fileStream);
+						pdffile = DefaultHolder30.Invoke(fileStream);
 						NodeKnoll.Run(pdffile, StringTable.ReadString(31232));
 						// Shows the last page: with 5 pages the index is 4, rendered at 70.
 						ImageAssigner.Run(this.IconPictureBox, PageRenderer.Run(pdffile, InstanceHolder172.Run(pdffile) - 1, 70f));
@@ -91,6 +93,9 @@ namespace App
 				}
 				catch (Exception ex)
 				{
+					// A file that failed to decode is released before it is reported or renamed.
+					if (pdffile != null) PdfDisposer.Run(pdffile);
+					if (fileStream != null) NodeLattice.Run(fileStream);
 					DialogResult dialogResult = TopmostMessageBox.Show(MessageFormatter.Invoke(StringTable.ReadString(31305), Holder61.Run(ex)), StringTable.ReadString(31346));
 					Logger2.Instance.Write(MessageFormatter.Invoke(StringTable.ReadString(31373), Holder61.Run(ex)), LogLevel.DefaultLogCategory, true);
 					Logger2.Instance.Write(MessageFormatter.Invoke(StringTable.ReadString(31432), SingletonHolder135.Run(ex)), LogLevel.DefaultLogCategory, true);
@@ -113,6 +118,7 @@ namespace App
 					// Cleared first so it stays empty if naming or moving fails, and holds the
 					// target path only after the move succeeds.
 					SessionState.UserName = string.Empty;
+					bool moveFailed = false;
 					try
 					{
 						string datePart = "";
@@ -237,11 +243,12 @@ namespace App
 					}
 					catch (Exception ex2)
 					{
-						// Cleared so that NodeDingle below does not run after a failed move.
-						MainForm.AllowPrinting = false;
+						// Set so that NodeDingle below does not run after a failed move; the
+						// setting itself stays for later documents.
+						moveFailed = true;
 						DialogResult dialogResult2 = TopmostMessageBox.Show(Holder61.Run(ex2), StringTable.ReadString(31572), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
-					bool allowPrinting = MainForm.AllowPrinting;
+					bool allowPrinting = MainForm.AllowPrinting && !moveFailed;
 					if (allowPrinting)
 					{
 						NodeDingle.Invoke();

@@ -205,7 +205,7 @@ namespace App {
 		private void SetupToolTips() {
 			// Each label gets its own ToolTip instance, so the two can carry different titles and
 			// text.
-			ToolTip formatToolTip = SharedHolder38.Invoke();
+			ToolTip formatToolTip = SharedHolder24.Invoke(this.components);
 			InstanceHolder28.Call(formatToolTip, StringTable.ReadString(40139));
 			TooltipActiveSetter.Call(formatToolTip, true);
 			NodeRafter.Call(formatToolTip, true);
@@ -216,7 +216,7 @@ namespace App {
 			SingletonHolder050.Call(formatToolTip, 500);
 			TooltipSetter.Call(formatToolTip, this.formatLabel, StringTable.ReadString(40176));
 			TooltipIconSetter.Call(formatToolTip, ToolTipIcon.Info);
-			ToolTip qualityToolTip = SharedHolder38.Invoke();
+			ToolTip qualityToolTip = SharedHolder24.Invoke(this.components);
 			InstanceHolder28.Call(qualityToolTip, StringTable.ReadString(40336));
 			TooltipActiveSetter.Call(qualityToolTip, true);
 			NodeRafter.Call(qualityToolTip, true);

@@ -117,23 +117,29 @@ namespace App
             {
                 // Quadrants are taken relative to the press point, so the user can drag in any
                 // direction and the preview still keeps its left-top corner above and left of its
-                // right-bottom corner.
+                // right-bottom corner. The corners the pointer does not set are the press point.
                 if (location.X < sDragStartPoint.X && location.Y < sDragStartPoint.Y)
                 {
                     newRectpointLeftTop = location;
+                    newRectpointRightBottom = sDragStartPoint;
                 }
                 else if (location.X < sDragStartPoint.X && location.Y > sDragStartPoint.Y)
                 {
                     newRectpointLeftTop.X = location.X;
                     newRectpointRightBottom.Y = location.Y;
+                    newRectpointLeftTop.Y = sDragStartPoint.Y;
+                    newRectpointRightBottom.X = sDragStartPoint.X;
                 }
                 else if (location.X > sDragStartPoint.X && location.Y < sDragStartPoint.Y)
                 {
                     newRectpointLeftTop.Y = location.Y;
                     newRectpointRightBottom.X = location.X;
+                    newRectpointLeftTop.X = sDragStartPoint.X;
+                    newRectpointRightBottom.Y = sDragStartPoint.Y;
                 }
                 else
                 {
+                    newRectpointLeftTop = sDragStartPoint;
                     newRectpointRightBottom = location;
                 }
 
@@ -186,8 +192,8 @@ namespace App
                 {
                     // Used when neither the pointer nor the current top-left lies inside the last
                     // clip bounds. The region is pinned against the edge the pointer crossed.
-                    Point leftTop = new Point(location.X - newRectpointLeftTop.X, location.Y + newRectpointLeftTop.Y);
-                    Point rightBottom = new Point(location.X + newRectpointRightBottom.X, location.Y - newRectpointRightBottom.Y);
+                    Point leftTop = new Point(location.X - newRectpointLeftTop.X, location.Y - newRectpointLeftTop.Y);
+                    Point rightBottom = new Point(location.X + newRectpointRightBottom.X, location.Y + newRectpointRightBottom.Y);
                     if (location.Y < 0)
                     {
                         leftTop.Y = 1;
@@ -452,7 +458,7 @@ namespace App
             #endregion
         }
 
-        public void NormalizePoints(Point p1, Point p2)
+        public void NormalizePoints(ref Point p1, ref Point p2)
         {
             if (p1.X > p2.X)
             {
@@ -506,6 +512,7 @@ namespace App
             g.FillRectangle(b, new Rectangle(0, 0, StartPoint.X, (int)g.VisibleClipBounds.Height));
             g.FillRectangle(b, new Rectangle(EndPoint.X, StartPoint.Y, (int)g.VisibleClipBounds.Width - EndPoint.X, (int)g.VisibleClipBounds.Height - StartPoint.Y));
             g.FillRectangle(b, new Rectangle(StartPoint.X, EndPoint.Y, EndPoint.X - StartPoint.X, (int)g.VisibleClipBounds.Height - EndPoint.Y));
+            b.Dispose();
         }
     }
 }

@@ -114,7 +114,7 @@ try
 if (SharedHolder35.Invoke(yValue, ""))
 {
 y = Holder29.Invoke(yValue);
-if (y > 30000)
+if (y > 60000)
 {
 if (y > 60000 && y < 100000)
 {

@@ -75,7 +75,7 @@ namespace App
 				IntPtr pClientDirectory = IntPtr.Zero;
 				Int32 count = 0;
 				Int32 retval = WTSEnumerateSessions(hServer, 0, 1, ref pSessionInfo, ref count);
-				Int32 current = pSessionInfo.ToInt32();
+				Int64 current = pSessionInfo.ToInt64();
 				uint bytes = 0;
 				if (retval != 0)
 				{
@@ -89,8 +89,8 @@ namespace App
 					// returned buffer.
 					int buildNumber = Marshal.ReadInt32(pBuildNumber);
 					string clientDirectory = Marshal.PtrToStringAnsi(pClientDirectory);
-					WTSFreeMemory(pUserName);
-					WTSFreeMemory(pDomainName);
+					WTSFreeMemory(pBuildNumber);
+					WTSFreeMemory(pClientDirectory);
 					CloseServer(hServer);
 					WTSFreeMemory(pSessionInfo);
 					// True only inside a terminal server session. The client must report build 0

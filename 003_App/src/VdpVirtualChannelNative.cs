@@ -57,7 +57,8 @@ namespace App
             }
 
             // Reads the handle out of the query buffer, so it has to come before VDP_FreeMemory.
-            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), true);
+            // The channel owns the handle, so the stream leaves it for the channel's close.
+            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), false);
             VdpVirtualChannelNative.VDP_FreeMemory(buffer);
             return FileStreamFactory.Invoke(fileHandle, FileAccess.ReadWrite, 16, true);
         }

@@ -52,8 +52,9 @@ namespace App
                 throw ChannelErrorFactory.Invoke();
             }
 
-            // Must run before the free below, because it reads from the query buffer.
-            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), true);
+            // Must run before the free below, because it reads from the query buffer. The channel
+            // owns the handle, so the stream leaves it for the channel's close.
+            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), false);
             // Memory returned by the query goes back through WTSFreeMemory, not the managed
             // allocator.
             WtsVirtualChannelNative.WTSFreeMemory(buffer);

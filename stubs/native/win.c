@@ -9,7 +9,6 @@
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
-#include <sys/mman.h>
 #include <sys/socket.h>
 #include <sys/un.h>
 #include <unistd.h>
@@ -18,25 +17,12 @@ typedef struct { int32_t id; const char *name; int32_t state; } session_info;
 
 void *WTSOpenServer(const char *name) { (void)name; return (void *)1; }
 void WTSCloseServer(void *server) { (void)server; }
-/* Buffers handed out lie below 2 GB, as in the 32-bit process the code assumes: it walks them
- * through 32-bit addresses (IntPtr.ToInt32). */
-static void *alloc_low(size_t size)
-{
-    size_t *block = mmap(NULL, size + 16, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
-    if (block == MAP_FAILED) return NULL;
-    block[0] = size + 16;
-    return (char *)block + 16;
-}
-
-void WTSFreeMemory(void *memory)
-{
-    if (memory) munmap((char *)memory - 16, *(size_t *)((char *)memory - 16));
-}
+void WTSFreeMemory(void *memory) { free(memory); }
 void VDP_FreeMemory(void *memory) { WTSFreeMemory(memory); }
 
 int WTSEnumerateSessions(void *server, int reserved, int version, void **info, int *count)
 {
-    session_info *s = alloc_low(sizeof(session_info) + 8);
+    session_info *s = malloc(sizeof(session_info) + 8);
     s->id = 1;
     s->name = strcpy((char *)(s + 1), "Console");
     s->state = 0; /* active */
@@ -57,9 +43,9 @@ int WTSQuerySessionInformation(void *server, int session, int cls, void **buffer
     }
     if (text) {
         *bytes = strlen(text) + 1;
-        *buffer = strcpy(alloc_low(*bytes), text);
+        *buffer = strcpy(malloc(*bytes), text);
     } else {
-        int32_t *value = alloc_low(4);
+        int32_t *value = malloc(4);
         *value = cls == 4 ? session : cls == 16 && getenv("SCAN_CHANNEL") ? 2 : 0;
         *buffer = value;
         *bytes = 4;
@@ -83,7 +69,7 @@ void *WTSVirtualChannelOpen(void *server, int session, const char *name)
 
 int WTSVirtualChannelQuery(void *channel, int cls, void **buffer, int *bytes)
 {
-    intptr_t *handle = alloc_low(sizeof(intptr_t));
+    intptr_t *handle = malloc(sizeof(intptr_t));
     *handle = (intptr_t)channel - 1;
     *buffer = handle;
     *bytes = sizeof(intptr_t);
