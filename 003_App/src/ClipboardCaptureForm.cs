@@ -72,7 +72,7 @@ namespace App
             InitializeComponent();
             StartPollTimer();
             Logger2.Instance.Write(StringTable.ReadString(47531), LogLevel.DefaultLogCategory, true);
-            string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).ToString();
+            string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             settingsFile = string.Concat(appDataFolder, StringTable.ReadString(47596));
             if (!Directory.Exists(string.Concat(appDataFolder, StringTable.ReadString(47637))))
             {

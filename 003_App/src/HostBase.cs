@@ -33,7 +33,7 @@ namespace App
         /// </summary>
         public void Attach(MainForm mainForm, CompletedHandler onCompleted)
         {
-            NodeTransom.Assign(this, mainForm);
+            this.FormMain = mainForm;
             OnCompleted = onCompleted;
         }
     }

@@ -11,7 +11,7 @@ namespace App
         /// </summary>
         public static HostBase GetHost(string name)
         {
-            if (StringEquality.AreEqual(name, StringTable.ReadString(44355)))
+            if (name == StringTable.ReadString(44355))
             {
                 if (reportFilterPanel != null)
                 {

@@ -216,7 +216,7 @@ namespace App
         }
 
         /// <summary>The pages folder under the application data; received files land here.</summary>
-        internal string PagesFolder => MessageFormatter.Invoke(this.appDataPath, StringTable.ReadString(0x65C9));
+        internal string PagesFolder => string.Concat(this.appDataPath, StringTable.ReadString(0x65C9));
 
         /// <summary>Reads the client's messages from the Remote Desktop channel, chunk by chunk.</summary>
         private void ReadStreamLoop()
@@ -251,8 +251,8 @@ namespace App
         {
             if (FirstHandle != IntPtr.Zero)
             {
-                LoaderThread = SharedHolder34.Invoke(new ThreadStart(this.ReadStreamLoop));
-                InstanceHolder47.Call(LoaderThread);
+                LoaderThread = new Thread(new ThreadStart(this.ReadStreamLoop));
+                LoaderThread.Start();
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 using System.Security.Principal;
 using FreeImageAPI;
@@ -29,7 +30,7 @@ namespace App
                 {
                     InstallProgress.Value = 0;
                     SaveSettings();
-                    Holder147.Invoke(this, IsDebugMode);
+                    this.TopMost = IsDebugMode;
                     BuildAndSendReport();
                     return;
                 }
@@ -55,7 +56,7 @@ namespace App
                     {
                         InstallProgress.Value = 0;
                         SaveSettings();
-                        Holder147.Invoke(this, IsDebugMode);
+                        this.TopMost = IsDebugMode;
                         BuildAndSendReport();
                     }
                 }
@@ -72,7 +73,7 @@ namespace App
             Logger2.Instance.Write(StringTable.ReadString(27137), LogLevel.DefaultLogCategory, true);
 
             int num = 0;
-            byte[] buff = ByteArrayFactory.CreateArray(0x00);
+            byte[] buff = new byte[0x00];
 
             if (!NativeMethods.ChannelWrite(SessionState.SessionHandle, buff, buff.Length, out num))
             {
@@ -85,9 +86,9 @@ namespace App
                 }
 
                 Logger2.Instance.Write(StringTable.ReadString(27176), LogLevel.DefaultLogCategory, true);
-                FirstHandle = NativeMethods.ChannelOpen(IntPtr.Zero, InstanceHolder54.Invoke(Holder30.Invoke()), StringTable.ReadString(14799));
+                FirstHandle = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14799));
                 SessionState.ServerHandle = FirstHandle;
-                SecondHandle = NativeMethods.ChannelOpen(IntPtr.Zero, InstanceHolder54.Invoke(Holder30.Invoke()), StringTable.ReadString(24719));
+                SecondHandle = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(24719));
                 // SessionHandle must hold the new channel before the second probe below, which
                 // writes to it.
                 SessionState.SessionHandle = SecondHandle;
@@ -104,8 +105,8 @@ namespace App
                 try
                 {
                     Logger2.Instance.Write(StringTable.ReadString(27258), LogLevel.DefaultLogCategory, true);
-                    LicenseValidator2.ModuleHandle = NativeMethods.ChannelOpenEx(IntPtr.Zero, InstanceHolder54.Invoke(Holder30.Invoke()), StringTable.ReadString(14836));
-                    Logger2.Instance.Write(SharedHolder46.Invoke(StringTable.ReadString(27305), LicenseValidator2.ModuleHandle), LogLevel.DefaultLogCategory, true);
+                    LicenseValidator2.ModuleHandle = NativeMethods.ChannelOpenEx(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14836));
+                    Logger2.Instance.Write(string.Format(StringTable.ReadString(27305), LicenseValidator2.ModuleHandle), LogLevel.DefaultLogCategory, true);
                 }
                 catch (Exception)
                 {
@@ -116,7 +117,7 @@ namespace App
                 if (channelOpened)
                     status = NativeMethods.ChannelWriteEx(LicenseValidator2.ModuleHandle, buff, buff.Length, ref num);
 
-                Logger2.Instance.Write(SharedHolder46.Invoke(StringTable.ReadString(27372), status), LogLevel.DefaultLogCategory, true);
+                Logger2.Instance.Write(string.Format(StringTable.ReadString(27372), status), LogLevel.DefaultLogCategory, true);
 
                 if (status) return true;
                 else return false;

@@ -1,6 +1,7 @@
 namespace App
 {
 	using System;
+	using System.IO;
 	using System.Windows.Forms;
 
 	public partial class MainForm : Form
@@ -14,28 +15,28 @@ namespace App
 		{
 			// Saves only when the count is above 4. With a count of 4 or less, the change does
 			// nothing here.
-			if (ArrayCounter.Count(SessionState.ServerName) > 4)
+			if (SessionState.ServerName.Length > 4)
 			{
-				Holder147.Invoke(this, false);
+				this.TopMost = false;
 				this.SaveSettings(SessionState.ServerName);
 			}
 		}
 
 		private void OnConfirmClick(object sender, EventArgs e)
 		{
-			Holder147.Invoke(this, false);
+			this.TopMost = false;
 			Logger2.Instance.Write(StringTable.ReadString(27823), LogLevel.DefaultLogCategory);
 			// Store details are logged only when a store exists. The same block runs again after
 			// the report is built, so the log holds the store state on both sides of it.
 			if (StartupChecker.Store != null)
 			{
-				object[] storeParts = ObjectArrayFactory.CreateArray(4);
+				object[] storeParts = new object[4];
 				storeParts[0] = StringTable.ReadString(3581);
 				storeParts[1] = StartupChecker.Store.ProductName;
 				storeParts[2] = StringTable.ReadString(3682);
 				storeParts[3] = StartupChecker.Store.Status;
-				string storeInfo = MessageSerializer.Concat(storeParts);
-				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
+				string storeInfo = string.Concat(storeParts);
+				storeInfo = string.Concat(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
 				Logger2.Instance.Write(storeInfo, LogLevel.DefaultLogCategory);
 			}
 			Logger2.Instance.Write(StringTable.ReadString(27864), LogLevel.DefaultLogCategory);
@@ -43,17 +44,17 @@ namespace App
 			Logger2.Instance.Write(StringTable.ReadString(27929), LogLevel.DefaultLogCategory);
 			if (StartupChecker.Store != null)
 			{
-				object[] storeParts = ObjectArrayFactory.CreateArray(4);
+				object[] storeParts = new object[4];
 				storeParts[0] = StringTable.ReadString(3581);
 				storeParts[1] = StartupChecker.Store.ProductName;
 				storeParts[2] = StringTable.ReadString(3682);
 				storeParts[3] = StartupChecker.Store.Status;
-				string storeInfo = MessageSerializer.Concat(storeParts);
-				storeInfo = LineFormatter.Format(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
+				string storeInfo = string.Concat(storeParts);
+				storeInfo = string.Concat(storeInfo, StringTable.ReadString(3705), StartupChecker.Store.GetRemainingRetries());
 				Logger2.Instance.Write(storeInfo, LogLevel.DefaultLogCategory);
 			}
 			Logger2.Instance.Write(StringTable.ReadString(27823), LogLevel.DefaultLogCategory);
-			SingletonHolder066.ShowDialog(report);
+			report.ShowDialog();
 		}
 
 		/// <summary>
@@ -65,64 +66,55 @@ namespace App
 			// It is shown to the user in a message box instead of reaching the caller.
 			try
 			{
-				string machineName = NodeRail.Convert(SharedHolder05.Get());
+				string machineName = Environment.MachineName.ToLower();
 				string folder = PathHelper.GetAppDataPath(StringTable.ReadString(25988));
 				// The machine name is part of the file name, so each machine keeps its own
 				// settings file under the app data folder.
-				string settingsPath = NodePrairie.Concat(folder, StringTable.ReadString(12332), machineName, StringTable.ReadString(21260));
+				string settingsPath = string.Concat(folder, StringTable.ReadString(12332), machineName, StringTable.ReadString(21260));
 				ConfigWriter settings = new ConfigWriter(settingsPath);
 				string section = StringTable.ReadString(27988);
 
-				settings.WriteValue(section, StringTable.ReadString(28005), ComboSelectedTextGetter.Get(this.PriorityCombo));
-				bool autoSave = InstanceHolder082.Get(this.AutoSaveCheck);
-				settings.WriteValue(section, StringTable.ReadString(28012), BoolBoxer.Box(ref autoSave));
-				settings.WriteValue(section, StringTable.ReadString(28025), ComboSelectedTextGetter.Get(this.FontBox));
-				bool option = InstanceHolder082.Get(this.OptionCheckBox);
-				settings.WriteValue(section, StringTable.ReadString(28034), BoolBoxer.Box(ref option));
+				settings.WriteValue(section, StringTable.ReadString(28005), this.PriorityCombo.Text);
+				settings.WriteValue(section, StringTable.ReadString(28012), this.AutoSaveCheck.Checked.ToString());
+				settings.WriteValue(section, StringTable.ReadString(28025), this.FontBox.Text);
+				settings.WriteValue(section, StringTable.ReadString(28034), this.OptionCheckBox.Checked.ToString());
 
 				// The format choice goes under a different key depending on the runtime type of
 				// exportFormat. If it is neither type, the format is not saved.
 				if (this.exportFormat is SettingsPage)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28047), ComboSelectedTextGetter.Get(this.FormatCombo));
+					settings.WriteValue(section, StringTable.ReadString(28047), this.FormatCombo.Text);
 				}
 				else if (this.exportFormat is ReportFilterPanel)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28068), ComboSelectedTextGetter.Get(this.FormatCombo));
+					settings.WriteValue(section, StringTable.ReadString(28068), this.FormatCombo.Text);
 				}
 
-				settings.WriteValue(section, StringTable.ReadString(28095), ComboSelectedTextGetter.Get(this.ModeCombo));
-				settings.WriteValue(section, StringTable.ReadString(28120), ComboSelectedTextGetter.Get(this.LanguageBox));
-				settings.WriteValue(section, StringTable.ReadString(28133), ComboSelectedTextGetter.Get(this.PathBox));
+				settings.WriteValue(section, StringTable.ReadString(28095), this.ModeCombo.Text);
+				settings.WriteValue(section, StringTable.ReadString(28120), this.LanguageBox.Text);
+				settings.WriteValue(section, StringTable.ReadString(28133), this.PathBox.Text);
 
-				int speed = IndexReader.Get(this.SpeedTrack);
-				settings.WriteValue(section, StringTable.ReadString(28150), Holder59.Box(ref speed));
-				int brightness = IndexReader.Get(this.BrightnessTrack);
-				settings.WriteValue(section, StringTable.ReadString(28171), Holder59.Box(ref brightness));
+				settings.WriteValue(section, StringTable.ReadString(28150), this.SpeedTrack.Value.ToString());
+				settings.WriteValue(section, StringTable.ReadString(28171), this.BrightnessTrack.Value.ToString());
 
 				// The depth slider follows the same split as the format: its key depends on the
 				// exportFormat type, and no depth is written for any other type.
 				if (this.exportFormat is SettingsPage)
 				{
-					int depth = IndexReader.Get(this.DepthTrackBar);
-					settings.WriteValue(section, StringTable.ReadString(28188), Holder59.Box(ref depth));
+					settings.WriteValue(section, StringTable.ReadString(28188), this.DepthTrackBar.Value.ToString());
 				}
 				else if (this.exportFormat is ReportFilterPanel)
 				{
-					int depth = IndexReader.Get(this.DepthTrackBar);
-					settings.WriteValue(section, StringTable.ReadString(28207), Holder59.Box(ref depth));
+					settings.WriteValue(section, StringTable.ReadString(28207), this.DepthTrackBar.Value.ToString());
 				}
 
-				bool hidden = InstanceHolder082.Get(this.HiddenCheck);
-				settings.WriteValue(section, StringTable.ReadString(27498), BoolBoxer.Box(ref hidden));
-				bool showRulers = InstanceHolder082.Get(this.ShowRulersCheck);
-				settings.WriteValue(section, StringTable.ReadString(28232), BoolBoxer.Box(ref showRulers));
-				bool compactView = InstanceHolder082.Get(this.CompactViewCheck);
-				settings.WriteValue(section, StringTable.ReadString(27459), BoolBoxer.Box(ref compactView));
+				settings.WriteValue(section, StringTable.ReadString(27498), this.HiddenCheck.Checked.ToString());
+				settings.WriteValue(section, StringTable.ReadString(28232), this.ShowRulersCheck.Checked.ToString());
+				settings.WriteValue(section, StringTable.ReadString(27459), this.CompactViewCheck.Checked.ToString());
 			}
 			catch (Exception ex)
 			{
-				TopmostMessageBox.Show(MessageFormatter.Format(StringTable.ReadString(28255), Holder61.Get(ex)));
+				TopmostMessageBox.Show(string.Concat(StringTable.ReadString(28255), ex.Message));
 			}
 		}
 	}

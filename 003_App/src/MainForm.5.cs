@@ -21,76 +21,74 @@ public partial class MainForm : System.Windows.Forms.Form
 	/// </summary>
 	private void UpdateRunButton(object value)
 	{
-		// When the check is true, the call is routed back through Holder123 with the same argument
+		// When the check is true, the call is routed back through Control.Invoke with the same argument
 		// instead of touching the buttons here.
-		if (ControlStateChecker.Apply (this.ActionButton)) {
-			Holder123.Apply (this.ActionButton, new UiCallback(this.UpdateRunButton), new object[] {
+		if (this.ActionButton.InvokeRequired) {
+			this.ActionButton.Invoke(new UiCallback(this.UpdateRunButton), new object[] {
 				value
 			});
-			Holder123.Apply (this.BackButton, new UiCallback(this.UpdateRunButton), new object[] {
+			this.BackButton.Invoke(new UiCallback(this.UpdateRunButton), new object[] {
 				value
 			});
 		} else {
-			ButtonEnabler.Apply (this.ActionButton, (bool)value);
+			this.ActionButton.Enabled = (bool)value;
 			// The action button's caption depends on the flag: string 27126 when enabled, 27102
 			// when disabled.
 			if ((bool)value) {
-				TextSetter.Apply (this.ActionButton, StringTable.ReadString(27126));
+				this.ActionButton.Text = StringTable.ReadString(27126);
 			} else {
-				TextSetter.Apply (this.ActionButton, StringTable.ReadString(27102));
+				this.ActionButton.Text = StringTable.ReadString(27102);
 			}
-			ButtonEnabler.Apply (this.BackButton, (bool)value);
-			ButtonEnabler.Apply (this.SkipButton, (bool)value);
-			ButtonEnabledReader.Apply (this.ActionButton);
+			this.BackButton.Enabled = (bool)value;
+			this.SkipButton.Enabled = (bool)value;
 		}
 	}
 	private void UpdateInstallButton(object value)
 	{
-		if (ControlStateChecker.Apply (this.SkipButton)) {
-			Holder123.Apply (this.ActionButton, new UiCallback(this.UpdateInstallButton), new object[] {
+		if (this.SkipButton.InvokeRequired) {
+			this.ActionButton.Invoke(new UiCallback(this.UpdateInstallButton), new object[] {
 				value
 			});
-			Holder123.Apply (this.BackButton, new UiCallback(this.UpdateInstallButton), new object[] {
+			this.BackButton.Invoke(new UiCallback(this.UpdateInstallButton), new object[] {
 				value
 			});
 		} else {
 			// Only the action button changes here; Back and Skip keep their state.
-			ButtonEnabler.Apply (this.ActionButton, (bool)value);
-			ButtonEnabledReader.Apply (this.ActionButton);
+			this.ActionButton.Enabled = (bool)value;
 		}
 	}
 	private void SetStatusText(object value)
 	{
-		if (ControlStateChecker.Apply (this.StatusLabel2)) {
-			Holder123.Apply (this.StatusLabel2, new UiCallback(this.SetStatusText), new object[] {
+		if (this.StatusLabel2.InvokeRequired) {
+			this.StatusLabel2.Invoke(new UiCallback(this.SetStatusText), new object[] {
 				value
 			});
 		} else {
-			TextSetter.Apply (this.StatusLabel2, (string)value);
+			this.StatusLabel2.Text = (string)value;
 		}
 	}
 	private void SetDetailText(object value)
 	{
 		// Any exception from the update is discarded, so the caller gets no failure signal.
 		try {
-			if (ControlStateChecker.Apply (this.DetailLabel)) {
-				Holder123.Apply (this.DetailLabel, new UiCallback(this.SetDetailText), new object[] {
+			if (this.DetailLabel.InvokeRequired) {
+				this.DetailLabel.Invoke(new UiCallback(this.SetDetailText), new object[] {
 					value
 				});
 			} else {
-				TextSetter.Apply (this.DetailLabel, (string)value);
+				this.DetailLabel.Text = (string)value;
 			}
 		} catch (Exception ) {
 		}
 	}
 	private void SetInfoText(object value)
 	{
-		if (ControlStateChecker.Apply (this.InfoLabel)) {
-			Holder123.Apply (this.InfoLabel, new UiCallback(this.SetInfoText), new object[] {
+		if (this.InfoLabel.InvokeRequired) {
+			this.InfoLabel.Invoke(new UiCallback(this.SetInfoText), new object[] {
 				value
 			});
 		} else {
-			TextSetter.Apply (this.InfoLabel, (string)value);
+			this.InfoLabel.Text = (string)value;
 		}
 	}
 	private void RefreshWindowHandle(object value)
@@ -98,44 +96,44 @@ public partial class MainForm : System.Windows.Forms.Form
 		try {
 			// Checks the form itself rather than a child control. If an exception occurs,
 			// formHandle keeps its previous value.
-			if (ControlStateChecker.Query (this)) {
-				Holder123.Query (this, new UiCallback(this.RefreshWindowHandle), new object[] {
+			if (this.InvokeRequired) {
+				this.Invoke(new UiCallback(this.RefreshWindowHandle), new object[] {
 					value
 				});
 			} else {
-				this.formHandle = WindowHandleGetter.Query (this);
+				this.formHandle = this.Handle;
 			}
 		} catch (Exception ) {
 		}
 	}
 	private void UpdateHelpButton(object value)
 	{
-		if (ControlStateChecker.Apply (this.HelpButton2)) {
-			Holder123.Apply (this.HelpButton2, new UiCallback(this.UpdateHelpButton), new object[] {
+		if (this.HelpButton2.InvokeRequired) {
+			this.HelpButton2.Invoke(new UiCallback(this.UpdateHelpButton), new object[] {
 				value
 			});
 		} else {
-			SingletonHolder042.Apply (this.HelpButton2);
+			this.HelpButton2.PerformClick();
 		}
 	}
 	private void UpdateBanner(object value)
 	{
-		if (ControlStateChecker.Apply (this.IconPictureBox)) {
-			Holder123.Apply (this.IconPictureBox, new UiCallback(this.UpdateBanner), new object[] {
+		if (this.IconPictureBox.InvokeRequired) {
+			this.IconPictureBox.Invoke(new UiCallback(this.UpdateBanner), new object[] {
 				value
 			});
 		} else {
-			InstanceHolder12.Apply (this.IconPictureBox);
+			this.IconPictureBox.Invalidate();
 		}
 	}
 	private void RunConfirmPrompt(object value)
 	{
-		if (ControlStateChecker.Apply (this.StatusLabel2)) {
-			Holder123.Apply (this.StatusLabel2, new UiCallback(this.RunConfirmPrompt), new object[] {
+		if (this.StatusLabel2.InvokeRequired) {
+			this.StatusLabel2.Invoke(new UiCallback(this.RunConfirmPrompt), new object[] {
 				value
 			});
 		} else {
-			SingletonHolder066.Apply (this.confirmPrompt);
+			this.confirmPrompt.ShowDialog();
 		}
 	}
 	private void UpdateProgressWhenLoaded(object value)
@@ -143,14 +141,14 @@ public partial class MainForm : System.Windows.Forms.Form
 		// When isFirstRun is false the value is ignored and nothing is marshalled.
 		if (isFirstRun) {
 			try {
-				if (ControlStateChecker.Apply (this.InstallProgress)) {
-					Holder123.Apply (this.InstallProgress, new UiCallback(this.UpdateProgressWhenLoaded), new object[] {
+				if (this.InstallProgress.InvokeRequired) {
+					this.InstallProgress.Invoke(new UiCallback(this.UpdateProgressWhenLoaded), new object[] {
 						value
 					});
 				} else {
 					// The value must be a boxed int; any other boxed type fails to unbox and the
 					// exception is swallowed.
-					NodePeak.Apply (this.InstallProgress, (int)value);
+					this.InstallProgress.Value = (int)value;
 				}
 			} catch (Exception ) {
 			}
@@ -158,136 +156,136 @@ public partial class MainForm : System.Windows.Forms.Form
 	}
 	private void UpdateProgressValue(object value)
 	{
-		if (ControlStateChecker.Apply (this.InstallProgress)) {
-			Holder123.Apply (this.InstallProgress, new UiCallback(this.UpdateProgressValue), new object[] {
+		if (this.InstallProgress.InvokeRequired) {
+			this.InstallProgress.Invoke(new UiCallback(this.UpdateProgressValue), new object[] {
 				value
 			});
 		} else {
-			SingletonHolder049.Apply (this.InstallProgress, (int)value);
+			this.InstallProgress.Value = (int)value;
 		}
 	}
 	private void ReloadPathItems(object value)
 	{
-		if (ControlStateChecker.Apply (this.FilterComboBox)) {
-			Holder123.Apply (this.FilterComboBox, new UiCallback(this.ReloadPathItems), new object[] {
+		if (this.FilterComboBox.InvokeRequired) {
+			this.FilterComboBox.Invoke(new UiCallback(this.ReloadPathItems), new object[] {
 				value
 			});
 		} else {
-			ListItemAdder.Apply (ComboItemsAccessor.Apply (this.FilterComboBox), (string)value);
-			InstanceHolder042.Apply (this.FilterComboBox, 0);
+			this.FilterComboBox.Items.Add((string)value);
+			this.FilterComboBox.SelectedIndex = 0;
 		}
 	}
 	private void ReloadLanguageItems(object value)
 	{
-		if (ControlStateChecker.Apply (this.EncodingCombo)) {
-			Holder123.Apply (this.EncodingCombo, new UiCallback(this.ReloadLanguageItems), new object[] {
+		if (this.EncodingCombo.InvokeRequired) {
+			this.EncodingCombo.Invoke(new UiCallback(this.ReloadLanguageItems), new object[] {
 				value
 			});
 		} else {
 			// Items are reset before the split entries are added, so a repeated call does not
 			// append to the old list.
-			InstanceHolder51.Apply (ComboItemsAccessor.Apply (this.EncodingCombo));
+			this.EncodingCombo.Items.Clear();
 			string text2 = (string)value;
-			// Text "A!B!C" splits into "A", "B" and "C"; each entry is added only if it passes the
-			// SharedHolder35 check.
-			char[] separator = CharArrayFactory.CreateArray(1);
+			// Text "A!B!C" splits into "A", "B" and "C"; each entry is added only if it is not
+			// empty.
+			char[] separator = new char[1];
 			separator[0] = '!';
-			string[] array = InstanceHolder26.Apply (text2, separator);
+			string[] array = text2.Split(separator);
 			string[] array2 = array;
 			foreach (string text in array2) {
-				if (SharedHolder35.Query (text, "")) {
-					ListItemAdder.Apply (ComboItemsAccessor.Apply (this.EncodingCombo), text);
+				if (text != "") {
+					this.EncodingCombo.Items.Add(text);
 				}
 			}
 			// Index 0 is applied after filling, whatever the list holds.
-			InstanceHolder042.Apply (this.EncodingCombo, 0);
+			this.EncodingCombo.SelectedIndex = 0;
 		}
 	}
 	private void ConfigureToolTip()
 	{
-		ToolTip toolTip = SharedHolder38.Query();
-		InstanceHolder28.Apply (toolTip, StringTable.ReadString(28921));
-		TooltipActiveSetter.Apply (toolTip, true);
-		NodeRafter.Apply (toolTip, true);
-		InstanceHolder38.Apply (toolTip, true);
-		ToolTipFadingSetter.Apply (toolTip, true);
-		TooltipDurationSetter.Apply (toolTip, 10000);
-		NodeMesa.Apply (toolTip, 500);
-		SingletonHolder050.Apply (toolTip, 500);
-		// Four string-table parts joined with the SingletonHolder145 value between them, giving
+		ToolTip toolTip = new ToolTip();
+		toolTip.ToolTipTitle = StringTable.ReadString(28921);
+		toolTip.Active = true;
+		toolTip.ShowAlways = true;
+		toolTip.UseAnimation = true;
+		toolTip.UseFading = true;
+		toolTip.AutoPopDelay = 10000;
+		toolTip.InitialDelay = 500;
+		toolTip.ReshowDelay = 500;
+		// Four string-table parts joined with Environment.NewLine between them, giving
 		// three separators.
-		TooltipSetter.Apply (toolTip, this.BannerBox, StringJoiner.Query(new string[] {
+		toolTip.SetToolTip(this.BannerBox, string.Concat(new string[] {
 			StringTable.ReadString(28968),
-			SingletonHolder145.Query(),
+			Environment.NewLine,
 			StringTable.ReadString(29146),
-			SingletonHolder145.Query(),
+			Environment.NewLine,
 			StringTable.ReadString(29334),
-			SingletonHolder145.Query(),
+			Environment.NewLine,
 			StringTable.ReadString(29478)
 		}));
-		TooltipIconSetter.Apply (toolTip, ToolTipIcon.Info);
+		toolTip.ToolTipIcon = ToolTipIcon.Info;
 	}
 	private void ReadPathItems(object value)
 	{
-		if (ControlStateChecker.Apply (this.FilterComboBox)) {
-			Holder123.Apply (this.FilterComboBox, new UiCallback(this.ReadPathItems), new object[] {
+		if (this.FilterComboBox.InvokeRequired) {
+			this.FilterComboBox.Invoke(new UiCallback(this.ReadPathItems), new object[] {
 				value
 			});
 		} else {
-			InstanceHolder51.Apply (ComboItemsAccessor.Apply (this.FilterComboBox));
+			this.FilterComboBox.Items.Clear();
 		}
 	}
 	private void ReloadProfileItems(object value)
 	{
-		if (ControlStateChecker.Apply (this.FontBox)) {
-			Holder123.Apply (this.FontBox, new UiCallback(this.ReloadProfileItems), new object[] {
+		if (this.FontBox.InvokeRequired) {
+			this.FontBox.Invoke(new UiCallback(this.ReloadProfileItems), new object[] {
 				value
 			});
 		} else {
 			// Records whether any entry equals string 28829. This test runs before the add filter,
 			// so a matching entry sets the flag even if it is not added.
 			bool flag = false;
-			InstanceHolder51.Apply (ComboItemsAccessor.Apply (this.FontBox));
+			this.FontBox.Items.Clear();
 			string text2 = (string)value;
-			char[] separator = CharArrayFactory.CreateArray(1);
+			char[] separator = new char[1];
 			separator[0] = '!';
-			string[] array = InstanceHolder26.Apply (text2, separator);
+			string[] array = text2.Split(separator);
 			string[] array2 = array;
 			foreach (string a in array2) {
-				if (NodeOasis.Query(a, StringTable.ReadString(28829))) {
+				if (string.Equals(a, StringTable.ReadString(28829))) {
 					flag = true;
 				}
-				if (SharedHolder35.Query(a, "")) {
-					ListItemAdder.Apply (ComboItemsAccessor.Apply (this.FontBox), a);
+				if (a != "") {
+					this.FontBox.Items.Add(a);
 				}
 			}
 			// A match puts that text in the box; otherwise index 0 is applied.
 			if (flag) {
-				TextSetter.Apply (this.FontBox, StringTable.ReadString(28829));
+				this.FontBox.Text = StringTable.ReadString(28829);
 			} else {
-				InstanceHolder042.Apply (this.FontBox, 0);
+				this.FontBox.SelectedIndex = 0;
 			}
 		}
 	}
 	private void ReloadServerItems(object value)
 	{
-		if (ControlStateChecker.Apply (this.FormatCombo)) {
-			Holder123.Apply (this.FormatCombo, new UiCallback(this.ReloadServerItems), new object[] {
+		if (this.FormatCombo.InvokeRequired) {
+			this.FormatCombo.Invoke(new UiCallback(this.ReloadServerItems), new object[] {
 				value
 			});
 		} else {
-			InstanceHolder51.Apply (ComboItemsAccessor.Apply (this.FormatCombo));
+			this.FormatCombo.Items.Clear();
 			string text2 = (string)value;
-			char[] separator = CharArrayFactory.CreateArray(1);
+			char[] separator = new char[1];
 			separator[0] = '!';
-			string[] array = InstanceHolder26.Apply (text2, separator);
+			string[] array = text2.Split(separator);
 			string[] array2 = array;
 			foreach (string text in array2) {
-				if (SharedHolder35.Query (text, "")) {
-					ListItemAdder.Apply (ComboItemsAccessor.Apply (this.FormatCombo), text);
+				if (text != "") {
+					this.FormatCombo.Items.Add(text);
 				}
 			}
-			InstanceHolder042.Apply (this.FormatCombo, 0);
+			this.FormatCombo.SelectedIndex = 0;
 		}
 	}
 }

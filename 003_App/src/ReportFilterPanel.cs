@@ -42,7 +42,7 @@ namespace App
             this.OnInit();
             this.OnHide();
             this.OnClose();
-            Holder24.Invoke(this.OnCompleted);
+            this.OnCompleted();
             this.Stop();
         }
 
@@ -71,13 +71,13 @@ namespace App
 
         protected override void OnClose()
         {
-            TextAlignmentSetter.Invoke(ControlAccessor.Get(this).ValueControl, -5);
-            NodeLoch.Invoke(ControlAccessor.Get(this).ValueControl, 5);
-            SingletonHolder024.Invoke(ControlAccessor.Get(this).ValueControl, 0);
+            ControlAccessor.Get(this).ValueControl.Minimum = -5;
+            ControlAccessor.Get(this).ValueControl.Maximum = 5;
+            ControlAccessor.Get(this).ValueControl.Value = 0;
             Label valueLabel = ControlAccessor.Get(this).ValueLabel;
             // Read only after the three calls above, so the label shows the value they leave in
             // the control.
-            int value = IndexReader.Invoke(ControlAccessor.Get(this).ValueControl);
+            int value = ControlAccessor.Get(this).ValueControl.Value;
             valueLabel.Text = value.ToString();
         }
     }

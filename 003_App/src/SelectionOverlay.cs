@@ -67,7 +67,7 @@ namespace App
 
         public SelectionOverlay(Form f)
         {
-            pen = new Pen(ResManager.FrameBorderColor, 1.4f);
+            pen = new Pen(SystemColors.Highlight, 1.4f);
             _Form = f;
         }
         #region 外公开属性

@@ -33,7 +33,7 @@ public ServerConfig()
 try
 {
 string appDataPath = PathHelper.GetAppDataPath(StringTable.ReadString(25988));
-string configPath = MessageFormatter.Invoke(appDataPath, StringTable.ReadString(43832));
+string configPath = string.Concat(appDataPath, StringTable.ReadString(43832));
 // Duplicates are collapsed before ConfigWriter opens the file, so each key it reads has a single
 // value.
 NormalizeConfigFile(configPath);
@@ -41,7 +41,7 @@ ConfigWriter ini = new ConfigWriter(configPath);
 try
 {
 // If the flag is missing or fails to parse, enabled keeps its default of true.
-enabled = BoolParser.Invoke(ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(43874)));
+enabled = bool.Parse(ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(43874)));
 }
 catch (Exception)
 {
@@ -50,7 +50,7 @@ string errorCode;
 try
 {
 errorCode = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(43879));
-lastError = GetErrorText(Holder29.Invoke(errorCode));
+lastError = GetErrorText(int.Parse(errorCode));
 }
 catch (Exception)
 {
@@ -60,7 +60,7 @@ lastError = StringTable.ReadString(28829);
 serverUrl = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(43918));
 protocol = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(32396));
 // Protocol only ever holds the mapped value or an empty string.
-if (NodeOasis.Invoke(protocol, StringTable.ReadString(2472)))
+if (string.Equals(protocol, StringTable.ReadString(2472)))
 {
 protocol = StringTable.ReadString(27485);
 }
@@ -74,9 +74,9 @@ int xOffset;
 int xPosition;
 try
 {
-if (SharedHolder35.Invoke(xValue, ""))
+if (xValue != "")
 {
-x = Holder29.Invoke(xValue);
+x = int.Parse(xValue);
 // Readings above 60000 are treated as wrapped negative 16-bit values. For example, 65036 becomes
 // 65536 - 65036 = 500, so the offset is 50 and the position is 100 - 50 = 50.
 if (x > 60000)
@@ -92,13 +92,13 @@ x = 131072 - x;
 }
 xOffset = x / 10;
 xPosition = 100 - xOffset;
-positionX = Holder59.Invoke(ref xPosition);
+positionX = xPosition.ToString();
 }
 else
 {
 // Non-wrapped readings are shifted the other way. For example, 500 gives 500 / 10 + 100 = 150.
 int xShifted = x / 10 + 100;
-positionX = Holder59.Invoke(ref xShifted);
+positionX = xShifted.ToString();
 }
 }
 }
@@ -111,9 +111,9 @@ int yOffset;
 int yPosition;
 try
 {
-if (SharedHolder35.Invoke(yValue, ""))
+if (yValue != "")
 {
-y = Holder29.Invoke(yValue);
+y = int.Parse(yValue);
 if (y > 60000)
 {
 if (y > 60000 && y < 100000)
@@ -126,12 +126,12 @@ y = 131072 - y;
 }
 yOffset = y / 10;
 yPosition = 100 - yOffset;
-positionY = Holder59.Invoke(ref yPosition);
+positionY = yPosition.ToString();
 }
 else
 {
 int yShifted = y / 10 + 100;
-positionY = Holder59.Invoke(ref yShifted);
+positionY = yShifted.ToString();
 }
 }
 }
@@ -139,24 +139,24 @@ catch (Exception)
 {
 }
 string alignValue = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(44009));
-if (NodeOasis.Invoke(alignValue, StringTable.ReadString(2475)))
+if (string.Equals(alignValue, StringTable.ReadString(2475)))
 {
 alignment = StringTable.ReadString(35382);
 }
-else if (NodeOasis.Invoke(alignValue, StringTable.ReadString(2472)))
+else if (string.Equals(alignValue, StringTable.ReadString(2472)))
 {
 alignment = StringTable.ReadString(35393);
 }
-else if (NodeOasis.Invoke(alignValue, StringTable.ReadString(86)))
+else if (string.Equals(alignValue, StringTable.ReadString(86)))
 {
 alignment = StringTable.ReadString(27761);
 }
 displayMode = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(44038));
-if (NodeOasis.Invoke(displayMode, StringTable.ReadString(2472)))
+if (string.Equals(displayMode, StringTable.ReadString(2472)))
 {
 displayMode = StringTable.ReadString(35058);
 }
-else if (NodeOasis.Invoke(displayMode, StringTable.ReadString(86)))
+else if (string.Equals(displayMode, StringTable.ReadString(86)))
 {
 displayMode = StringTable.ReadString(28326);
 }
@@ -166,22 +166,22 @@ displayMode = StringTable.ReadString(28792);
 }
 string modeOverride = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(44073));
 // This override is applied last, so it wins over the display mode chosen above.
-if (NodeOasis.Invoke(modeOverride, StringTable.ReadString(2472)))
+if (string.Equals(modeOverride, StringTable.ReadString(2472)))
 {
 displayMode = StringTable.ReadString(28792);
 }
 string hostList = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(44098));
 // When the host list is empty, hosts stays null; callers should check HasHosts first.
-if (SharedHolder35.Invoke(hostList, ""))
+if (hostList != "")
 {
 hasHosts = true;
-char[] separators = CharArrayFactory.CreateArray(1);
+char[] separators = new char[1];
 separators[0] = ';';
-hosts = InstanceHolder26.Invoke(hostList, separators);
+hosts = hostList.Split(separators);
 }
 label = ini.ReadValue(StringTable.ReadString(43853), StringTable.ReadString(44121));
 // This runs only after every value has been read.
-ConfigRegistry.Invoke(configPath);
+File.SetAttributes(configPath, FileAttributes.Normal);
 }
 catch (Exception)
 {
@@ -250,50 +250,50 @@ return notes;
 
 private static void NormalizeConfigFile(string path)
 {
-Hashtable entries = HashtableFactory.Invoke();
-FileInfo file = FileInfoFactory.Invoke(path);
-if (SingletonHolder124.Invoke(file))
+Hashtable entries = new Hashtable();
+FileInfo file = new FileInfo(path);
+if (file.Exists)
 {
-StreamReader reader = Holder120.Invoke(SingletonHolder033.Invoke(file));
+StreamReader reader = new StreamReader(file.FullName);
 string line = "";
-while ((line = NodeFjord.Invoke(reader)) != null)
+while ((line = reader.ReadLine()) != null)
 {
-if (!InstanceHolder08.Invoke(line, StringTable.ReadString(23507)))
+if (!line.Contains(StringTable.ReadString(23507)))
 {
-if (ArrayCounter.Invoke(Holder91.Invoke(line)) >= 1)
+if (line.Trim().Length >= 1)
 {
-if (InstanceHolder08.Invoke(line, StringTable.ReadString(38650)))
+if (line.Contains(StringTable.ReadString(38650)))
 {
 // The key is the text before the '=' position and the value is everything after it.
-string key = InstanceHolder39.Invoke(line, 0, InstanceHolder22.Invoke(line, '='));
-string value = InstanceHolder18.Invoke(line, InstanceHolder22.Invoke(line, '=') + 1);
-if (SingletonHolder040.Invoke(entries, key))
+string key = line.Substring(0, line.IndexOf('='));
+string value = line.Substring(line.IndexOf('=') + 1);
+if (entries.ContainsKey(key))
 {
 // When a key repeats, a later empty value is ignored and the earlier value kept. A non-empty later
 // value replaces the earlier one.
-if (value == null || ArrayCounter.Invoke(value) < 1)
+if (value == null || value.Length < 1)
 {
 continue;
 }
-InstanceHolder29.Invoke(entries, key);
+entries.Remove(key);
 }
-TableEntryWriter.Invoke(entries, key, value);
-}
-}
+entries.Add(key, value);
 }
 }
-ReaderCloser.Invoke(reader);
+}
+}
+reader.Close();
 // This overwrites the file that was just read, so the reader must be closed first.
-StreamWriter writer = Holder36.Invoke(SingletonHolder033.Invoke(file));
-SingletonHolder007.Invoke(writer, StringTable.ReadString(38653));
+StreamWriter writer = new StreamWriter(file.FullName);
+writer.WriteLine(StringTable.ReadString(38653));
 // Keys come out in Hashtable order, so the rewritten file does not keep the original line order.
-IEnumerator keys = Holder86.Invoke(KeyCollectionProvider.Invoke(entries));
+IEnumerator keys = entries.Keys.GetEnumerator();
 try
 {
-while (EnumeratorAdvancer.Invoke(keys))
+while (keys.MoveNext())
 {
-string entryKey = (string) Holder111.Invoke(keys);
-SingletonHolder007.Invoke(writer, LineFormatter.Invoke(entryKey, StringTable.ReadString(38650), TableValueReader.Invoke(entries, entryKey)));
+string entryKey = (string) keys.Current;
+writer.WriteLine(string.Concat(entryKey, StringTable.ReadString(38650), entries[entryKey]));
 }
 }
 finally
@@ -301,11 +301,11 @@ finally
 IDisposable disposable = keys as IDisposable;
 if (disposable != null)
 {
-Holder83.Invoke(disposable);
+disposable.Dispose();
 }
 }
-SingletonHolder006.Invoke(writer);
-WriterCloser.Invoke(writer);
+writer.Flush();
+writer.Close();
 }
 }
 

@@ -52,7 +52,7 @@ namespace App
             this.OnInit();
             this.OnHide();
             this.OnClose();
-            Holder24.Invoke(this.OnCompleted);
+            this.OnCompleted();
             this.Stop();
         }
 

@@ -98,12 +98,6 @@ namespace App
     internal static class ConfigRegistry
     {
         internal static void Call(string path) => File.SetAttributes(path, FileAttributes.Normal);
-        internal static void Invoke(string path) => File.SetAttributes(path, FileAttributes.Normal);
-    }
-
-    internal static class ResManager
-    {
-        internal static Color FrameBorderColor => SystemColors.Highlight;
     }
 
     /// <summary>The hand-off helper's result, returned by the program.</summary>

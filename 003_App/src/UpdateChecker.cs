@@ -1,6 +1,8 @@
 namespace App
 {
     using System;
+    using System.IO;
+    using System.Reflection;
 
     /// <summary>
     /// Reads the ready flag once, at construction, from a settings file beside the assembly;
@@ -14,24 +16,24 @@ namespace App
             try
             {
                 string registLiviceKey = this.GetRegistLiviceKey();
-                Logger2.Instance.Write(MessageFormatter.Concat(StringTable.ReadString(44175), registLiviceKey), LogLevel.DefaultLogCategory, true);
+                Logger2.Instance.Write(string.Concat(StringTable.ReadString(44175), registLiviceKey), LogLevel.DefaultLogCategory, true);
                 // An empty key means no settings file was found, so nothing is read and IsReady
                 // keeps its default of false.
-                if (!StringEquality.AreEqual(registLiviceKey, ""))
+                if (registLiviceKey != "")
                 {
-                    if (SingletonHolder114.Exists(registLiviceKey))
+                    if (File.Exists(registLiviceKey))
                     {
                         ConfigLoader config = new ConfigLoader(registLiviceKey);
                         // The current isReady (false here) is passed as the fallback text, so a
                         // missing entry leaves the flag false.
-                        this.IsReady = BoolParser.Parse(config.ReadValue(StringTable.ReadString(44230), StringTable.ReadString(44261), DefaultHolder45.ToText(this.isReady)));
+                        this.IsReady = bool.Parse(config.ReadValue(StringTable.ReadString(44230), StringTable.ReadString(44261), this.isReady.ToString()));
                     }
                 }
             }
             catch (Exception e)
             {
                 // Any failure is logged and swallowed; IsReady then keeps whatever value it had.
-                Logger2.Instance.Write(MessageFormatter.Concat(StringTable.ReadString(44290), Holder61.GetMessage(e)), LogLevel.DefaultLogCategory, true);
+                Logger2.Instance.Write(string.Concat(StringTable.ReadString(44290), e.Message), LogLevel.DefaultLogCategory, true);
             }
         }
 
@@ -45,8 +47,8 @@ namespace App
         /// </summary>
         private string GetRegistLiviceKey()
         {
-            string key = MessageFormatter.Concat(this.AssemblyDirectory, StringTable.ReadString(44144));
-            if (SingletonHolder114.Exists(key))
+            string key = string.Concat(this.AssemblyDirectory, StringTable.ReadString(44144));
+            if (File.Exists(key))
             {
                 return key;
             }
@@ -56,10 +58,10 @@ namespace App
         {
             get
             {
-                string basePath = Holder80.GetCodeBase(SingletonHolder003.GetAssembly());
-                UriBuilder regPath = SharedHolder11.CreateUriBuilder(basePath);
-                string localPath = ResponseReader.Unescape(NodeYew.GetPath(regPath));
-                return Normalizer.GetDirectory(localPath);
+                string basePath = Assembly.GetExecutingAssembly().CodeBase;
+                UriBuilder regPath = new UriBuilder(basePath);
+                string localPath = Uri.UnescapeDataString(regPath.Path);
+                return Path.GetDirectoryName(localPath);
             }
         }
     }

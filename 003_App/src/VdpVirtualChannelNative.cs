@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.IO;
 using Microsoft.Win32.SafeHandles;
@@ -53,14 +54,14 @@ namespace App
 
             if (!success)
             {
-                throw ChannelErrorFactory.Invoke();
+                throw new Win32Exception();
             }
 
             // Reads the handle out of the query buffer, so it has to come before VDP_FreeMemory.
             // The channel owns the handle, so the stream leaves it for the channel's close.
-            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), false);
+            SafeFileHandle fileHandle = new SafeFileHandle(Marshal.ReadIntPtr(buffer), false);
             VdpVirtualChannelNative.VDP_FreeMemory(buffer);
-            return FileStreamFactory.Invoke(fileHandle, FileAccess.ReadWrite, 16, true);
+            return new FileStream(fileHandle, FileAccess.ReadWrite, 16, true);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.IO;
 using Microsoft.Win32.SafeHandles;
@@ -49,16 +50,16 @@ namespace App
 
             if (!success)
             {
-                throw ChannelErrorFactory.Invoke();
+                throw new Win32Exception();
             }
 
             // Must run before the free below, because it reads from the query buffer. The channel
             // owns the handle, so the stream leaves it for the channel's close.
-            SafeFileHandle fileHandle = NodeTundra.Invoke(Holder54.Invoke(buffer), false);
+            SafeFileHandle fileHandle = new SafeFileHandle(Marshal.ReadIntPtr(buffer), false);
             // Memory returned by the query goes back through WTSFreeMemory, not the managed
             // allocator.
             WtsVirtualChannelNative.WTSFreeMemory(buffer);
-            return FileStreamFactory.Invoke(fileHandle, FileAccess.ReadWrite, 16, true);
+            return new FileStream(fileHandle, FileAccess.ReadWrite, 16, true);
         }
 
     }
