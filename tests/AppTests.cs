@@ -30,8 +30,8 @@ namespace Tests
             Environment.SetEnvironmentVariable("12319", null);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             // The options the windows share, which the settings file and Options set.
-            MainForm.AllowPrinting = false;
-            MainForm.UpdateUrl = "";
+            MainForm.ExitAfterFiling = false;
+            MainForm.FileNameFormat = "";
             Directory.Delete(root, true);
         }
 
@@ -90,26 +90,26 @@ namespace Tests
             {
                 var form = new MainForm();
                 form.Show();
-                SessionState.ServerName = bad;
-                form.SaveSettings(bad);
+                SessionState.ReceivedFile = bad;
+                form.ProcessReceivedFile(bad);
                 File.Open(bad, FileMode.Open).Dispose();
                 // Connected, and set to end after filing: the move into a missing folder fails.
-                MainForm.AllowPrinting = true;
+                MainForm.ExitAfterFiling = true;
                 SessionState.IsConnected = true;
                 try
                 {
                     ChannelTests.Get<ComboBox>(form, "PathBox").Text = Path.Combine(root, "missing", "x");
-                    form.SaveSettings(bad);
+                    form.ProcessReceivedFile(bad);
                 }
                 finally { SessionState.IsConnected = false; }
-                Assert.True(MainForm.AllowPrinting);
-                before = ChannelTests.Get<Label>(form, "StatusLabel2").Text;
-                var prompt = new Thread(() => typeof(MainForm).GetMethod("RunConfirmPrompt", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { "x" }));
+                Assert.True(MainForm.ExitAfterFiling);
+                before = ChannelTests.Get<Label>(form, "StatusLabel").Text;
+                var prompt = new Thread(() => typeof(MainForm).GetMethod("ShowStatusPanel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { "x" }));
                 prompt.Start();
                 while (prompt.IsAlive) { Application.DoEvents(); Thread.Sleep(20); }
-                status = ChannelTests.Get<Label>(form, "StatusLabel2").Text;
+                status = ChannelTests.Get<Label>(form, "StatusLabel").Text;
                 form.Close();
-                SessionState.ServerName = "";
+                SessionState.ReceivedFile = "";
             });
             Assert.Equal(before, status);
             Assert.Equal(new[] { "31346", "31572", "" }, dialogs.Select(d => d.Substring(0, d.IndexOf(':'))));

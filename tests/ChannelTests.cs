@@ -90,7 +90,7 @@ namespace Tests
             form = new MainForm();
             form.Show();
             Combo("PathBox").Text = Path.Combine(root, "out");
-            Until(() => Combo("EncodingCombo").Items.Contains("Flatbed") && Combo("FontBox").Items.Count > 0, "the lists");
+            Until(() => Combo("ScannerCombo").Items.Contains("Flatbed") && Combo("PageSizeCombo").Items.Count > 0, "the lists");
         }
 
         [Fact]
@@ -101,21 +101,21 @@ namespace Tests
             var dialogs = AppTests.AnswerDialogs(() =>
             {
                 Open();
-                Combo("LanguageBox").Text = "tif";
-                Combo("PriorityCombo").Text = "Feeder";
-                var progress = Get<ProgressBar>(form, "InstallProgress");
+                Combo("FormatCombo").Text = "tif";
+                Combo("SourceCombo").Text = "Feeder";
+                var progress = Get<ProgressBar>(form, "ScanProgress");
                 var seen = new System.Collections.Generic.HashSet<int>();
-                Get<Button>(form, "ActionButton").PerformClick();
+                Get<Button>(form, "ScanButton").PerformClick();
                 // The window saves the file as <folder><separator><date part><extension>: with the
                 // StringTable stand-in the separator is "12332" and the date pattern matches none.
                 // (A PDF is previewed only where the hidden ".pdf" is a real text.)
                 string saved = Path.Combine(root, "out") + "12332.tif";
                 Until(() => { seen.Add(progress.Value); return File.Exists(saved) && Status.StartsWith("scanned"); }, "the saved file");
                 Assert.Contains(100, seen);
-                try { Until(() => Get<PictureBox>(form, "IconPictureBox").Image != null, "the preview", 5); } catch (Exception) { }
+                try { Until(() => Get<PictureBox>(form, "PreviewBox").Image != null, "the preview", 5); } catch (Exception) { }
             });
             Assert.True(dialogs.Count == 0, string.Join("|", dialogs));
-            Assert.NotNull(Get<PictureBox>(form, "IconPictureBox").Image);
+            Assert.NotNull(Get<PictureBox>(form, "PreviewBox").Image);
             using (Image saved = Image.FromFile(Path.Combine(root, "out") + "12332.tif"))
                 Assert.Equal(2, saved.GetFrameCount(FrameDimension.Page));
             string options = File.ReadAllText(Path.Combine(Profile, "ScanOptions.ini"));
@@ -124,12 +124,12 @@ namespace Tests
             Assert.Contains("adf=Feeder", options);
         }
     
-        Button Action => Get<Button>(form, "ActionButton");
-        string Status => Get<Label>(form, "StatusLabel2").Text;
+        Button Action => Get<Button>(form, "ScanButton");
+        string Status => Get<Label>(form, "StatusLabel").Text;
 
         void Mouse(string what, int x, int y)
         {
-            var box = Get<PictureBox>(form, "IconPictureBox");
+            var box = Get<PictureBox>(form, "PreviewBox");
             typeof(Control).GetMethod("OnMouse" + what, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
             Application.DoEvents();
         }
@@ -147,7 +147,7 @@ namespace Tests
                 Mouse("Move", 250, 250);
                 Mouse("Move", 30, 60);
                 Mouse("Up", 30, 60);
-                Until(() => Get<SelectionOverlay>(form, "formWatcher").SelectionBounds.Width > 0, "the selection");
+                Until(() => Get<SelectionOverlay>(form, "selectionOverlay").SelectionBounds.Width > 0, "the selection");
                 Action.PerformClick();
                 Until(() => Status.StartsWith("scanned"), "the scan", 60, () => Status + "|" + Action.Text);
             });
@@ -164,7 +164,7 @@ namespace Tests
             AppTests.AnswerDialogs(() =>
             {
                 Open();
-                Combo("PriorityCombo").Text = "Feeder";
+                Combo("SourceCombo").Text = "Feeder";
                 Action.PerformClick();
                 // While the client scans, the button's caption is the cancel text.
                 Until(() => Action.Text == "27102" && Action.Enabled, "the scan to start");
@@ -207,7 +207,7 @@ namespace Tests
             writer.Write(new byte[10]);
             stream.Position = 0;
             var got = new System.Collections.Generic.List<string>();
-            ErrorMessageShower.Receive(new BinaryReader(stream), folder, r => got.Add("response " + r), v => got.Add("log " + v), f => got.Add("file " + f));
+            SessionChannel.Receive(new BinaryReader(stream), folder, r => got.Add("response " + r), v => got.Add("log " + v), f => got.Add("file " + f));
             Assert.Equal(new[] { "response status\tone", "log two" }, got);
             Assert.Empty(Directory.GetFiles(folder));
             Directory.Delete(folder);
@@ -223,8 +223,8 @@ namespace Tests
                 MethodInfo process = typeof(MainForm).GetMethod("ProcessResponse", BindingFlags.NonPublic | BindingFlags.Instance);
                 foreach (string message in new[] { "bogus\tx", "progress\tmany", "status" })
                     process.Invoke(form, new object[] { message });
-                Assert.Equal(0, ChannelTests.Get<ProgressBar>(form, "InstallProgress").Value);
-                Assert.Equal("", ChannelTests.Get<Label>(form, "StatusLabel2").Text);
+                Assert.Equal(0, ChannelTests.Get<ProgressBar>(form, "ScanProgress").Value);
+                Assert.Equal("", ChannelTests.Get<Label>(form, "StatusLabel").Text);
                 form.Close();
             });
         }

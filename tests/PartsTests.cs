@@ -41,17 +41,17 @@ namespace Tests
             Assert.IsType<ReportFilterPanel>(panel);
             MainForm form = Window();
             bool completed = false;
-            form.FilterCheckBox.Checked = true;
+            form.ScannerDialogCheck.Checked = true;
             panel.Attach(form, () => completed = true);
             panel.Start();
             Assert.True(completed);
-            Assert.Equal(4, form.SecondComboBox.Items.Count);
-            Assert.Equal("44385", form.SecondComboBox.Text);
-            Assert.Equal(new[] { -5, 5, 0 }, new[] { form.ValueControl.Minimum, form.ValueControl.Maximum, form.ValueControl.Value });
-            Assert.False(form.OptionControl1.Enabled || form.SecondComboBox.Enabled || form.ValueControl.Enabled || form.ThirdComboBox.Enabled);
-            form.FilterCheckBox.Checked = false;
+            Assert.Equal(4, form.ResolutionCombo.Items.Count);
+            Assert.Equal("44385", form.ResolutionCombo.Text);
+            Assert.Equal(new[] { -5, 5, 0 }, new[] { form.ThresholdTrack.Minimum, form.ThresholdTrack.Maximum, form.ThresholdTrack.Value });
+            Assert.False(form.SourceCombo.Enabled || form.ResolutionCombo.Enabled || form.ThresholdTrack.Enabled || form.PageSizeCombo.Enabled);
+            form.ScannerDialogCheck.Checked = false;
             panel.Stop();
-            Assert.True(form.OptionControl1.Enabled && form.ThirdComboBox.Enabled);
+            Assert.True(form.SourceCombo.Enabled && form.PageSizeCombo.Enabled);
             form.Close();
         }
 

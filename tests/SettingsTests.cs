@@ -28,31 +28,31 @@ namespace Tests
         public void SavedSettingsComeBackInTheNextWindow()
         {
             MainForm form = Window();
-            Get<ComboBox>(form, "FormatCombo").Text = "300";
-            Get<ComboBox>(form, "ModeCombo").Text = "Mono";
+            Get<ComboBox>(form, "ResolutionCombo").Text = "300";
+            Get<ComboBox>(form, "ColorCombo").Text = "Mono";
             Get<ComboBox>(form, "PathBox").Text = "/scans";
-            Get<TrackBar>(form, "SpeedTrack").Value = 120;
-            Get<TrackBar>(form, "DepthTrackBar").Value = 200;
+            Get<TrackBar>(form, "ContrastTrack").Value = 120;
+            Get<TrackBar>(form, "ThresholdTrack").Value = 200;
             Get<CheckBox>(form, "AutoSaveCheck").Checked = true;
-            Get<Button>(form, "StartButton").PerformClick();
+            Get<Button>(form, "SaveSettingsButton").PerformClick();
             form.Close();
-            // The engine page (SettingsPage) keeps the format and depth under its own keys.
+            // The engine page (SettingsPage) keeps the resolution and threshold under its own keys.
             Assert.Equal(new[] { "300", "200", "", "" }, new[] { "28047", "28188", "28068", "28207" }.Select(Setting));
             MainForm next = Window();
-            Assert.Equal(new[] { "300", "Mono", "/scans" }, new[] { "FormatCombo", "ModeCombo", "PathBox" }.Select(n => Get<ComboBox>(next, n).Text));
-            Assert.Equal(120, Get<TrackBar>(next, "SpeedTrack").Value);
+            Assert.Equal(new[] { "300", "Mono", "/scans" }, new[] { "ResolutionCombo", "ColorCombo", "PathBox" }.Select(n => Get<ComboBox>(next, n).Text));
+            Assert.Equal(120, Get<TrackBar>(next, "ContrastTrack").Value);
             Assert.True(Get<CheckBox>(next, "AutoSaveCheck").Checked);
-            Assert.Equal(new[] { "20", "0", "200" }, new[] { "TimeLabel", "DepthLabel", "ThreadLabel" }.Select(n => Get<Label>(next, n).Text));
+            Assert.Equal(new[] { "20", "0", "200" }, new[] { "ContrastLabel", "BrightnessLabel", "ThresholdLabel" }.Select(n => Get<Label>(next, n).Text));
             next.Close();
         }
 
         [Fact]
-        public void TheReportPanelKeepsFormatAndDepthUnderItsKeys()
+        public void TheReportPanelKeepsResolutionAndThresholdUnderItsKeys()
         {
             MainForm form = Window();
-            typeof(MainForm).GetField("exportFormat", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ReportFilterPanel());
-            Get<ComboBox>(form, "FormatCombo").Text = "x";
-            Get<TrackBar>(form, "DepthTrackBar").Value = 3;
+            typeof(MainForm).GetField("optionPanel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ReportFilterPanel());
+            Get<ComboBox>(form, "ResolutionCombo").Text = "x";
+            Get<TrackBar>(form, "ThresholdTrack").Value = 3;
             form.SaveSettings();
             form.Close();
             Assert.Equal(new[] { "", "", "x", "3" }, new[] { "28047", "28188", "28068", "28207" }.Select(Setting));
@@ -64,18 +64,18 @@ namespace Tests
             File.WriteAllText(SettingsFile, "[27988]\n28012=yes\n27498=True\n28150=abc\n28171=150\n28493=True\n");
             MainForm form = Window();
             Assert.False(Get<CheckBox>(form, "AutoSaveCheck").Checked);
-            Assert.True(Get<CheckBox>(form, "HiddenCheck").Checked);
-            Assert.Equal(100, Get<TrackBar>(form, "SpeedTrack").Value);
+            Assert.True(Get<CheckBox>(form, "ScannerDialogCheck").Checked);
+            Assert.Equal(100, Get<TrackBar>(form, "ContrastTrack").Value);
             Assert.Equal(150, Get<TrackBar>(form, "BrightnessTrack").Value);
-            Assert.True(MainForm.AllowPrinting);
+            Assert.True(MainForm.ExitAfterFiling);
             form.Close();
 
             File.WriteAllText(SettingsFile, "[27988]\n28095=Mono\n28150=500\n");
             var dialogs = new System.Collections.Generic.List<string>();
             form = Window(dialogs);
             Assert.Equal(new[] { "28753: 28650" }, dialogs);
-            Assert.Equal("27761", Get<ComboBox>(form, "ModeCombo").Text);
-            Assert.True(Get<CheckBox>(form, "OptionCheckBox").Checked);
+            Assert.Equal("27761", Get<ComboBox>(form, "ColorCombo").Text);
+            Assert.True(Get<CheckBox>(form, "ClearRegionCheck").Checked);
             form.Close();
         }
 
@@ -86,27 +86,27 @@ namespace Tests
             var options = new OptionsForm();
             options.Show();
             Application.DoEvents();
-            var encrypt = Get<CheckBox>(options, "encryptCheckBox");
+            var addUserName = Get<CheckBox>(options, "addUserNameCheckBox");
             Get<RadioButton>(options, "customTargetRadioButton").Checked = true;
-            Assert.True(encrypt.Enabled);
+            Assert.True(addUserName.Enabled);
             Get<RadioButton>(options, "defaultTargetRadioButton").Checked = true;
-            Assert.False(encrypt.Enabled);
+            Assert.False(addUserName.Enabled);
             Get<RadioButton>(options, "customTargetRadioButton").Checked = true;
             var target = Get<ComboBox>(options, "targetComboBox");
             target.SelectedIndex = target.Items.Count - 1;
             string chosen = target.Text;
-            Get<CheckBox>(options, "allowPrintingCheckBox").Checked = true;
+            Get<CheckBox>(options, "exitAfterFilingCheckBox").Checked = true;
             Get<Button>(options, "okButton").PerformClick();
             Assert.Equal("True", Setting("28493"));
             Assert.Equal("False", Setting("28599"));
-            Assert.True(MainForm.AllowPrinting);
-            Assert.Equal(chosen, MainForm.UpdateUrl);
+            Assert.True(MainForm.ExitAfterFiling);
+            Assert.Equal(chosen, MainForm.FileNameFormat);
 
             string before = File.ReadAllText(SettingsFile);
             options = new OptionsForm();
             options.Show();
             Application.DoEvents();
-            Get<CheckBox>(options, "allowPrintingCheckBox").Checked = false;
+            Get<CheckBox>(options, "exitAfterFilingCheckBox").Checked = false;
             Get<Button>(options, "cancelButton").PerformClick();
             Assert.Equal(before, File.ReadAllText(SettingsFile));
         }
@@ -147,17 +147,17 @@ namespace Tests
         public void FileMenuFollowsTheCurrentDocument()
         {
             MainForm form = Window();
-            var list = Get<ComboBox>(form, "FilterComboBox");
+            var list = Get<ComboBox>(form, "ReceivedFileCombo");
             var file = Get<ToolStripMenuItem>(form, "FileMenuItem");
-            SessionState.ServerName = "ab";
+            SessionState.ReceivedFile = "ab";
             list.Items.Add("ab");
             list.SelectedIndex = 0;
             Assert.False(file.Enabled);
-            SessionState.ServerName = "abc";
+            SessionState.ReceivedFile = "abc";
             list.Items.Add("abc");
             list.SelectedIndex = 1;
             Assert.True(file.Enabled);
-            SessionState.ServerName = "";
+            SessionState.ReceivedFile = "";
             form.Close();
         }
     }

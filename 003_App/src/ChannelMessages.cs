@@ -7,15 +7,15 @@ namespace App
 
     /// <summary>
     /// Sends to the client side over the session's channel: the Remote Desktop channel when it is
-    /// open, else the extended (VDP bridge) channel that TryInitializeHandles opens.
+    /// open, else the extended (VDP bridge) channel that TryOpenChannels opens.
     /// A message is one length-prefixed UTF-8 string (BinaryWriter), "command" TAB "value".
     /// </summary>
-    internal static class LicenseValidator2
+    internal static class ChannelSender
     {
-        internal static IntPtr ModuleHandle = IntPtr.Zero;
+        internal static IntPtr VdpChannel = IntPtr.Zero;
 
         /// <summary>Whether the VDP bridge library can be loaded.</summary>
-        internal static readonly bool IsNativeAvailable = CanLoadBridge();
+        internal static readonly bool IsVdpBridgeAvailable = CanLoadBridge();
 
         private static bool CanLoadBridge()
         {
@@ -38,29 +38,29 @@ namespace App
         }
 
         /// <summary>Sends the command and its value; false when no channel takes it.</summary>
-        internal static bool CheckLicense(string command, string value)
+        internal static bool Send(string command, string value)
         {
             byte[] message = Pack(command, value);
             int written = 0;
-            if (SessionState.SessionHandle != IntPtr.Zero && NativeMethods.ChannelWrite(SessionState.SessionHandle, message, message.Length, out written))
+            if (SessionState.WriteChannel != IntPtr.Zero && NativeMethods.ChannelWrite(SessionState.WriteChannel, message, message.Length, out written))
             {
                 return true;
             }
-            return ModuleHandle != IntPtr.Zero && NativeMethods.ChannelWriteEx(ModuleHandle, message, message.Length, ref written);
+            return VdpChannel != IntPtr.Zero && NativeMethods.ChannelWriteEx(VdpChannel, message, message.Length, ref written);
         }
     }
 
     /// <summary>
-    /// The channel of a session whose client does not speak the Remote Desktop protocol ("busy"
-    /// mode): one channel, opened on the current session, carries both directions, and what
-    /// arrives goes to the callbacks MainForm registers.
+    /// The channel of a session whose client does not speak the Remote Desktop protocol
+    /// (MainForm.UsesSessionChannel): one channel, opened on the current session, carries both
+    /// directions, and what arrives goes to the callbacks MainForm registers.
     /// </summary>
-    internal static class ErrorMessageShower
+    internal static class SessionChannel
     {
         private static IntPtr channel = IntPtr.Zero;
 
         /// <summary>Opens the channel; false when the client side has none.</summary>
-        internal static bool Initialize()
+        internal static bool Open()
         {
             try
             {
@@ -74,7 +74,7 @@ namespace App
         }
 
         /// <summary>Starts reading the channel into the handlers.</summary>
-        internal static void RegisterCallbacks(ResponseHandler response, ValueHandler log, ValueHandler file)
+        internal static void StartReading(ResponseHandler response, ValueHandler log, ValueHandler file)
         {
             string folder = MainForm.Instance.PagesFolder;
             Thread reader = new Thread(() => Receive(new BinaryReader(new ChannelReadStream(channel, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8), folder, response, log, file));
@@ -82,13 +82,9 @@ namespace App
             reader.Start();
         }
 
-        internal static void Show(string command, string value) => Send(command, value);
-
-        internal static void ValidateLicense(string command, string value) => Send(command, value);
-
-        private static void Send(string command, string value)
+        internal static void Send(string command, string value)
         {
-            byte[] message = LicenseValidator2.Pack(command, value);
+            byte[] message = ChannelSender.Pack(command, value);
             int written;
             WtsVirtualChannelNative.WTSVirtualChannelWrite(channel, message, message.Length, out written);
         }

@@ -22,7 +22,7 @@ namespace App
             try
             {
                 pendingFile = content != "" ? content : Clipboard.GetText();
-                sourceFile = ComputeHashString(pendingFile.Trim());
+                sourceFile = DecodeBase64(pendingFile.Trim());
                 scanFolder = string.Concat(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), StringTable.ReadString(47637));
                 DeleteFiles(scanFolder);
                 if (Path.GetExtension(sourceFile).Equals(".zip", StringComparison.OrdinalIgnoreCase))

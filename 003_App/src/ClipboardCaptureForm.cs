@@ -664,7 +664,7 @@ namespace App
         /// Decodes Base64 and reads the bytes as UTF-8 text. Input that is not valid Base64 throws
         /// FormatException.
         /// </summary>
-        public static String ComputeHashString(String value)
+        public static String DecodeBase64(String value)
         {
             byte[] bytes = Convert.FromBase64String(value);
 

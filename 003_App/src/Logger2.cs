@@ -20,7 +20,7 @@ namespace App
 
         private ConfigSource source;
 
-        private Settings2 settings = new Settings2();
+        private LoggerSettings settings = new LoggerSettings();
 
         private string category = "";
 
@@ -762,7 +762,7 @@ namespace App
                 category = value;
             }
         }
-        public Settings2 Settings
+        public LoggerSettings Settings
         {
             get
             {

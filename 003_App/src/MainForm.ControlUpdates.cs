@@ -19,52 +19,52 @@ public partial class MainForm : System.Windows.Forms.Form
 	/// Unboxes value as bool, so a null or non-bool argument throws InvalidCastException. Action,
 	/// Back and Skip buttons all follow the same flag.
 	/// </summary>
-	private void UpdateRunButton(object value)
+	private void UpdateScanButtons(object value)
 	{
 		// When the check is true, the call is routed back through Control.Invoke with the same argument
 		// instead of touching the buttons here.
-		if (this.ActionButton.InvokeRequired) {
-			this.ActionButton.Invoke(new UiCallback(this.UpdateRunButton), new object[] {
+		if (this.ScanButton.InvokeRequired) {
+			this.ScanButton.Invoke(new UiCallback(this.UpdateScanButtons), new object[] {
 				value
 			});
-			this.BackButton.Invoke(new UiCallback(this.UpdateRunButton), new object[] {
+			this.BackButton.Invoke(new UiCallback(this.UpdateScanButtons), new object[] {
 				value
 			});
 		} else {
-			this.ActionButton.Enabled = (bool)value;
+			this.ScanButton.Enabled = (bool)value;
 			// The action button's caption depends on the flag: string 27126 when enabled, 27102
 			// when disabled.
 			if ((bool)value) {
-				this.ActionButton.Text = StringTable.ReadString(27126);
+				this.ScanButton.Text = StringTable.ReadString(27126);
 			} else {
-				this.ActionButton.Text = StringTable.ReadString(27102);
+				this.ScanButton.Text = StringTable.ReadString(27102);
 			}
 			this.BackButton.Enabled = (bool)value;
 			this.SkipButton.Enabled = (bool)value;
 		}
 	}
-	private void UpdateInstallButton(object value)
+	private void EnableScanButton(object value)
 	{
 		if (this.SkipButton.InvokeRequired) {
-			this.ActionButton.Invoke(new UiCallback(this.UpdateInstallButton), new object[] {
+			this.ScanButton.Invoke(new UiCallback(this.EnableScanButton), new object[] {
 				value
 			});
-			this.BackButton.Invoke(new UiCallback(this.UpdateInstallButton), new object[] {
+			this.BackButton.Invoke(new UiCallback(this.EnableScanButton), new object[] {
 				value
 			});
 		} else {
 			// Only the action button changes here; Back and Skip keep their state.
-			this.ActionButton.Enabled = (bool)value;
+			this.ScanButton.Enabled = (bool)value;
 		}
 	}
 	private void SetStatusText(object value)
 	{
-		if (this.StatusLabel2.InvokeRequired) {
-			this.StatusLabel2.Invoke(new UiCallback(this.SetStatusText), new object[] {
+		if (this.StatusLabel.InvokeRequired) {
+			this.StatusLabel.Invoke(new UiCallback(this.SetStatusText), new object[] {
 				value
 			});
 		} else {
-			this.StatusLabel2.Text = (string)value;
+			this.StatusLabel.Text = (string)value;
 		}
 	}
 	private void SetDetailText(object value)
@@ -106,34 +106,34 @@ public partial class MainForm : System.Windows.Forms.Form
 		} catch (Exception ) {
 		}
 	}
-	private void UpdateHelpButton(object value)
+	private void ClickExportButton(object value)
 	{
-		if (this.HelpButton2.InvokeRequired) {
-			this.HelpButton2.Invoke(new UiCallback(this.UpdateHelpButton), new object[] {
+		if (this.ExportButton.InvokeRequired) {
+			this.ExportButton.Invoke(new UiCallback(this.ClickExportButton), new object[] {
 				value
 			});
 		} else {
-			this.HelpButton2.PerformClick();
+			this.ExportButton.PerformClick();
 		}
 	}
-	private void UpdateBanner(object value)
+	private void RefreshPreview(object value)
 	{
-		if (this.IconPictureBox.InvokeRequired) {
-			this.IconPictureBox.Invoke(new UiCallback(this.UpdateBanner), new object[] {
+		if (this.PreviewBox.InvokeRequired) {
+			this.PreviewBox.Invoke(new UiCallback(this.RefreshPreview), new object[] {
 				value
 			});
 		} else {
-			this.IconPictureBox.Invalidate();
+			this.PreviewBox.Invalidate();
 		}
 	}
-	private void RunConfirmPrompt(object value)
+	private void ShowStatusPanel(object value)
 	{
-		if (this.StatusLabel2.InvokeRequired) {
-			this.StatusLabel2.Invoke(new UiCallback(this.RunConfirmPrompt), new object[] {
+		if (this.StatusLabel.InvokeRequired) {
+			this.StatusLabel.Invoke(new UiCallback(this.ShowStatusPanel), new object[] {
 				value
 			});
 		} else {
-			this.confirmPrompt.ShowDialog();
+			this.statusPanel.ShowDialog();
 		}
 	}
 	private void UpdateProgressWhenLoaded(object value)
@@ -141,14 +141,14 @@ public partial class MainForm : System.Windows.Forms.Form
 		// When isFirstRun is false the value is ignored and nothing is marshalled.
 		if (isFirstRun) {
 			try {
-				if (this.InstallProgress.InvokeRequired) {
-					this.InstallProgress.Invoke(new UiCallback(this.UpdateProgressWhenLoaded), new object[] {
+				if (this.ScanProgress.InvokeRequired) {
+					this.ScanProgress.Invoke(new UiCallback(this.UpdateProgressWhenLoaded), new object[] {
 						value
 					});
 				} else {
 					// The value must be a boxed int; any other boxed type fails to unbox and the
 					// exception is swallowed.
-					this.InstallProgress.Value = (int)value;
+					this.ScanProgress.Value = (int)value;
 				}
 			} catch (Exception ) {
 			}
@@ -156,35 +156,35 @@ public partial class MainForm : System.Windows.Forms.Form
 	}
 	private void UpdateProgressValue(object value)
 	{
-		if (this.InstallProgress.InvokeRequired) {
-			this.InstallProgress.Invoke(new UiCallback(this.UpdateProgressValue), new object[] {
+		if (this.ScanProgress.InvokeRequired) {
+			this.ScanProgress.Invoke(new UiCallback(this.UpdateProgressValue), new object[] {
 				value
 			});
 		} else {
-			this.InstallProgress.Value = (int)value;
+			this.ScanProgress.Value = (int)value;
 		}
 	}
-	private void ReloadPathItems(object value)
+	private void AddReceivedFile(object value)
 	{
-		if (this.FilterComboBox.InvokeRequired) {
-			this.FilterComboBox.Invoke(new UiCallback(this.ReloadPathItems), new object[] {
+		if (this.ReceivedFileCombo.InvokeRequired) {
+			this.ReceivedFileCombo.Invoke(new UiCallback(this.AddReceivedFile), new object[] {
 				value
 			});
 		} else {
-			this.FilterComboBox.Items.Add((string)value);
-			this.FilterComboBox.SelectedIndex = 0;
+			this.ReceivedFileCombo.Items.Add((string)value);
+			this.ReceivedFileCombo.SelectedIndex = 0;
 		}
 	}
-	private void ReloadLanguageItems(object value)
+	private void LoadScanners(object value)
 	{
-		if (this.EncodingCombo.InvokeRequired) {
-			this.EncodingCombo.Invoke(new UiCallback(this.ReloadLanguageItems), new object[] {
+		if (this.ScannerCombo.InvokeRequired) {
+			this.ScannerCombo.Invoke(new UiCallback(this.LoadScanners), new object[] {
 				value
 			});
 		} else {
 			// Items are reset before the split entries are added, so a repeated call does not
 			// append to the old list.
-			this.EncodingCombo.Items.Clear();
+			this.ScannerCombo.Items.Clear();
 			string text2 = (string)value;
 			// Text "A!B!C" splits into "A", "B" and "C"; each entry is added only if it is not
 			// empty.
@@ -194,11 +194,11 @@ public partial class MainForm : System.Windows.Forms.Form
 			string[] array2 = array;
 			foreach (string text in array2) {
 				if (text != "") {
-					this.EncodingCombo.Items.Add(text);
+					this.ScannerCombo.Items.Add(text);
 				}
 			}
 			// Index 0 is applied after filling, whatever the list holds.
-			this.EncodingCombo.SelectedIndex = 0;
+			this.ScannerCombo.SelectedIndex = 0;
 		}
 	}
 	private void ConfigureToolTip()
@@ -225,27 +225,27 @@ public partial class MainForm : System.Windows.Forms.Form
 		}));
 		toolTip.ToolTipIcon = ToolTipIcon.Info;
 	}
-	private void ReadPathItems(object value)
+	private void ClearReceivedFiles(object value)
 	{
-		if (this.FilterComboBox.InvokeRequired) {
-			this.FilterComboBox.Invoke(new UiCallback(this.ReadPathItems), new object[] {
+		if (this.ReceivedFileCombo.InvokeRequired) {
+			this.ReceivedFileCombo.Invoke(new UiCallback(this.ClearReceivedFiles), new object[] {
 				value
 			});
 		} else {
-			this.FilterComboBox.Items.Clear();
+			this.ReceivedFileCombo.Items.Clear();
 		}
 	}
-	private void ReloadProfileItems(object value)
+	private void LoadPageSizes(object value)
 	{
-		if (this.FontBox.InvokeRequired) {
-			this.FontBox.Invoke(new UiCallback(this.ReloadProfileItems), new object[] {
+		if (this.PageSizeCombo.InvokeRequired) {
+			this.PageSizeCombo.Invoke(new UiCallback(this.LoadPageSizes), new object[] {
 				value
 			});
 		} else {
 			// Records whether any entry equals string 28829. This test runs before the add filter,
 			// so a matching entry sets the flag even if it is not added.
 			bool flag = false;
-			this.FontBox.Items.Clear();
+			this.PageSizeCombo.Items.Clear();
 			string text2 = (string)value;
 			char[] separator = new char[1];
 			separator[0] = '!';
@@ -256,25 +256,25 @@ public partial class MainForm : System.Windows.Forms.Form
 					flag = true;
 				}
 				if (a != "") {
-					this.FontBox.Items.Add(a);
+					this.PageSizeCombo.Items.Add(a);
 				}
 			}
 			// A match puts that text in the box; otherwise index 0 is applied.
 			if (flag) {
-				this.FontBox.Text = StringTable.ReadString(28829);
+				this.PageSizeCombo.Text = StringTable.ReadString(28829);
 			} else {
-				this.FontBox.SelectedIndex = 0;
+				this.PageSizeCombo.SelectedIndex = 0;
 			}
 		}
 	}
-	private void ReloadServerItems(object value)
+	private void LoadResolutions(object value)
 	{
-		if (this.FormatCombo.InvokeRequired) {
-			this.FormatCombo.Invoke(new UiCallback(this.ReloadServerItems), new object[] {
+		if (this.ResolutionCombo.InvokeRequired) {
+			this.ResolutionCombo.Invoke(new UiCallback(this.LoadResolutions), new object[] {
 				value
 			});
 		} else {
-			this.FormatCombo.Items.Clear();
+			this.ResolutionCombo.Items.Clear();
 			string text2 = (string)value;
 			char[] separator = new char[1];
 			separator[0] = '!';
@@ -282,10 +282,10 @@ public partial class MainForm : System.Windows.Forms.Form
 			string[] array2 = array;
 			foreach (string text in array2) {
 				if (text != "") {
-					this.FormatCombo.Items.Add(text);
+					this.ResolutionCombo.Items.Add(text);
 				}
 			}
-			this.FormatCombo.SelectedIndex = 0;
+			this.ResolutionCombo.SelectedIndex = 0;
 		}
 	}
 }

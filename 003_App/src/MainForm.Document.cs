@@ -15,19 +15,18 @@ namespace App
 	public partial class MainForm : Form
 	{
 		/// <summary>
-		/// Both branches build the same message and title; IsBusy only decides whether they go to
-		/// an error box or to the license check.
+		/// Both branches build the same message and title; UsesSessionChannel only decides which
+		/// channel carries them.
 		/// </summary>
-		private void OnResizeImage(object sender, EventArgs e)
+		private void OnScannerChanged(object sender, EventArgs e)
 		{
-			bool busy = MainForm.IsBusy;
-			if (busy)
+			if (MainForm.UsesSessionChannel)
 			{
-				ErrorMessageShower.Show(string.Concat(StringTable.ReadString(31196), this.EncodingCombo.Text), StringTable.ReadString(26259));
+				SessionChannel.Send(string.Concat(StringTable.ReadString(31196), this.ScannerCombo.Text), StringTable.ReadString(26259));
 			}
 			else
 			{
-				LicenseValidator2.CheckLicense(string.Concat(StringTable.ReadString(31196), this.EncodingCombo.Text), StringTable.ReadString(26259));
+				ChannelSender.Send(string.Concat(StringTable.ReadString(31196), this.ScannerCombo.Text), StringTable.ReadString(26259));
 			}
 		}
 
@@ -35,44 +34,44 @@ namespace App
 		/// Zeroes the start point, end point and selection so no selection from the previous
 		/// document carries over.
 		/// </summary>
-		private void ResetViewState()
+		private void ClearSelection()
 		{
-			this.formWatcher.StartPoint = new Point(0, 0);
-			this.formWatcher.EndPoint = new Point(0, 0);
-			this.formWatcher.SelectionBounds = new Rectangle(0, 0, 0, 0);
-			this.UpdateBanner(StringTable.ReadString(0));
+			this.selectionOverlay.StartPoint = new Point(0, 0);
+			this.selectionOverlay.EndPoint = new Point(0, 0);
+			this.selectionOverlay.SelectionBounds = new Rectangle(0, 0, 0, 0);
+			this.RefreshPreview(StringTable.ReadString(0));
 		}
 
 		private void LoadDocument(string fileName)
 		{
 			// Previews when there is no connection, or when neither StartMinimized nor
-			// AllowPrinting is set.
-			bool canPreview = !SessionState.IsConnected || (!MainForm.StartMinimized && !MainForm.AllowPrinting);
+			// ExitAfterFiling is set.
+			bool canPreview = !SessionState.IsConnected || (!MainForm.StartMinimized && !MainForm.ExitAfterFiling);
 			if (canPreview)
 			{
 				FileStream fileStream = null;
 				PDFFile pdffile = null;
 				try
 				{
-					// The stream is opened from SessionState.ServerName; fileName only supplies
+					// The stream is opened from SessionState.ReceivedFile; fileName only supplies
 					// the value compared with string 31223 and the name used when renaming.
-					fileStream = File.Open(SessionState.ServerName, FileMode.Open);
+					fileStream = File.Open(SessionState.ReceivedFile, FileMode.Open);
 					bool isImage = Path.GetExtension(fileName) != StringTable.ReadString(31223);
 					if (isImage)
 					{
-						this.ResetViewState();
-						this.IconPictureBox.Image = ImageHolder03.Picture;
+						this.ClearSelection();
+						this.PreviewBox.Image = ImageHolder03.Picture;
 						System.Threading.Thread.Sleep(50);
 						// If the first decoder throws, the same stream is decoded through a
 						// FIBITMAP instead.
 						try
 						{
-							this.IconPictureBox.Image = Image.FromStream(fileStream);
+							this.PreviewBox.Image = Image.FromStream(fileStream);
 						}
 						catch (Exception)
 						{
 							FIBITMAP fibitmap = FreeImage.LoadFromStream(fileStream);
-							this.IconPictureBox.Image = FreeImage.GetBitmap(fibitmap);
+							this.PreviewBox.Image = FreeImage.GetBitmap(fibitmap);
 							// Takes the bitmap by ref only after the converted image is on the
 							// picture box.
 							FreeImage.UnloadEx(ref fibitmap);
@@ -82,11 +81,11 @@ namespace App
 					else
 					{
 						Logger2.Instance.Write(string.Format(StringTable.ReadString(31021), fileStream.Length), LogLevel.DefaultLogCategory, true);
-						this.ResetViewState();
+						this.ClearSelection();
 						pdffile = PDFFile.Open(fileStream);
 						pdffile.SerialNumber = StringTable.ReadString(31232);
 						// Shows the last page: with 5 pages the index is 4, rendered at 70.
-						this.IconPictureBox.Image = pdffile.GetPageImage(pdffile.PageCount - 1, 70f);
+						this.PreviewBox.Image = pdffile.GetPageImage(pdffile.PageCount - 1, 70f);
 						pdffile.Dispose();
 						fileStream.Close();
 					}
@@ -117,7 +116,7 @@ namespace App
 				{
 					// Cleared first so it stays empty if naming or moving fails, and holds the
 					// target path only after the move succeeds.
-					SessionState.UserName = string.Empty;
+					SessionState.FiledFile = string.Empty;
 					bool moveFailed = false;
 					try
 					{
@@ -125,7 +124,7 @@ namespace App
 						// The three formats use the same four date parts in different orders:
 						// string 4 separates the first three and string 5912 comes before the
 						// last. If no format matches and random is off, datePart stays empty.
-						bool firstFormat = string.Equals(MainForm.UpdateUrl, StringTable.ReadString(31504));
+						bool firstFormat = string.Equals(MainForm.FileNameFormat, StringTable.ReadString(31504));
 						if (firstFormat)
 						{
 							object[] parts = new object[7];
@@ -140,7 +139,7 @@ namespace App
 						}
 						else
 						{
-							bool secondFormat = string.Equals(MainForm.UpdateUrl, StringTable.ReadString(31521));
+							bool secondFormat = string.Equals(MainForm.FileNameFormat, StringTable.ReadString(31521));
 							if (secondFormat)
 							{
 								object[] parts2 = new object[7];
@@ -155,7 +154,7 @@ namespace App
 							}
 							else
 							{
-								bool thirdFormat = string.Equals(MainForm.UpdateUrl, StringTable.ReadString(31538));
+								bool thirdFormat = string.Equals(MainForm.FileNameFormat, StringTable.ReadString(31538));
 								if (thirdFormat)
 								{
 									object[] parts3 = new object[7];
@@ -170,7 +169,7 @@ namespace App
 								}
 								else
 								{
-									bool randomFormat = string.Equals(MainForm.UpdateUrl, StringTable.ReadString(28641));
+									bool randomFormat = string.Equals(MainForm.FileNameFormat, StringTable.ReadString(28641));
 									if (randomFormat)
 									{
 										Random random = new Random();
@@ -182,7 +181,7 @@ namespace App
 						}
 						// Either both characters become string 4, or string 194 becomes string
 						// 19804.
-						bool replaceSeparators = string.Equals(MainForm.UpdateUrl, StringTable.ReadString(31555));
+						bool replaceSeparators = string.Equals(MainForm.FileNameFormat, StringTable.ReadString(31555));
 						if (replaceSeparators)
 						{
 							datePart = datePart.Replace(StringTable.ReadString(194), StringTable.ReadString(4));
@@ -194,8 +193,7 @@ namespace App
 						}
 						// Empty on the first try, so the name has no suffix unless it collides.
 						string suffix = "";
-						bool encrypt = MainForm.EncryptDocument;
-						if (encrypt)
+						if (MainForm.AddUserName)
 						{
 							string userPart = Environment.UserName.Trim();
 							userPart = userPart.Replace(StringTable.ReadString(12332), StringTable.ReadString(3476));
@@ -224,7 +222,7 @@ namespace App
 							targetPath = string.Concat(array2);
 						}
 						File.Move(fileName, targetPath);
-						SessionState.UserName = targetPath;
+						SessionState.FiledFile = targetPath;
 					}
 					catch (Exception ex2)
 					{
@@ -233,8 +231,7 @@ namespace App
 						moveFailed = true;
 						DialogResult dialogResult2 = TopmostMessageBox.Show(ex2.Message, StringTable.ReadString(31572), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
-					bool allowPrinting = MainForm.AllowPrinting && !moveFailed;
-					if (allowPrinting)
+					if (MainForm.ExitAfterFiling && !moveFailed)
 					{
 						Application.Exit();
 					}
@@ -244,9 +241,9 @@ namespace App
 					bool pathSet = string.Equals(this.PathBox.Text, string.Empty) && SessionState.IsConnected;
 					if (pathSet)
 					{
-						// isFirstRun is false only for the duration of UpdateHelpButton.
+						// isFirstRun is false only for the duration of ClickExportButton.
 						MainForm.isFirstRun = false;
-						this.UpdateHelpButton(StringTable.ReadString(0));
+						this.ClickExportButton(StringTable.ReadString(0));
 						MainForm.isFirstRun = true;
 					}
 				}
@@ -283,7 +280,7 @@ namespace App
 
 		private void SaveDocumentAs()
 		{
-			string text = Path.GetExtension(SessionState.ServerName);
+			string text = Path.GetExtension(SessionState.ReceivedFile);
 			SaveFileDialog saveFileDialog = new SaveFileDialog();
 			// The filter text uses the source name twice, between strings 31800, 31827 and 31834.
 			saveFileDialog.Filter = string.Concat(new string[]
@@ -302,7 +299,7 @@ namespace App
 				{
 					// The third argument lets the copy overwrite an existing file at the chosen
 					// path.
-					File.Copy(SessionState.ServerName, saveFileDialog.FileName, true);
+					File.Copy(SessionState.ReceivedFile, saveFileDialog.FileName, true);
 				}
 				catch (Exception ex)
 				{

@@ -16,22 +16,22 @@ namespace App
             // throws.
             Logger2.Instance.Write(StringTable.ReadString(0x6524), LogLevel.DefaultLogCategory, true);
             Application.ApplicationExit += new EventHandler(this.OnFormClosing);
-            // IsBusy is assigned only when CheckSession fails; otherwise it keeps whatever value
-            // it already had. Every later branch depends on it.
+            // UsesSessionChannel is assigned only when CheckSession fails; otherwise it keeps whatever
+            // value it already had. Every later branch depends on it.
             if (!NativeMethods.CheckSession(Process.GetCurrentProcess().SessionId))
             {
-                IsBusy = ErrorMessageShower.Initialize();
+                UsesSessionChannel = SessionChannel.Open();
             }
-            // In busy mode, callbacks go to ErrorMessageShower, no channels are opened, and
-            // licensing runs through ErrorMessageShower instead of LicenseValidator2.
-            if (IsBusy)
+            // With the session channel, callbacks go to SessionChannel, no other channels are opened,
+            // and messages go out through SessionChannel instead of ChannelSender.
+            if (UsesSessionChannel)
             {
                 Logger2.Instance.Write(StringTable.ReadString(0x655B), LogLevel.DefaultLogCategory, true);
-                ErrorMessageShower.RegisterCallbacks(new ResponseHandler(ProcessResponse), new ValueHandler(LogValue), new ValueHandler(ReplayValue));
+                SessionChannel.StartReading(new ResponseHandler(ProcessResponse), new ValueHandler(LogValue), new ValueHandler(ReplayValue));
             }
             Thread progressThread = new Thread(new ThreadStart(IProgressReporter.Run));
             progressThread.Start();
-            this.TopMost = IsDebugMode;
+            this.TopMost = StayOnTop;
             try
             {
                 // A failure here is shown to the user in a message box, but loading still
@@ -65,103 +65,103 @@ namespace App
             {
                 Logger2.Instance.Write(string.Concat(StringTable.ReadString(0x658D), createError.Message), LogLevel.DefaultLogCategory, true);
             }
-            this.IconPictureBox.Image = this.placeholderImage;
-            if (!IsBusy)
+            this.PreviewBox.Image = this.placeholderImage;
+            if (!UsesSessionChannel)
             {
                 // The handle is kept both on the form and in SessionState, and the two must stay
                 // equal.
-                this.SecondHandle = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x608F));
-                SessionState.SessionHandle = this.SecondHandle;
-                // On newer Windows, FirstHandle is opened only when SecondHandle is not zero. On older
-                // Windows it is always opened. Otherwise FirstHandle keeps its prior value.
+                this.WriteChannel = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x608F));
+                SessionState.WriteChannel = this.WriteChannel;
+                // On newer Windows, ReadChannel is opened only when WriteChannel is not zero. On older
+                // Windows it is always opened. Otherwise ReadChannel keeps its prior value.
                 if (this.isWindowsVersionAtLeast)
                 {
-                    if (this.SecondHandle != IntPtr.Zero)
+                    if (this.WriteChannel != IntPtr.Zero)
                     {
-                        this.FirstHandle = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x39CF));
-                        SessionState.ServerHandle = this.FirstHandle;
+                        this.ReadChannel = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x39CF));
+                        SessionState.ReadChannel = this.ReadChannel;
                     }
                 }
                 else
                 {
-                    this.FirstHandle = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x39CF));
-                    SessionState.ServerHandle = this.FirstHandle;
+                    this.ReadChannel = NativeMethods.VirtualChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(0x39CF));
+                    SessionState.ReadChannel = this.ReadChannel;
                 }
-                // TryInitializeHandles is evaluated before the version test, so it runs on every
+                // TryOpenChannels is evaluated before the version test, so it runs on every
                 // Windows version.
-                if (!TryInitializeHandles() && this.isWindowsVersionAtLeast)
+                if (!TryOpenChannels() && this.isWindowsVersionAtLeast)
                 {
-                    if (this.SecondHandle == IntPtr.Zero)
+                    if (this.WriteChannel == IntPtr.Zero)
                     {
-                        this.StatusLabel2.Text = StringTable.ReadString(0x65DE);
+                        this.StatusLabel.Text = StringTable.ReadString(0x65DE);
                         this.HomeLinkLabel.Enabled = true;
                         // The prompt mirrors the status label, and its detail text is cleared.
-                        this.confirmPrompt.SetStatusText(StringTable.ReadString(0x65DE));
-                        this.confirmPrompt.SetDetailText("");
+                        this.statusPanel.SetStatusText(StringTable.ReadString(0x65DE));
+                        this.statusPanel.SetDetailText("");
                     }
                 }
             }
             ConfigureToolTip();
             if (!IsDebugMode2)
             {
-                this.AcceptButton = this.ActionButton;
+                this.AcceptButton = this.ScanButton;
                 InitializeTooltips();
                 Logger2.Instance.Write(StringTable.ReadString(0x664B), LogLevel.DefaultLogCategory, true);
-                if (!IsBusy)
+                if (!UsesSessionChannel)
                 {
-                    // Both checks share the same second argument. The combo is set to index 0
+                    // Both messages share the same second argument. The combo is set to index 0
                     // between them, and that order is kept.
-                    LicenseValidator2.CheckLicense(StringTable.ReadString(0x667C), StringTable.ReadString(0x6693));
+                    ChannelSender.Send(StringTable.ReadString(0x667C), StringTable.ReadString(0x6693));
                 }
                 else
                 {
-                    ErrorMessageShower.ValidateLicense(StringTable.ReadString(0x667C), StringTable.ReadString(0x6693));
+                    SessionChannel.Send(StringTable.ReadString(0x667C), StringTable.ReadString(0x6693));
                 }
-                this.EncodingCombo.SelectedIndex = 0;
-                if (!IsBusy)
+                this.ScannerCombo.SelectedIndex = 0;
+                if (!UsesSessionChannel)
                 {
-                    LicenseValidator2.CheckLicense(StringTable.ReadString(0x66AE), StringTable.ReadString(0x6693));
+                    ChannelSender.Send(StringTable.ReadString(0x66AE), StringTable.ReadString(0x6693));
                 }
                 else
                 {
-                    ErrorMessageShower.ValidateLicense(StringTable.ReadString(0x66AE), StringTable.ReadString(0x6693));
+                    SessionChannel.Send(StringTable.ReadString(0x66AE), StringTable.ReadString(0x6693));
                 }
                 Logger2.Instance.Write(StringTable.ReadString(0x66C5), LogLevel.DefaultLogCategory, true);
             }
-            if (!IsBusy)
+            if (!UsesSessionChannel)
             {
                 // At most one of the three branches below runs. Note that this reads
-                // Instance.FirstHandle rather than this.FirstHandle.
-                if (Instance.FirstHandle != IntPtr.Zero && (SystemInformation.TerminalServerSession || NativeMethods.CheckSession(Process.GetCurrentProcess().SessionId)))
+                // Instance.ReadChannel rather than this.ReadChannel.
+                if (Instance.ReadChannel != IntPtr.Zero && (SystemInformation.TerminalServerSession || NativeMethods.CheckSession(Process.GetCurrentProcess().SessionId)))
                 {
-                    // CheckSession picks the loop: ReadStreamLoop when it succeeds, DownloadLoop
-                    // otherwise. Both are stored in LoaderThread.
+                    // CheckSession picks the loop: ReadRdpChannel when it succeeds, ReadRdpChannelFile
+                    // otherwise. Both are stored in ReaderThread.
                     if (NativeMethods.CheckSession(Process.GetCurrentProcess().SessionId))
                     {
                         Logger2.Instance.Write(StringTable.ReadString(0x66F2), LogLevel.DefaultLogCategory, true);
-                        LoaderThread = new Thread(new ThreadStart(this.ReadStreamLoop));
+                        ReaderThread = new Thread(new ThreadStart(this.ReadRdpChannel));
                     }
                     else
                     {
                         Logger2.Instance.Write(StringTable.ReadString(0x6723), LogLevel.DefaultLogCategory, true);
-                        LoaderThread = new Thread(new ThreadStart(this.DownloadLoop));
+                        ReaderThread = new Thread(new ThreadStart(this.ReadRdpChannelFile));
                     }
-                    LoaderThread.Start();
+                    ReaderThread.Start();
                 }
-                else if (LicenseValidator2.IsNativeAvailable)
+                else if (ChannelSender.IsVdpBridgeAvailable)
                 {
-                    if (LicenseValidator2.ModuleHandle != IntPtr.Zero)
+                    if (ChannelSender.VdpChannel != IntPtr.Zero)
                     {
                         Logger2.Instance.Write(StringTable.ReadString(0x6756), LogLevel.DefaultLogCategory, true);
-                        this.WatchThread = new Thread(new ThreadStart(this.ReceivePackets));
-                        this.WatchThread.Start();
+                        this.VdpReaderThread = new Thread(new ThreadStart(this.ReadVdpChannel));
+                        this.VdpReaderThread.Start();
                     }
                 }
                 else if (!SystemInformation.TerminalServerSession)
                 {
-                    // The missing-component warning appears only when CanProceedWithInstall
-                    // returns true. The same test is repeated in the busy branch below.
-                    if (CanProceedWithInstall())
+                    // The missing-component warning appears only when IsClientComponentMissing
+                    // returns true. The same test is repeated in the session-channel branch below.
+                    if (IsClientComponentMissing())
                     {
                         TopmostMessageBox.Show(StringTable.ReadString(0x6789), StringTable.ReadString(0x6861), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
@@ -169,7 +169,7 @@ namespace App
             }
             else if (!SystemInformation.TerminalServerSession)
             {
-                if (CanProceedWithInstall())
+                if (IsClientComponentMissing())
                 {
                     TopmostMessageBox.Show(StringTable.ReadString(0x6789), StringTable.ReadString(0x6861), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
@@ -180,7 +180,7 @@ namespace App
         /// <summary>
         /// Returns false when the file under the combined path exists; otherwise returns true.
         /// </summary>
-        private static bool CanProceedWithInstall()
+        private static bool IsClientComponentMissing()
         {
             string installPath = Environment.GetEnvironmentVariable(StringTable.ReadString(0x3A58));
             // A null lookup falls back to the Program Files folder. Both paths get the same suffix
@@ -202,27 +202,27 @@ namespace App
 
         private void OnFormClosing(object sender, EventArgs e)
         {
-            // Nothing is shut down in busy mode, because no threads or channels were started here.
-            if (!IsBusy)
+            // Nothing is shut down with the session channel, because no threads or channels were started here.
+            if (!UsesSessionChannel)
             {
                 Logger2.Instance.Write(StringTable.ReadString(0x6921), LogLevel.DefaultLogCategory, true);
-                if (InputReader != null)
+                if (ChannelReader != null)
                 {
-                    InputReader.Close();
-                    // The threads are handled only when InputReader is set, and each one only while
+                    ChannelReader.Close();
+                    // The threads are handled only when ChannelReader is set, and each one only while
                     // it is alive.
-                    if (this.LoaderThread != null)
+                    if (this.ReaderThread != null)
                     {
-                        if (this.LoaderThread.IsAlive)
+                        if (this.ReaderThread.IsAlive)
                         {
-                            this.LoaderThread.Abort();
+                            this.ReaderThread.Abort();
                         }
                     }
-                    if (this.WatchThread != null)
+                    if (this.VdpReaderThread != null)
                     {
-                        if (this.WatchThread.IsAlive)
+                        if (this.VdpReaderThread.IsAlive)
                         {
-                            this.WatchThread.Abort();
+                            this.VdpReaderThread.Abort();
                         }
                     }
                 }
@@ -270,10 +270,10 @@ namespace App
         private void SetControlsEnabled(bool enabled)
         {
             this.BrowseButton.Enabled = enabled;
-            this.LanguageBox.Enabled = enabled;
+            this.FormatCombo.Enabled = enabled;
             this.CountLabel.Enabled = enabled;
             this.DescriptionLabel.Enabled = enabled;
-            this.StartButton.Enabled = enabled;
+            this.SaveSettingsButton.Enabled = enabled;
             this.PathBox.Enabled = enabled;
             this.AboutMenuItem.Enabled = enabled;
             this.ExitMenuItem.Enabled = enabled;

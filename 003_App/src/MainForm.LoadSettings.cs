@@ -21,11 +21,11 @@ namespace App {
             
             // Check if the settings file exist...
             bool settingsExist = File.Exists(settingsFile);
-            // When the file is missing nothing is read. PriorityCombo gets the same entry that
+            // When the file is missing nothing is read. SourceCombo gets the same entry that
             // ResetControls uses, and every other control keeps its designer state.
             if (settingsExist) {
                 try {
-                    PriorityCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28005));
+                    SourceCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28005));
                     
                     string autoSaveText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28012));
                     // Each boolean key follows this pattern. The control or property changes only
@@ -37,11 +37,11 @@ namespace App {
                         AutoSaveCheck.Checked = flag;
                     }
                     
-                    string hiddenText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(27498));
+                    string scannerDialogText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(27498));
                     flag = false;
-                    parsed = bool.TryParse(hiddenText, out flag);
+                    parsed = bool.TryParse(scannerDialogText, out flag);
                     if (parsed) {
-                        HiddenCheck.Checked = flag;
+                        ScannerDialogCheck.Checked = flag;
                     }
                     
                     string compactViewText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(27459));
@@ -58,34 +58,34 @@ namespace App {
                         ShowRulersCheck.Checked = flag;
                     }
                     
-                    // Which key fills FormatCombo depends on the runtime type of exportFormat. If
-                    // it is neither type, FormatCombo is not touched.
-                    if (exportFormat is SettingsPage) {
-                        FormatCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28047));
-                    } else if (exportFormat is ReportFilterPanel) {
-                        FormatCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28068));
+                    // Which key fills ResolutionCombo depends on the runtime type of optionPanel. If
+                    // it is neither type, ResolutionCombo is not touched.
+                    if (optionPanel is SettingsPage) {
+                        ResolutionCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28047));
+                    } else if (optionPanel is ReportFilterPanel) {
+                        ResolutionCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28068));
                     }
                     
-                    ModeCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28095));
+                    ColorCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28095));
                     
-                    LanguageBox.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28120));
+                    FormatCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28120));
                     
-                    FontBox.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28025));
+                    PageSizeCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28025));
                     
-                    string optionText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28034));
+                    string clearRegionText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28034));
                     flag = false;
-                    parsed = bool.TryParse(optionText, out flag);
+                    parsed = bool.TryParse(clearRegionText, out flag);
                     if (parsed) {
-                        OptionCheckBox.Checked = flag;
+                        ClearRegionCheck.Checked = flag;
                     }
                     
                     PathBox.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28133));
                     
-                    string speedText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28150));
+                    string contrastText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28150));
                     int trackValue = 100;
-                    bool trackParsed = int.TryParse(speedText, out trackValue);
+                    bool trackParsed = int.TryParse(contrastText, out trackValue);
                     if (trackParsed) {
-                        SpeedTrack.Value = trackValue;
+                        ContrastTrack.Value = trackValue;
                     }
                     
                     string brightnessText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28171));
@@ -95,35 +95,35 @@ namespace App {
                         BrightnessTrack.Value = trackValue;
                     }
                     
-                    // If exportFormat matches neither type, depthValue keeps 128 and ThreadLabel
-                    // below shows that, whatever DepthTrackBar holds.
-                    int depthValue = 128;
-                    if (exportFormat is SettingsPage) {
-                        string depthText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28188));
-                        depthValue = 128;
-                        bool depthParsed = int.TryParse(depthText, out depthValue);
-                        if (depthParsed) {
-                            DepthTrackBar.Value = depthValue;
+                    // If optionPanel matches neither type, thresholdValue keeps 128 and ThresholdLabel
+                    // below shows that, whatever ThresholdTrack holds.
+                    int thresholdValue = 128;
+                    if (optionPanel is SettingsPage) {
+                        string thresholdText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28188));
+                        thresholdValue = 128;
+                        bool thresholdParsed = int.TryParse(thresholdText, out thresholdValue);
+                        if (thresholdParsed) {
+                            ThresholdTrack.Value = thresholdValue;
                         }
-                    } else if (exportFormat is ReportFilterPanel) {
-                        string reportDepthText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28207));
+                    } else if (optionPanel is ReportFilterPanel) {
+                        string reportThresholdText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28207));
                         // This branch starts from 0, not 128, before parsing.
-                        depthValue = 0;
-                        bool reportDepthParsed = int.TryParse(reportDepthText, out depthValue);
-                        if (reportDepthParsed) {
-                            DepthTrackBar.Value = depthValue;
+                        thresholdValue = 0;
+                        bool reportThresholdParsed = int.TryParse(reportThresholdText, out thresholdValue);
+                        if (reportThresholdParsed) {
+                            ThresholdTrack.Value = thresholdValue;
                         }
                     }
                     
                     // These labels read the trackbars back rather than the parsed text, so they
                     // match the trackbar even when parsing failed. They show the offset from 100:
                     // a value of 130 gives 30, 100 gives 0 and 70 gives -30.
-                    int speedOffset = SpeedTrack.Value - 100;
-                    TimeLabel.Text = speedOffset.ToString();
+                    int contrastOffset = ContrastTrack.Value - 100;
+                    ContrastLabel.Text = contrastOffset.ToString();
                     int brightnessOffset = BrightnessTrack.Value - 100;
-                    DepthLabel.Text = brightnessOffset.ToString();
-                    // ThreadLabel is built from depthValue directly, with no offset.
-                    ThreadLabel.Text = depthValue.ToString();
+                    BrightnessLabel.Text = brightnessOffset.ToString();
+                    // ThresholdLabel is built from thresholdValue directly, with no offset.
+                    ThresholdLabel.Text = thresholdValue.ToString();
                     
                     string creatorText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28294));
                     // Creator takes a fixed table entry only when the stored text matches. Any
@@ -134,53 +134,53 @@ namespace App {
                         Creator = "";
                     }
                     
-                    // PriorityCombo is set a second time here. If its selected text then reads as
+                    // SourceCombo is set a second time here. If its selected text then reads as
                     // empty, it falls back to a fixed entry.
-                    PriorityCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28005));
-                    if (string.Equals(PriorityCombo.Text, "")) {
-                        PriorityCombo.Text = StringTable.ReadString(28326);
+                    SourceCombo.Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28005));
+                    if (string.Equals(SourceCombo.Text, "")) {
+                        SourceCombo.Text = StringTable.ReadString(28326);
                     }
                     
-                    string defaultFolderText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28341));
-                    // DefaultFolder and DefaultFileName are assigned only when this check passes.
+                    string formatText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28341));
+                    // DefaultFormat and DefaultQuality are assigned only when this check passes.
                     // Otherwise they keep their previous values.
-                    if (defaultFolderText != string.Empty) {
-                        DefaultFolder = defaultFolderText;
+                    if (formatText != string.Empty) {
+                        DefaultFormat = formatText;
                     }
                     
-                    string defaultFileNameText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28362));
-                    if (defaultFileNameText != string.Empty) {
-                        DefaultFileName = defaultFileNameText;
+                    string qualityText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28362));
+                    if (qualityText != string.Empty) {
+                        DefaultQuality = qualityText;
                     }
                     
-                    string authorText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28385));
-                    // An empty author is replaced by the same table entry used for DefaultFolder2
+                    string sourceText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28385));
+                    // An empty source is replaced by the same table entry used for DefaultPageSize
                     // below.
-                    if (string.Equals(authorText, "")) {
-                        Author = StringTable.ReadString(28414);
+                    if (string.Equals(sourceText, "")) {
+                        DefaultSource = StringTable.ReadString(28414);
                     } else {
-                        Author = authorText;
+                        DefaultSource = sourceText;
                     }
                     
-                    string defaultFolder2Text = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28421));
-                    if (string.Equals(defaultFolder2Text, "")) {
-                        DefaultFolder2 = StringTable.ReadString(28414);
+                    string pageSizeText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28421));
+                    if (string.Equals(pageSizeText, "")) {
+                        DefaultPageSize = StringTable.ReadString(28414);
                     } else {
-                        DefaultFolder2 = defaultFolder2Text;
+                        DefaultPageSize = pageSizeText;
                     }
                     
-                    string profileNameText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28450));
-                    if (string.Equals(profileNameText, "")) {
-                        profileNameText = StringTable.ReadString(28414);
+                    string colorModeText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28450));
+                    if (string.Equals(colorModeText, "")) {
+                        colorModeText = StringTable.ReadString(28414);
                     } else {
-                        ProfileName = profileNameText;
+                        DefaultColorMode = colorModeText;
                     }
                     
-                    string allowPrintingText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28493));
+                    string exitAfterFilingText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28493));
                     flag = false;
-                    parsed = bool.TryParse(allowPrintingText, out flag);
+                    parsed = bool.TryParse(exitAfterFilingText, out flag);
                     if (parsed) {
-                        AllowPrinting = flag;
+                        ExitAfterFiling = flag;
                     }
                     
                     string allowCopyingText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28504));
@@ -205,7 +205,7 @@ namespace App {
                     }
                     
                     string showPreviewText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28528));
-                    // Show-preview and debug-mode parse with a starting value of true, unlike the
+                    // Show-preview and stay-on-top parse with a starting value of true, unlike the
                     // other flags. They are still assigned only when the parse succeeds.
                     flag = true;
                     parsed = bool.TryParse(showPreviewText, out flag);
@@ -213,33 +213,33 @@ namespace App {
                         ShowPreview = flag;
                     }
                     
-                    string debugModeText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28543));
+                    string stayOnTopText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28543));
                     flag = true;
-                    parsed = bool.TryParse(debugModeText, out flag);
+                    parsed = bool.TryParse(stayOnTopText, out flag);
                     if (parsed) {
-                        IsDebugMode = flag;
+                        StayOnTop = flag;
                     }
                     
-                    string encryptText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28570));
+                    string addUserNameText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28570));
                     flag = false;
-                    parsed = bool.TryParse(encryptText, out flag);
+                    parsed = bool.TryParse(addUserNameText, out flag);
                     if (parsed) {
-                        EncryptDocument = flag;
+                        AddUserName = flag;
                     }
                     
-                    string updateModeText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28599));
-                    string updateUrlText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28620));
-                    bool useDefaultUpdateUrl = false;
-                    // UpdateUrl has three outcomes. If parsing fails, it is unchanged. If the flag
-                    // is true, the fixed table entry is used and the stored URL is ignored. If the
-                    // flag is false, the stored URL is used only when it passes the check against
+                    string defaultFormatText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28599));
+                    string fileNameFormatText = settings.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28620));
+                    bool useDefaultFormat = false;
+                    // FileNameFormat has three outcomes. If parsing fails, it is unchanged. If the flag
+                    // is true, the fixed table entry is used and the stored format is ignored. If the
+                    // flag is false, the stored format is used only when it passes the check against
                     // an empty string.
-                    parsed = bool.TryParse(updateModeText, out useDefaultUpdateUrl);
+                    parsed = bool.TryParse(defaultFormatText, out useDefaultFormat);
                     if (parsed) {
-                        if (useDefaultUpdateUrl) {
-                            UpdateUrl = StringTable.ReadString(28641);
-                        } else if (updateUrlText != "") {
-                            UpdateUrl = updateUrlText;
+                        if (useDefaultFormat) {
+                            FileNameFormat = StringTable.ReadString(28641);
+                        } else if (fileNameFormatText != "") {
+                            FileNameFormat = fileNameFormatText;
                         }
                     }
                 } catch (Exception) {
@@ -248,28 +248,28 @@ namespace App {
                     DialogResult result = TopmostMessageBox.Show(StringTable.ReadString(28650), StringTable.ReadString(28753), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             } else {
-                PriorityCombo.Text = StringTable.ReadString(28792);
+                SourceCombo.Text = StringTable.ReadString(28792);
             }
         }
         
         /// <summary>
-        /// Restores defaults for ModeCombo, PriorityCombo, LanguageBox, FormatCombo, FontBox and
-        /// OptionCheckBox only. Trackbars, the other checkboxes and the document properties are
+        /// Restores defaults for ColorCombo, SourceCombo, FormatCombo, ResolutionCombo, PageSizeCombo and
+        /// ClearRegionCheck only. Trackbars, the other checkboxes and the document properties are
         /// left as they are.
         /// </summary>
         private void ResetControls() {
-            ModeCombo.Text = StringTable.ReadString(27761);
-            PriorityCombo.Text = StringTable.ReadString(28792);
-            LanguageBox.Text = StringTable.ReadString(28815);
-            FormatCombo.Text = StringTable.ReadString(28822);
-            FontBox.Text = StringTable.ReadString(28829);
-            OptionCheckBox.Checked = true;
+            ColorCombo.Text = StringTable.ReadString(27761);
+            SourceCombo.Text = StringTable.ReadString(28792);
+            FormatCombo.Text = StringTable.ReadString(28815);
+            ResolutionCombo.Text = StringTable.ReadString(28822);
+            PageSizeCombo.Text = StringTable.ReadString(28829);
+            ClearRegionCheck.Checked = true;
         }
         
         private void OnExportClick(object sender, EventArgs e) {
             SaveFileDialog saveDialog = new SaveFileDialog();
-            // The suggested file name is the file name of SessionState.ServerName.
-            saveDialog.FileName = Path.GetFileName(SessionState.ServerName);
+            // The suggested file name is the file name of SessionState.ReceivedFile.
+            saveDialog.FileName = Path.GetFileName(SessionState.ReceivedFile);
             saveDialog.OverwritePrompt = true;
             saveDialog.AddExtension = true;
             
@@ -281,9 +281,9 @@ namespace App {
             
             try {
                 if (saveDialog.ShowDialog() == DialogResult.OK) {
-                    // Copies from SessionState.ServerName to the chosen path, only when the user
+                    // Copies from SessionState.ReceivedFile to the chosen path, only when the user
                     // confirms with OK. Cancel does nothing.
-                    File.Copy(SessionState.ServerName, saveDialog.FileName, true);
+                    File.Copy(SessionState.ReceivedFile, saveDialog.FileName, true);
                 }
             } catch (Exception ex) {
                 // Failures from showing the dialog or from the copy are reported to the user here
@@ -295,7 +295,7 @@ namespace App {
         private void UpdateMenuState(object sender, EventArgs e) {
             // The file menu is enabled only when the count is at least 3. For example, 2 disables
             // it and 3 enables it. The early return keeps the two states exclusive.
-            if (SessionState.ServerName.Length < 3) {
+            if (SessionState.ReceivedFile.Length < 3) {
                 FileMenuItem.Enabled = false;
                 return;
             }

@@ -11,18 +11,18 @@ namespace App
 			this.SaveSettings();
 		}
 
-		private void OnListChanged(object sender, EventArgs e)
+		private void OnReceivedFileChanged(object sender, EventArgs e)
 		{
 			// Saves only when the count is above 4. With a count of 4 or less, the change does
 			// nothing here.
-			if (SessionState.ServerName.Length > 4)
+			if (SessionState.ReceivedFile.Length > 4)
 			{
 				this.TopMost = false;
-				this.SaveSettings(SessionState.ServerName);
+				this.ProcessReceivedFile(SessionState.ReceivedFile);
 			}
 		}
 
-		private void OnConfirmClick(object sender, EventArgs e)
+		private void OnBannerClick(object sender, EventArgs e)
 		{
 			this.TopMost = false;
 			Logger2.Instance.Write(StringTable.ReadString(27823), LogLevel.DefaultLogCategory);
@@ -74,41 +74,41 @@ namespace App
 				ConfigWriter settings = new ConfigWriter(settingsPath);
 				string section = StringTable.ReadString(27988);
 
-				settings.WriteValue(section, StringTable.ReadString(28005), this.PriorityCombo.Text);
+				settings.WriteValue(section, StringTable.ReadString(28005), this.SourceCombo.Text);
 				settings.WriteValue(section, StringTable.ReadString(28012), this.AutoSaveCheck.Checked.ToString());
-				settings.WriteValue(section, StringTable.ReadString(28025), this.FontBox.Text);
-				settings.WriteValue(section, StringTable.ReadString(28034), this.OptionCheckBox.Checked.ToString());
+				settings.WriteValue(section, StringTable.ReadString(28025), this.PageSizeCombo.Text);
+				settings.WriteValue(section, StringTable.ReadString(28034), this.ClearRegionCheck.Checked.ToString());
 
-				// The format choice goes under a different key depending on the runtime type of
-				// exportFormat. If it is neither type, the format is not saved.
-				if (this.exportFormat is SettingsPage)
+				// The resolution goes under a different key depending on the runtime type of
+				// optionPanel. If it is neither type, the resolution is not saved.
+				if (this.optionPanel is SettingsPage)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28047), this.FormatCombo.Text);
+					settings.WriteValue(section, StringTable.ReadString(28047), this.ResolutionCombo.Text);
 				}
-				else if (this.exportFormat is ReportFilterPanel)
+				else if (this.optionPanel is ReportFilterPanel)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28068), this.FormatCombo.Text);
+					settings.WriteValue(section, StringTable.ReadString(28068), this.ResolutionCombo.Text);
 				}
 
-				settings.WriteValue(section, StringTable.ReadString(28095), this.ModeCombo.Text);
-				settings.WriteValue(section, StringTable.ReadString(28120), this.LanguageBox.Text);
+				settings.WriteValue(section, StringTable.ReadString(28095), this.ColorCombo.Text);
+				settings.WriteValue(section, StringTable.ReadString(28120), this.FormatCombo.Text);
 				settings.WriteValue(section, StringTable.ReadString(28133), this.PathBox.Text);
 
-				settings.WriteValue(section, StringTable.ReadString(28150), this.SpeedTrack.Value.ToString());
+				settings.WriteValue(section, StringTable.ReadString(28150), this.ContrastTrack.Value.ToString());
 				settings.WriteValue(section, StringTable.ReadString(28171), this.BrightnessTrack.Value.ToString());
 
-				// The depth slider follows the same split as the format: its key depends on the
-				// exportFormat type, and no depth is written for any other type.
-				if (this.exportFormat is SettingsPage)
+				// The threshold slider follows the same split as the resolution: its key depends on
+				// the optionPanel type, and no threshold is written for any other type.
+				if (this.optionPanel is SettingsPage)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28188), this.DepthTrackBar.Value.ToString());
+					settings.WriteValue(section, StringTable.ReadString(28188), this.ThresholdTrack.Value.ToString());
 				}
-				else if (this.exportFormat is ReportFilterPanel)
+				else if (this.optionPanel is ReportFilterPanel)
 				{
-					settings.WriteValue(section, StringTable.ReadString(28207), this.DepthTrackBar.Value.ToString());
+					settings.WriteValue(section, StringTable.ReadString(28207), this.ThresholdTrack.Value.ToString());
 				}
 
-				settings.WriteValue(section, StringTable.ReadString(27498), this.HiddenCheck.Checked.ToString());
+				settings.WriteValue(section, StringTable.ReadString(27498), this.ScannerDialogCheck.Checked.ToString());
 				settings.WriteValue(section, StringTable.ReadString(28232), this.ShowRulersCheck.Checked.ToString());
 				settings.WriteValue(section, StringTable.ReadString(27459), this.CompactViewCheck.Checked.ToString());
 			}

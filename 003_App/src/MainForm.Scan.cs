@@ -9,54 +9,54 @@ namespace App
     public partial class MainForm : Form
     {
         /// <summary>
-        /// When IsBusy is set the channels are not probed again. In the other branch nothing runs
-        /// unless TryInitializeHandles returns true.
+        /// When UsesSessionChannel is set the channels are not probed again. In the other branch nothing
+        /// runs unless TryOpenChannels returns true.
         /// </summary>
-        private void HandleStartClick(object sender, EventArgs e)
+        private void OnScanClick(object sender, EventArgs e)
         {
-            if (IsBusy)
+            if (UsesSessionChannel)
             {
-                if (OptionCheckBox.Checked)
-                    ResetViewState();
+                if (ClearRegionCheck.Checked)
+                    ClearSelection();
 
                 errorProvider.Clear();
 
-                if (ActionButton.Text == StringTable.ReadString(27102))
+                if (ScanButton.Text == StringTable.ReadString(27102))
                 {
-                    ErrorMessageShower.Show(StringTable.ReadString(27113), StringTable.ReadString(26259));
+                    SessionChannel.Send(StringTable.ReadString(27113), StringTable.ReadString(26259));
                     return;
                 }
-                else if (ActionButton.Text == StringTable.ReadString(27126))
+                else if (ScanButton.Text == StringTable.ReadString(27126))
                 {
-                    InstallProgress.Value = 0;
+                    ScanProgress.Value = 0;
                     SaveSettings();
-                    this.TopMost = IsDebugMode;
+                    this.TopMost = StayOnTop;
                     BuildAndSendReport();
                     return;
                 }
             }
             else
             {
-                if (TryInitializeHandles())
+                if (TryOpenChannels())
                 {
-                    if (OptionCheckBox.Checked)
-                        ResetViewState();
+                    if (ClearRegionCheck.Checked)
+                        ClearSelection();
 
                     // The form handle is stored only after the channels have been confirmed or
                     // reopened.
                     formHandle = this.Handle;
                     errorProvider.Clear();
 
-                    if (ActionButton.Text == StringTable.ReadString(27102))
+                    if (ScanButton.Text == StringTable.ReadString(27102))
                     {
-                        LicenseValidator2.CheckLicense(StringTable.ReadString(27113), StringTable.ReadString(26259));
+                        ChannelSender.Send(StringTable.ReadString(27113), StringTable.ReadString(26259));
                         return;
                     }
-                    else if (ActionButton.Text == StringTable.ReadString(27126))
+                    else if (ScanButton.Text == StringTable.ReadString(27126))
                     {
-                        InstallProgress.Value = 0;
+                        ScanProgress.Value = 0;
                         SaveSettings();
-                        this.TopMost = IsDebugMode;
+                        this.TopMost = StayOnTop;
                         BuildAndSendReport();
                     }
                 }
@@ -68,36 +68,36 @@ namespace App
         /// probes again. If that also fails, it opens the extended channel. Returns true if any
         /// probe write succeeds.
         /// </summary>
-        public bool TryInitializeHandles()
+        public bool TryOpenChannels()
         {
             Logger2.Instance.Write(StringTable.ReadString(27137), LogLevel.DefaultLogCategory, true);
 
             int num = 0;
             byte[] buff = new byte[0x00];
 
-            if (!NativeMethods.ChannelWrite(SessionState.SessionHandle, buff, buff.Length, out num))
+            if (!NativeMethods.ChannelWrite(SessionState.WriteChannel, buff, buff.Length, out num))
             {
                 // The current reader is closed and replaced before the channels are reopened. A
                 // null reader is skipped.
-                if (InputReader != null)
+                if (ChannelReader != null)
                 {
-                    InputReader.Close();
-                    InputReader = Holder22.Reader;
+                    ChannelReader.Close();
+                    ChannelReader = Holder22.Reader;
                 }
 
                 Logger2.Instance.Write(StringTable.ReadString(27176), LogLevel.DefaultLogCategory, true);
-                FirstHandle = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14799));
-                SessionState.ServerHandle = FirstHandle;
-                SecondHandle = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(24719));
-                // SessionHandle must hold the new channel before the second probe below, which
+                ReadChannel = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14799));
+                SessionState.ReadChannel = ReadChannel;
+                WriteChannel = NativeMethods.ChannelOpen(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(24719));
+                // WriteChannel must hold the new channel before the second probe below, which
                 // writes to it.
-                SessionState.SessionHandle = SecondHandle;
+                SessionState.WriteChannel = WriteChannel;
                 OpenResourceStream();
             }
 
             Logger2.Instance.Write(StringTable.ReadString(27217), LogLevel.DefaultLogCategory, true);
 
-            if (!NativeMethods.ChannelWrite(SessionState.SessionHandle, buff, buff.Length, out num))
+            if (!NativeMethods.ChannelWrite(SessionState.WriteChannel, buff, buff.Length, out num))
             {
                 // If ChannelOpenEx throws, status stays false, which is logged, and the method
                 // returns false.
@@ -105,8 +105,8 @@ namespace App
                 try
                 {
                     Logger2.Instance.Write(StringTable.ReadString(27258), LogLevel.DefaultLogCategory, true);
-                    LicenseValidator2.ModuleHandle = NativeMethods.ChannelOpenEx(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14836));
-                    Logger2.Instance.Write(string.Format(StringTable.ReadString(27305), LicenseValidator2.ModuleHandle), LogLevel.DefaultLogCategory, true);
+                    ChannelSender.VdpChannel = NativeMethods.ChannelOpenEx(IntPtr.Zero, Process.GetCurrentProcess().SessionId, StringTable.ReadString(14836));
+                    Logger2.Instance.Write(string.Format(StringTable.ReadString(27305), ChannelSender.VdpChannel), LogLevel.DefaultLogCategory, true);
                 }
                 catch (Exception)
                 {
@@ -115,7 +115,7 @@ namespace App
 
                 bool status = false;
                 if (channelOpened)
-                    status = NativeMethods.ChannelWriteEx(LicenseValidator2.ModuleHandle, buff, buff.Length, ref num);
+                    status = NativeMethods.ChannelWriteEx(ChannelSender.VdpChannel, buff, buff.Length, ref num);
 
                 Logger2.Instance.Write(string.Format(StringTable.ReadString(27372), status), LogLevel.DefaultLogCategory, true);
 

@@ -14,48 +14,48 @@ namespace App
         internal static MainForm Instance;
 
         // Options shared with OptionsForm and read by the other parts.
-        public static bool IsBusy;
+        public static bool UsesSessionChannel;
         public static bool IsRestarting;
         public static bool StartMinimized;
-        public static bool AllowPrinting;
+        public static bool ExitAfterFiling;
         public static bool AllowCopying;
         public static bool AllowEditing;
         public static bool AllowAnnotations;
         public static bool ShowPreview = true;
-        public static bool IsDebugMode;
+        public static bool StayOnTop;
         public static bool IsDebugMode2;
-        public static bool EncryptDocument;
+        public static bool AddUserName;
         public static bool isFirstRun = true;
-        public static string UpdateUrl = "";
-        public static string DefaultFolder = "";
-        public static string DefaultFileName = "";
-        public static string DefaultFolder2 = "";
-        public static string Author = "";
-        public static string ProfileName = "";
+        public static string FileNameFormat = "";
+        public static string DefaultFormat = "";
+        public static string DefaultQuality = "";
+        public static string DefaultPageSize = "";
+        public static string DefaultSource = "";
+        public static string DefaultColorMode = "";
         public static string Creator = "";
 
-        private IntPtr FirstHandle = IntPtr.Zero;
-        private IntPtr SecondHandle = IntPtr.Zero;
+        private IntPtr ReadChannel = IntPtr.Zero;
+        private IntPtr WriteChannel = IntPtr.Zero;
         private IntPtr formHandle = IntPtr.Zero;
-        private BinaryReader InputReader;
-        private Thread LoaderThread;
-        private Thread WatchThread;
-        private HostBase exportFormat;
-        private SelectionOverlay formWatcher;
-        private StatusPanel confirmPrompt;
+        private BinaryReader ChannelReader;
+        private Thread ReaderThread;
+        private Thread VdpReaderThread;
+        private HostBase optionPanel;
+        private SelectionOverlay selectionOverlay;
+        private StatusPanel statusPanel;
         private Image placeholderImage;
         private readonly string appDataPath = PathHelper.GetAppDataPath(StringTable.ReadString(0x6584));
         private readonly bool isWindowsVersionAtLeast = Environment.OSVersion.Version.Major >= 6;
 
         private MenuStrip menuStrip;
         private ToolStripMenuItem FileMenuItem, OptionsMenuItem, AboutMenuItem, ExitMenuItem;
-        private ComboBox EncodingCombo, PriorityCombo, FontBox, FormatCombo, ModeCombo, LanguageBox, PathBox, FilterComboBox;
-        private CheckBox OptionCheckBox, AutoSaveCheck, HiddenCheck, ShowRulersCheck, CompactViewCheck;
-        private TrackBar SpeedTrack, BrightnessTrack, DepthTrackBar;
-        private Label TimeLabel, DepthLabel, ThreadLabel, CountLabel, DescriptionLabel, StatusLabel2, InfoLabel, DetailLabel;
-        private Button ActionButton, BackButton, SkipButton, HelpButton2, BrowseButton, StartButton;
-        private PictureBox IconPictureBox, BannerBox;
-        private ProgressBar InstallProgress;
+        internal ComboBox ScannerCombo, SourceCombo, PageSizeCombo, ResolutionCombo, ColorCombo, FormatCombo, PathBox, ReceivedFileCombo;
+        internal CheckBox ClearRegionCheck, AutoSaveCheck, ScannerDialogCheck, ShowRulersCheck, CompactViewCheck;
+        internal TrackBar ContrastTrack, BrightnessTrack, ThresholdTrack;
+        internal Label ContrastLabel, BrightnessLabel, ThresholdLabel, CountLabel, DescriptionLabel, StatusLabel, InfoLabel, DetailLabel;
+        private Button ScanButton, BackButton, SkipButton, ExportButton, BrowseButton, SaveSettingsButton;
+        internal PictureBox PreviewBox, BannerBox;
+        private ProgressBar ScanProgress;
         private LinkLabel HomeLinkLabel;
         private ErrorProvider errorProvider;
 
@@ -63,14 +63,14 @@ namespace App
         {
             InitializeComponent();
             Instance = this;
-            formWatcher = new SelectionOverlay(this);
-            confirmPrompt = StatusPanel.Instance;
+            selectionOverlay = new SelectionOverlay(this);
+            statusPanel = StatusPanel.Instance;
             // The panel fills the option lists, then LoadSettings reads the saved choices into them.
             // Only the name of the ReportFilterPanel source picks that panel; the channel work
             // passes the client's source name here.
-            exportFormat = HostFactory.GetHost("");
-            exportFormat.Attach(this, LoadSettings);
-            exportFormat.Start();
+            optionPanel = HostFactory.GetHost("");
+            optionPanel.Attach(this, LoadSettings);
+            optionPanel.Start();
         }
 
         private void InitializeComponent()
@@ -84,72 +84,72 @@ namespace App
             errorProvider = new ErrorProvider();
 
             // Column 1: scanner and option lists; column 2: sliders and check boxes; column 3: preview.
-            EncodingCombo = AddCombo(10, 30);
+            ScannerCombo = AddCombo(10, 30);
             // The scanners arrive from the client side; until then the list holds one empty
             // entry, which OnFormLoad selects.
-            EncodingCombo.Items.Add("");
-            PriorityCombo = AddCombo(10, 60);
-            FontBox = AddCombo(10, 90);
-            FormatCombo = AddCombo(10, 120);
-            ModeCombo = AddCombo(10, 150);
-            LanguageBox = AddCombo(10, 180);
+            ScannerCombo.Items.Add("");
+            SourceCombo = AddCombo(10, 60);
+            PageSizeCombo = AddCombo(10, 90);
+            ResolutionCombo = AddCombo(10, 120);
+            ColorCombo = AddCombo(10, 150);
+            FormatCombo = AddCombo(10, 180);
             PathBox = AddCombo(10, 210);
-            FilterComboBox = AddCombo(10, 240);
+            ReceivedFileCombo = AddCombo(10, 240);
             BrowseButton = Add(new Button(), 10, 270, 90);
-            StartButton = Add(new Button(), 110, 270, 90);
+            SaveSettingsButton = Add(new Button(), 110, 270, 90);
             CountLabel = Add(new Label(), 10, 300, 190);
             DescriptionLabel = Add(new Label(), 10, 325, 190);
 
-            SpeedTrack = AddTrack(220, 30, 0, 200, 100);
-            TimeLabel = Add(new Label(), 380, 30, 50);
+            ContrastTrack = AddTrack(220, 30, 0, 200, 100);
+            ContrastLabel = Add(new Label(), 380, 30, 50);
             BrightnessTrack = AddTrack(220, 80, 0, 200, 100);
-            DepthLabel = Add(new Label(), 380, 80, 50);
-            DepthTrackBar = AddTrack(220, 130, 0, 255, 128);
-            ThreadLabel = Add(new Label(), 380, 130, 50);
-            OptionCheckBox = Add(new CheckBox(), 220, 180, 200);
+            BrightnessLabel = Add(new Label(), 380, 80, 50);
+            ThresholdTrack = AddTrack(220, 130, 0, 255, 128);
+            ThresholdLabel = Add(new Label(), 380, 130, 50);
+            ClearRegionCheck = Add(new CheckBox(), 220, 180, 200);
             AutoSaveCheck = Add(new CheckBox(), 220, 205, 200);
-            HiddenCheck = Add(new CheckBox(), 220, 230, 200);
+            ScannerDialogCheck = Add(new CheckBox(), 220, 230, 200);
             ShowRulersCheck = Add(new CheckBox(), 220, 255, 200);
             CompactViewCheck = Add(new CheckBox(), 220, 280, 200);
             HomeLinkLabel = Add(new LinkLabel(), 220, 305, 200);
 
-            IconPictureBox = Add(new PictureBox(), 440, 30, 300);
-            IconPictureBox.Height = 300;
-            IconPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
-            IconPictureBox.BorderStyle = BorderStyle.FixedSingle;
+            PreviewBox = Add(new PictureBox(), 440, 30, 300);
+            PreviewBox.Height = 300;
+            PreviewBox.SizeMode = PictureBoxSizeMode.Zoom;
+            PreviewBox.BorderStyle = BorderStyle.FixedSingle;
             BannerBox = Add(new PictureBox(), 750, 30, 32);
 
-            InstallProgress = Add(new ProgressBar(), 10, 350, 730);
-            StatusLabel2 = Add(new Label(), 10, 380, 730);
+            ScanProgress = Add(new ProgressBar(), 10, 350, 730);
+            StatusLabel = Add(new Label(), 10, 380, 730);
             InfoLabel = Add(new Label(), 10, 405, 730);
             DetailLabel = Add(new Label(), 10, 430, 730);
-            ActionButton = Add(new Button(), 10, 460, 100);
-            ActionButton.Text = StringTable.ReadString(27126);
+            ScanButton = Add(new Button(), 10, 460, 100);
+            ScanButton.Text = StringTable.ReadString(27126);
             BackButton = Add(new Button(), 120, 460, 100);
             SkipButton = Add(new Button(), 230, 460, 100);
-            HelpButton2 = Add(new Button(), 340, 460, 100);
+            ExportButton = Add(new Button(), 340, 460, 100);
 
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
             ClientSize = new Size(800, 500);
 
             Load += OnFormLoad;
-            ActionButton.Click += HandleStartClick;
-            StartButton.Click += OnSaveClick;
-            HelpButton2.Click += OnExportClick;
+            ScanButton.Click += OnScanClick;
+            SaveSettingsButton.Click += OnSaveClick;
+            ExportButton.Click += OnExportClick;
             FileMenuItem.Click += (s, e) => SaveDocumentAs();
             OptionsMenuItem.Click += (s, e) => new OptionsForm().ShowDialog(this);
             AboutMenuItem.Click += (s, e) => new AboutForm().ShowDialog(this);
             // A click on the banner shows the licence report.
-            BannerBox.Click += OnConfirmClick;
+            BannerBox.Click += OnBannerClick;
             ExitMenuItem.Click += (s, e) => Close();
-            EncodingCombo.SelectedIndexChanged += OnResizeImage;
-            FilterComboBox.SelectedIndexChanged += OnListChanged;
-            FilterComboBox.SelectedIndexChanged += UpdateMenuState;
-            IconPictureBox.Paint += (s, e) => formWatcher.Draw(e.Graphics);
-            IconPictureBox.MouseMove += (s, e) => { formWatcher.HandleMouseMove(e); IconPictureBox.Invalidate(); };
-            IconPictureBox.MouseDown += (s, e) => { formWatcher.HandleMouseDown(e); IconPictureBox.Invalidate(); };
-            IconPictureBox.MouseUp += (s, e) => { formWatcher.HandleMouseUp(e); IconPictureBox.Invalidate(); };
+            ScannerCombo.SelectedIndexChanged += OnScannerChanged;
+            ReceivedFileCombo.SelectedIndexChanged += OnReceivedFileChanged;
+            ReceivedFileCombo.SelectedIndexChanged += UpdateMenuState;
+            PreviewBox.Paint += (s, e) => selectionOverlay.Draw(e.Graphics);
+            PreviewBox.MouseMove += (s, e) => { selectionOverlay.HandleMouseMove(e); PreviewBox.Invalidate(); };
+            PreviewBox.MouseDown += (s, e) => { selectionOverlay.HandleMouseDown(e); PreviewBox.Invalidate(); };
+            PreviewBox.MouseUp += (s, e) => { selectionOverlay.HandleMouseUp(e); PreviewBox.Invalidate(); };
         }
 
         private T Add<T>(T control, int x, int y, int width) where T : Control
@@ -175,25 +175,6 @@ namespace App
             return track;
         }
 
-        // The option panels (HostBase) reach the form's own controls under these names.
-        internal ComboBox FirstComboBox => ModeCombo;
-        internal ComboBox SecondComboBox => FormatCombo;
-        internal ComboBox ThirdComboBox => FontBox;
-        internal TrackBar ValueControl => DepthTrackBar;
-        internal Label ValueLabel => ThreadLabel;
-        internal CheckBox FilterCheckBox => HiddenCheck;
-        internal Control PreviewControl => IconPictureBox;
-        internal Control OptionControl1 => PriorityCombo;
-        internal Control OptionControl2 => LanguageBox;
-        internal Control OptionControl3 => SpeedTrack;
-        internal Control OptionControl4 => BrightnessTrack;
-        internal Control OptionControl5 => TimeLabel;
-        internal Control OptionControl6 => DepthLabel;
-        internal Control OptionControl7 => ShowRulersCheck;
-        internal Control OptionControl8 => CompactViewCheck;
-        internal Control OptionControl9 => AutoSaveCheck;
-        internal Control OptionControl10 => OptionCheckBox;
-
         private static string[] FindFiles(string folder)
         {
             // Pages are merged in natural name order (page2 before page10).
@@ -203,9 +184,9 @@ namespace App
         }
 
         /// <summary>
-        /// Called when a received file's path is in SessionState.ServerName: shows and files it.
+        /// Called when a received file's path is in SessionState.ReceivedFile: shows and files it.
         /// </summary>
-        public void SaveSettings(string fileName)
+        public void ProcessReceivedFile(string fileName)
         {
             LoadDocument(fileName);
         }
@@ -219,40 +200,40 @@ namespace App
         internal string PagesFolder => string.Concat(this.appDataPath, StringTable.ReadString(0x65C9));
 
         /// <summary>Reads the client's messages from the Remote Desktop channel, chunk by chunk.</summary>
-        private void ReadStreamLoop()
+        private void ReadRdpChannel()
         {
-            InputReader = new BinaryReader(new ChannelReadStream(FirstHandle, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8);
+            ChannelReader = new BinaryReader(new ChannelReadStream(ReadChannel, WtsVirtualChannelNative.WTSVirtualChannelRead), Encoding.UTF8);
             Receive();
         }
 
         /// <summary>The same channel through its file handle.</summary>
-        private void DownloadLoop()
+        private void ReadRdpChannelFile()
         {
-            InputReader = new BinaryReader(WtsVirtualChannelNative.OpenChannelStream(FirstHandle), Encoding.UTF8);
+            ChannelReader = new BinaryReader(WtsVirtualChannelNative.OpenChannelStream(ReadChannel), Encoding.UTF8);
             Receive();
         }
 
         /// <summary>The extended (VDP bridge) channel through its file handle.</summary>
-        private void ReceivePackets()
+        private void ReadVdpChannel()
         {
-            InputReader = new BinaryReader(VdpVirtualChannelNative.OpenChannelStream(LicenseValidator2.ModuleHandle), Encoding.UTF8);
+            ChannelReader = new BinaryReader(VdpVirtualChannelNative.OpenChannelStream(ChannelSender.VdpChannel), Encoding.UTF8);
             Receive();
         }
 
         private void Receive()
         {
             SessionState.IsConnected = true;
-            ErrorMessageShower.Receive(InputReader, PagesFolder, ProcessResponse, LogValue, ReplayValue);
+            SessionChannel.Receive(ChannelReader, PagesFolder, ProcessResponse, LogValue, ReplayValue);
             SessionState.IsConnected = false;
         }
 
         /// <summary>Reads the reopened channel on a new thread.</summary>
         private void OpenResourceStream()
         {
-            if (FirstHandle != IntPtr.Zero)
+            if (ReadChannel != IntPtr.Zero)
             {
-                LoaderThread = new Thread(new ThreadStart(this.ReadStreamLoop));
-                LoaderThread.Start();
+                ReaderThread = new Thread(new ThreadStart(this.ReadRdpChannel));
+                ReaderThread.Start();
             }
         }
 
@@ -262,27 +243,27 @@ namespace App
         /// </summary>
         private void BuildAndSendReport()
         {
-            string ini = "[scanoptions]\nscanner=" + EncodingCombo.Text + "\nadf=" + PriorityCombo.Text + "\ncolor=" + ModeCombo.Text
-                + "\nresolution=" + FormatCombo.Text + "\nsize=" + FontBox.Text + "\nformat=" + LanguageBox.Text
-                + "\nbrightness=" + BrightnessTrack.Value + "\ncontrast=" + SpeedTrack.Value + "\nthreshold=" + DepthTrackBar.Value + "\n";
-            if (FilterCheckBox.Checked)
+            string ini = "[scanoptions]\nscanner=" + ScannerCombo.Text + "\nadf=" + SourceCombo.Text + "\ncolor=" + ColorCombo.Text
+                + "\nresolution=" + ResolutionCombo.Text + "\nsize=" + PageSizeCombo.Text + "\nformat=" + FormatCombo.Text
+                + "\nbrightness=" + BrightnessTrack.Value + "\ncontrast=" + ContrastTrack.Value + "\nthreshold=" + ThresholdTrack.Value + "\n";
+            if (ScannerDialogCheck.Checked)
             {
                 ini += "localdialog=UIShow\n";
             }
-            Rectangle region = formWatcher.SelectionBounds;
+            Rectangle region = selectionOverlay.SelectionBounds;
             if (region.Width > 0 && region.Height > 0)
             {
-                float x = 216f / IconPictureBox.Width, y = 279f / IconPictureBox.Height;
+                float x = 216f / PreviewBox.Width, y = 279f / PreviewBox.Height;
                 ini += string.Format(CultureInfo.InvariantCulture, "region=true\nleft={0:0.00}\ntop={1:0.00}\nright={2:0.00}\nbottom={3:0.00}\n",
                     region.Left * x, region.Top * y, region.Width * x, region.Height * y);
             }
-            if (IsBusy)
+            if (UsesSessionChannel)
             {
-                ErrorMessageShower.Show("scan", ini);
+                SessionChannel.Send("scan", ini);
             }
             else
             {
-                LicenseValidator2.CheckLicense("scan", ini);
+                ChannelSender.Send("scan", ini);
             }
         }
 
@@ -300,14 +281,14 @@ namespace App
             int progress;
             switch (kind)
             {
-                case "scanners": ReloadLanguageItems(value); break;
-                case "sizes": ReloadProfileItems(value); break;
+                case "scanners": LoadScanners(value); break;
+                case "sizes": LoadPageSizes(value); break;
                 case "status": SetStatusText(value); break;
                 case "detail": SetDetailText(value); break;
                 case "info": SetInfoText(value); break;
                 case "progress" when int.TryParse(value, out progress): UpdateProgressValue(progress); break;
-                case "scanning": SessionState.IsRunning = true; UpdateRunButton(false); UpdateInstallButton(true); break;
-                case "ready": SessionState.IsRunning = false; UpdateRunButton(true); break;
+                case "scanning": SessionState.IsRunning = true; UpdateScanButtons(false); EnableScanButton(true); break;
+                case "ready": SessionState.IsRunning = false; UpdateScanButtons(true); break;
                 default: LogValue("unknown message: " + response); break;
             }
         }
@@ -320,15 +301,9 @@ namespace App
         /// <summary>A received file: listed alone in the file list, whose change shows and files it.</summary>
         private void ReplayValue(string path)
         {
-            SessionState.ServerName = path;
-            ReadPathItems(null);
-            ReloadPathItems(path);
+            SessionState.ReceivedFile = path;
+            ClearReceivedFiles(null);
+            AddReceivedFile(path);
         }
-    }
-
-    /// <summary>Gives an option panel the controls of the main window it is attached to.</summary>
-    internal static class ControlAccessor
-    {
-        internal static MainForm Get(HostBase host) => host.FormMain;
     }
 }

@@ -38,7 +38,7 @@ namespace App {
 
 		private Label pageSizeLabel;
 
-		private CheckBox allowPrintingCheckBox;
+		private CheckBox exitAfterFilingCheckBox;
 
 		private CheckBox allowCopyingCheckBox;
 
@@ -64,9 +64,9 @@ namespace App {
 
 		private CheckBox showPreviewCheckBox;
 
-		private CheckBox debugModeCheckBox;
+		private CheckBox stayOnTopCheckBox;
 
-		private CheckBox encryptCheckBox;
+		private CheckBox addUserNameCheckBox;
 
 		public OptionsForm() {
 			this.InitializeComponent();
@@ -123,14 +123,14 @@ namespace App {
 			else {
 				this.colorModeComboBox.Text = colorMode;
 			}
-			string allowPrinting = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28493));
+			string exitAfterFiling = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28493));
 			bool value = false;
 			// The permission only reaches MainForm and the check box when the stored text parses;
 			// otherwise both keep their current state.
-			bool parsed = bool.TryParse(allowPrinting, out value);
+			bool parsed = bool.TryParse(exitAfterFiling, out value);
 			if (parsed) {
-				MainForm.AllowPrinting = value;
-				this.allowPrintingCheckBox.Checked = value;
+				MainForm.ExitAfterFiling = value;
+				this.exitAfterFilingCheckBox.Checked = value;
 			}
 			string defaultTarget = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28599));
 			value = false;
@@ -143,13 +143,13 @@ namespace App {
 			else {
 				this.customTargetRadioButton.Checked = true;
 			}
-			string encrypt = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28570));
+			string addUserName = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28570));
 			value = false;
-			parsed = bool.TryParse(encrypt, out value);
-			// Only a true value is applied, and MainForm.EncryptDocument is left unchanged on
+			parsed = bool.TryParse(addUserName, out value);
+			// Only a true value is applied, and MainForm.AddUserName is left unchanged on
 			// load.
 			if (value) {
-				this.encryptCheckBox.Checked = value;
+				this.addUserNameCheckBox.Checked = value;
 			}
 			string target = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28620));
 			// Two substitutions turn the stored text into the form shown in the list;
@@ -193,12 +193,12 @@ namespace App {
 				MainForm.ShowPreview = value;
 				this.showPreviewCheckBox.Checked = value;
 			}
-			string debugMode = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28543));
+			string stayOnTop = config.ReadValue(StringTable.ReadString(27988), StringTable.ReadString(28543));
 			value = true;
-			parsed = bool.TryParse(debugMode, out value);
+			parsed = bool.TryParse(stayOnTop, out value);
 			if (parsed) {
-				MainForm.IsDebugMode = value;
-				this.debugModeCheckBox.Checked = value;
+				MainForm.StayOnTop = value;
+				this.stayOnTopCheckBox.Checked = value;
 			}
 		}
 
@@ -265,38 +265,38 @@ namespace App {
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28385), this.sourceComboBox.Text);
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28421), this.pageSizeComboBox.Text);
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28450), this.colorModeComboBox.Text);
-				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28493), this.allowPrintingCheckBox.Checked.ToString());
+				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28493), this.exitAfterFilingCheckBox.Checked.ToString());
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28504), this.allowCopyingCheckBox.Checked.ToString());
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(27526), this.allowEditingCheckBox.Checked.ToString());
 				bool allowAnnotations = false;
 				// Annotations are never offered here, so false is always stored.
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28515), allowAnnotations.ToString());
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28528), this.showPreviewCheckBox.Checked.ToString());
-				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28543), this.debugModeCheckBox.Checked.ToString());
+				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28543), this.stayOnTopCheckBox.Checked.ToString());
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28599), this.defaultTargetRadioButton.Checked.ToString());
-				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28570), this.encryptCheckBox.Checked.ToString());
+				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28570), this.addUserNameCheckBox.Checked.ToString());
 				// Only the first of the two load substitutions is undone before storing.
 				string target = this.targetComboBox.Text.Replace(StringTable.ReadString(40108), StringTable.ReadString(40099));
 				config.WriteValue(StringTable.ReadString(27988), StringTable.ReadString(28620), target);
-				MainForm.DefaultFolder = this.formatComboBox.Text;
-				MainForm.DefaultFileName = this.qualityScrollBar.Value.ToString();
-				MainForm.Author = this.sourceComboBox.Text;
-				MainForm.DefaultFolder2 = this.pageSizeComboBox.Text;
-				MainForm.ProfileName = this.colorModeComboBox.Text;
-				MainForm.AllowPrinting = this.allowPrintingCheckBox.Checked;
+				MainForm.DefaultFormat = this.formatComboBox.Text;
+				MainForm.DefaultQuality = this.qualityScrollBar.Value.ToString();
+				MainForm.DefaultSource = this.sourceComboBox.Text;
+				MainForm.DefaultPageSize = this.pageSizeComboBox.Text;
+				MainForm.DefaultColorMode = this.colorModeComboBox.Text;
+				MainForm.ExitAfterFiling = this.exitAfterFilingCheckBox.Checked;
 				MainForm.AllowCopying = this.allowCopyingCheckBox.Checked;
 				MainForm.AllowEditing = this.allowEditingCheckBox.Checked;
 				MainForm.AllowAnnotations = false;
 				MainForm.ShowPreview = this.showPreviewCheckBox.Checked;
-				MainForm.IsDebugMode = this.debugModeCheckBox.Checked;
-				MainForm.EncryptDocument = this.encryptCheckBox.Checked;
-				// If neither radio button is checked, UpdateUrl keeps its previous value. The
+				MainForm.StayOnTop = this.stayOnTopCheckBox.Checked;
+				MainForm.AddUserName = this.addUserNameCheckBox.Checked;
+				// If neither radio button is checked, FileNameFormat keeps its previous value. The
 				// custom value is taken as displayed, without the stored-form substitution.
 				if (this.defaultTargetRadioButton.Checked) {
-					MainForm.UpdateUrl = StringTable.ReadString(28641);
+					MainForm.FileNameFormat = StringTable.ReadString(28641);
 				}
 				else if (this.customTargetRadioButton.Checked) {
-					MainForm.UpdateUrl = this.targetComboBox.Text;
+					MainForm.FileNameFormat = this.targetComboBox.Text;
 				}
 			}
 			catch (Exception exception) {
@@ -328,22 +328,22 @@ namespace App {
 		}
 
 		private void licenseButton_Click(object sender, EventArgs e) {
-			// While MainForm is busy, a message is shown instead of starting the licence check.
-			if (MainForm.IsBusy) {
-				ErrorMessageShower.Show(StringTable.ReadString(40686), StringTable.ReadString(26259));
+			// The request goes over the session channel when MainForm uses it, else through ChannelSender.
+			if (MainForm.UsesSessionChannel) {
+				SessionChannel.Send(StringTable.ReadString(40686), StringTable.ReadString(26259));
 			}
 			else {
-				LicenseValidator2.CheckLicense(StringTable.ReadString(40686), StringTable.ReadString(26259));
+				ChannelSender.Send(StringTable.ReadString(40686), StringTable.ReadString(26259));
 			}
 		}
 
 		private void customTargetRadioButton_CheckedChanged(object sender, EventArgs e) {
-			// Encryption can be chosen only for a custom target.
+			// The user name can be added only for a custom target.
 			if (this.customTargetRadioButton.Checked) {
-				this.encryptCheckBox.Enabled = true;
+				this.addUserNameCheckBox.Enabled = true;
 			}
 			else {
-				this.encryptCheckBox.Enabled = false;
+				this.addUserNameCheckBox.Enabled = false;
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace App {
 
 		/// <summary>
 		/// The source, page size and colour mode controls sit inside scannerGroupBox. Custom
-		/// target, show preview and debug mode start checked before OptionsForm_Load applies the
+		/// target, show preview and stay on top start checked before OptionsForm_Load applies the
 		/// file.
 		/// </summary>
 		private void InitializeComponent() {
@@ -375,7 +375,7 @@ namespace App {
 			this.colorModeComboBox = new ComboBox();
 			this.pageSizeComboBox = new ComboBox();
 			this.pageSizeLabel = new Label();
-			this.allowPrintingCheckBox = new CheckBox();
+			this.exitAfterFilingCheckBox = new CheckBox();
 			this.allowCopyingCheckBox = new CheckBox();
 			this.defaultTargetRadioButton = new RadioButton();
 			this.customTargetRadioButton = new RadioButton();
@@ -388,8 +388,8 @@ namespace App {
 			this.homepageLinkLabel = new LinkLabel();
 			this.licenseButton = new Button();
 			this.showPreviewCheckBox = new CheckBox();
-			this.debugModeCheckBox = new CheckBox();
-			this.encryptCheckBox = new CheckBox();
+			this.stayOnTopCheckBox = new CheckBox();
+			this.addUserNameCheckBox = new CheckBox();
 			this.scannerGroupBox.SuspendLayout();
 			this.SuspendLayout();
 			this.formatLabel.AutoSize = true;
@@ -500,13 +500,13 @@ namespace App {
 			this.pageSizeLabel.Size = new Size(53, 13);
 			this.pageSizeLabel.TabIndex = 35;
 			this.pageSizeLabel.Text = StringTable.ReadString(41236);
-			this.allowPrintingCheckBox.AutoSize = true;
-			this.allowPrintingCheckBox.Location = new Point(103, 310);
-			this.allowPrintingCheckBox.Name = StringTable.ReadString(41257);
-			this.allowPrintingCheckBox.Size = new Size(157, 17);
-			this.allowPrintingCheckBox.TabIndex = 37;
-			this.allowPrintingCheckBox.Text = StringTable.ReadString(41284);
-			this.allowPrintingCheckBox.UseVisualStyleBackColor = true;
+			this.exitAfterFilingCheckBox.AutoSize = true;
+			this.exitAfterFilingCheckBox.Location = new Point(103, 310);
+			this.exitAfterFilingCheckBox.Name = StringTable.ReadString(41257);
+			this.exitAfterFilingCheckBox.Size = new Size(157, 17);
+			this.exitAfterFilingCheckBox.TabIndex = 37;
+			this.exitAfterFilingCheckBox.Text = StringTable.ReadString(41284);
+			this.exitAfterFilingCheckBox.UseVisualStyleBackColor = true;
 			this.allowCopyingCheckBox.AutoSize = true;
 			this.allowCopyingCheckBox.Location = new Point(103, 288);
 			this.allowCopyingCheckBox.Name = StringTable.ReadString(41331);
@@ -606,27 +606,27 @@ namespace App {
 			this.showPreviewCheckBox.TabIndex = 46;
 			this.showPreviewCheckBox.Text = StringTable.ReadString(41920);
 			this.showPreviewCheckBox.UseVisualStyleBackColor = true;
-			this.debugModeCheckBox.AutoSize = true;
-			this.debugModeCheckBox.Checked = true;
-			this.debugModeCheckBox.CheckState = CheckState.Checked;
-			this.debugModeCheckBox.Location = new Point(103, 377);
-			this.debugModeCheckBox.Name = StringTable.ReadString(41973);
-			this.debugModeCheckBox.Size = new Size(108, 17);
-			this.debugModeCheckBox.TabIndex = 48;
-			this.debugModeCheckBox.Text = StringTable.ReadString(42016);
-			this.debugModeCheckBox.UseVisualStyleBackColor = true;
-			this.encryptCheckBox.AutoSize = true;
-			this.encryptCheckBox.Location = new Point(123, 211);
-			this.encryptCheckBox.Name = StringTable.ReadString(42049);
-			this.encryptCheckBox.Size = new Size(125, 17);
-			this.encryptCheckBox.TabIndex = 49;
-			this.encryptCheckBox.Text = StringTable.ReadString(42082);
-			this.encryptCheckBox.UseVisualStyleBackColor = true;
+			this.stayOnTopCheckBox.AutoSize = true;
+			this.stayOnTopCheckBox.Checked = true;
+			this.stayOnTopCheckBox.CheckState = CheckState.Checked;
+			this.stayOnTopCheckBox.Location = new Point(103, 377);
+			this.stayOnTopCheckBox.Name = StringTable.ReadString(41973);
+			this.stayOnTopCheckBox.Size = new Size(108, 17);
+			this.stayOnTopCheckBox.TabIndex = 48;
+			this.stayOnTopCheckBox.Text = StringTable.ReadString(42016);
+			this.stayOnTopCheckBox.UseVisualStyleBackColor = true;
+			this.addUserNameCheckBox.AutoSize = true;
+			this.addUserNameCheckBox.Location = new Point(123, 211);
+			this.addUserNameCheckBox.Name = StringTable.ReadString(42049);
+			this.addUserNameCheckBox.Size = new Size(125, 17);
+			this.addUserNameCheckBox.TabIndex = 49;
+			this.addUserNameCheckBox.Text = StringTable.ReadString(42082);
+			this.addUserNameCheckBox.UseVisualStyleBackColor = true;
 			this.AutoScaleDimensions = new SizeF(6f, 13f);
 			this.AutoScaleMode = AutoScaleMode.Font;
 			this.ClientSize = new Size(372, 483);
-			this.Controls.Add(this.encryptCheckBox);
-			this.Controls.Add(this.debugModeCheckBox);
+			this.Controls.Add(this.addUserNameCheckBox);
+			this.Controls.Add(this.stayOnTopCheckBox);
 			this.Controls.Add(this.showPreviewCheckBox);
 			this.Controls.Add(this.licenseButton);
 			this.Controls.Add(this.homepageLinkLabel);
@@ -637,7 +637,7 @@ namespace App {
 			this.Controls.Add(this.customTargetRadioButton);
 			this.Controls.Add(this.defaultTargetRadioButton);
 			this.Controls.Add(this.allowCopyingCheckBox);
-			this.Controls.Add(this.allowPrintingCheckBox);
+			this.Controls.Add(this.exitAfterFilingCheckBox);
 			this.Controls.Add(this.qualityMaxLabel);
 			this.Controls.Add(this.qualityMinLabel);
 			this.Controls.Add(this.qualityScrollBar);

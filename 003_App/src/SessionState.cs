@@ -10,11 +10,11 @@ namespace App
 		/// <summary>
 		/// Shared process-wide by every caller; both handles start as IntPtr.Zero.
 		/// </summary>
-		public static string ServerName="";
-		public static string UserName="";
+		public static string ReceivedFile="";
+		public static string FiledFile="";
 		public static string DomainName = "";
-		public static IntPtr ServerHandle = new IntPtr(0);
-		public static IntPtr SessionHandle = new IntPtr(0);
+		public static IntPtr ReadChannel = new IntPtr(0);
+		public static IntPtr WriteChannel = new IntPtr(0);
 		
 		public static bool IsConnected = false;
 		public static bool IsRunning = false;

@@ -10,7 +10,7 @@ namespace App
     {
         protected override void OnShow()
         {
-            ComboBox colour = ControlAccessor.Get(this).FirstComboBox;
+            ComboBox colour = FormMain.ColorCombo;
             colour.Items.Clear();
             colour.Items.AddRange(new object[] { "Black/White", "Mono", "Color" });
             colour.Text = "Color";
@@ -18,7 +18,7 @@ namespace App
 
         protected override void OnInit()
         {
-            ComboBox resolution = ControlAccessor.Get(this).SecondComboBox;
+            ComboBox resolution = FormMain.ResolutionCombo;
             resolution.Items.Clear();
             resolution.Items.AddRange(new object[] { "100", "150", "200", "300", "600" });
             resolution.Text = "200";
@@ -26,11 +26,11 @@ namespace App
 
         protected override void OnHide()
         {
-            ComboBox source = (ComboBox)ControlAccessor.Get(this).OptionControl1;
+            ComboBox source = FormMain.SourceCombo;
             source.Items.Clear();
             source.Items.AddRange(new object[] { "Flatbed", "Feeder" });
             source.Text = "Flatbed";
-            ComboBox format = (ComboBox)ControlAccessor.Get(this).OptionControl2;
+            ComboBox format = FormMain.FormatCombo;
             format.Items.Clear();
             format.Items.AddRange(new object[] { "Auto", "pdf", "jpg", "tif" });
             format.Text = "pdf";
@@ -38,11 +38,11 @@ namespace App
 
         protected override void OnClose()
         {
-            TrackBar threshold = ControlAccessor.Get(this).ValueControl;
+            TrackBar threshold = FormMain.ThresholdTrack;
             threshold.Minimum = 0;
             threshold.Maximum = 255;
             threshold.Value = 128;
-            ControlAccessor.Get(this).ValueLabel.Text = threshold.Value.ToString();
+            FormMain.ThresholdLabel.Text = threshold.Value.ToString();
         }
 
         /// <summary>Fills the lists and the slider, reports completion, then applies the enable rules.</summary>
@@ -56,15 +56,15 @@ namespace App
             this.Stop();
         }
 
-        /// <summary>The threshold applies to black and white only; a checked FilterCheckBox keeps the scanner's own settings.</summary>
+        /// <summary>The threshold applies to black and white only; a checked ScannerDialogCheck keeps the scanner's own settings.</summary>
         public override void Stop()
         {
-            MainForm form = ControlAccessor.Get(this);
-            bool own = form.FilterCheckBox.Checked;
-            form.FirstComboBox.Enabled = !own;
-            form.SecondComboBox.Enabled = !own;
-            form.ValueControl.Enabled = !own && form.FirstComboBox.Text == "Black/White";
-            form.PreviewControl.Refresh();
+            MainForm form = FormMain;
+            bool own = form.ScannerDialogCheck.Checked;
+            form.ColorCombo.Enabled = !own;
+            form.ResolutionCombo.Enabled = !own;
+            form.ThresholdTrack.Enabled = !own && form.ColorCombo.Text == "Black/White";
+            form.PreviewBox.Refresh();
         }
     }
 }

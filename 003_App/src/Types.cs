@@ -8,7 +8,7 @@ namespace App
     using Microsoft.Win32;
 
     /// <summary>Logger2's settings, read from the TShareConfig section of its settings file.</summary>
-    internal class Settings2
+    internal class LoggerSettings
     {
         public string AllowedCategories;
         public string ExcludedCategories;
@@ -117,9 +117,9 @@ namespace App
     internal delegate void ValueHandler(string value);
 
     /// <summary>The virtual-channel query class: the file handle of the channel.</summary>
-    internal enum EntryFlag
+    internal enum VirtualChannelClass
     {
-        Set = 1
+        FileHandle = 1
     }
 
     /// <summary>A licence service's list of the sessions it counts.</summary>

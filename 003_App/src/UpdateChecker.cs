@@ -15,15 +15,15 @@ namespace App
         {
             try
             {
-                string registLiviceKey = this.GetRegistLiviceKey();
-                Logger2.Instance.Write(string.Concat(StringTable.ReadString(44175), registLiviceKey), LogLevel.DefaultLogCategory, true);
+                string settingsPath = this.GetSettingsFilePath();
+                Logger2.Instance.Write(string.Concat(StringTable.ReadString(44175), settingsPath), LogLevel.DefaultLogCategory, true);
                 // An empty key means no settings file was found, so nothing is read and IsReady
                 // keeps its default of false.
-                if (registLiviceKey != "")
+                if (settingsPath != "")
                 {
-                    if (File.Exists(registLiviceKey))
+                    if (File.Exists(settingsPath))
                     {
-                        ConfigLoader config = new ConfigLoader(registLiviceKey);
+                        ConfigLoader config = new ConfigLoader(settingsPath);
                         // The current isReady (false here) is passed as the fallback text, so a
                         // missing entry leaves the flag false.
                         this.IsReady = bool.Parse(config.ReadValue(StringTable.ReadString(44230), StringTable.ReadString(44261), this.isReady.ToString()));
@@ -45,7 +45,7 @@ namespace App
         /// <summary>
         /// Returns the settings file path when that file exists, otherwise an empty string.
         /// </summary>
-        private string GetRegistLiviceKey()
+        private string GetSettingsFilePath()
         {
             string key = string.Concat(this.AssemblyDirectory, StringTable.ReadString(44144));
             if (File.Exists(key))

@@ -16,7 +16,7 @@ namespace App
     {
 
         [DllImport("vdp_rdpvcbridge.dll", EntryPoint = "VDP_VirtualChannelQuery", SetLastError = true)]
-        public static extern bool VDP_VirtualChannelQuery(IntPtr channelHandle, EntryFlag virtualClass, out IntPtr buffer, out int bytesReturned);
+        public static extern bool VDP_VirtualChannelQuery(IntPtr channelHandle, VirtualChannelClass virtualClass, out IntPtr buffer, out int bytesReturned);
 
         /// <summary>
         /// Memory the bridge hands out from a query must be returned through this call.
@@ -49,7 +49,7 @@ namespace App
         {
             Int32 bytesReturned;
             IntPtr buffer;
-            Boolean success = VDP_VirtualChannelQuery(channelHandle, EntryFlag.Set, out buffer, out bytesReturned);
+            Boolean success = VDP_VirtualChannelQuery(channelHandle, VirtualChannelClass.FileHandle, out buffer, out bytesReturned);
             VdpVirtualChannelNative.lastQuerySize = bytesReturned;
 
             if (!success)

@@ -14,7 +14,7 @@ namespace App
     class WtsVirtualChannelNative
     {
         [DllImport("Wtsapi32.dll", EntryPoint = "WTSVirtualChannelQuery", SetLastError = true)]
-        public static extern bool WTSVirtualChannelQuery(IntPtr channelHandle, EntryFlag virtualClass, out IntPtr buffer, out int bytesReturned);
+        public static extern bool WTSVirtualChannelQuery(IntPtr channelHandle, VirtualChannelClass virtualClass, out IntPtr buffer, out int bytesReturned);
 
         [DllImport("Wtsapi32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "WTSFreeMemory")]
         public static extern void WTSFreeMemory(IntPtr memory);
@@ -44,7 +44,7 @@ namespace App
         {
             Int32 bytesReturned;
             IntPtr buffer;
-            Boolean success = WTSVirtualChannelQuery(channelHandle, EntryFlag.Set, out buffer, out bytesReturned);
+            Boolean success = WTSVirtualChannelQuery(channelHandle, VirtualChannelClass.FileHandle, out buffer, out bytesReturned);
             // Set before the success check, so a failed query still overwrites it.
             WtsVirtualChannelNative.lastQuerySize = bytesReturned;
 
