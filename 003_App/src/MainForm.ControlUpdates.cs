@@ -185,14 +185,9 @@ public partial class MainForm : System.Windows.Forms.Form
 			// Items are reset before the split entries are added, so a repeated call does not
 			// append to the old list.
 			this.ScannerCombo.Items.Clear();
-			string text2 = (string)value;
 			// Text "A!B!C" splits into "A", "B" and "C"; each entry is added only if it is not
 			// empty.
-			char[] separator = new char[1];
-			separator[0] = '!';
-			string[] array = text2.Split(separator);
-			string[] array2 = array;
-			foreach (string text in array2) {
+			foreach (string text in ((string)value).Split('!')) {
 				if (text != "") {
 					this.ScannerCombo.Items.Add(text);
 				}
@@ -246,12 +241,7 @@ public partial class MainForm : System.Windows.Forms.Form
 			// so a matching entry sets the flag even if it is not added.
 			bool flag = false;
 			this.PageSizeCombo.Items.Clear();
-			string text2 = (string)value;
-			char[] separator = new char[1];
-			separator[0] = '!';
-			string[] array = text2.Split(separator);
-			string[] array2 = array;
-			foreach (string a in array2) {
+			foreach (string a in ((string)value).Split('!')) {
 				if (string.Equals(a, StringTable.ReadString(28829))) {
 					flag = true;
 				}
@@ -275,12 +265,7 @@ public partial class MainForm : System.Windows.Forms.Form
 			});
 		} else {
 			this.ResolutionCombo.Items.Clear();
-			string text2 = (string)value;
-			char[] separator = new char[1];
-			separator[0] = '!';
-			string[] array = text2.Split(separator);
-			string[] array2 = array;
-			foreach (string text in array2) {
+			foreach (string text in ((string)value).Split('!')) {
 				if (text != "") {
 					this.ResolutionCombo.Items.Add(text);
 				}

@@ -95,7 +95,7 @@ namespace App
 					// A file that failed to decode is released before it is reported or renamed.
 					if (pdffile != null) pdffile.Dispose();
 					if (fileStream != null) fileStream.Close();
-					DialogResult dialogResult = TopmostMessageBox.Show(string.Concat(StringTable.ReadString(31305), ex.Message), StringTable.ReadString(31346));
+					TopmostMessageBox.Show(string.Concat(StringTable.ReadString(31305), ex.Message), StringTable.ReadString(31346));
 					Logger2.Instance.Write(string.Concat(StringTable.ReadString(31373), ex.Message), LogLevel.DefaultLogCategory, true);
 					Logger2.Instance.Write(string.Concat(StringTable.ReadString(31432), ex.StackTrace), LogLevel.DefaultLogCategory, true);
 					// A failed file is renamed only when this setting is on; otherwise it stays
@@ -229,7 +229,7 @@ namespace App
 						// Set so that Application.Exit below does not run after a failed move; the
 						// setting itself stays for later documents.
 						moveFailed = true;
-						DialogResult dialogResult2 = TopmostMessageBox.Show(ex2.Message, StringTable.ReadString(31572), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						TopmostMessageBox.Show(ex2.Message, StringTable.ReadString(31572), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 					if (MainForm.ExitAfterFiling && !moveFailed)
 					{
@@ -266,12 +266,12 @@ namespace App
 					// batch starts empty. If writing the TIFF throws, this is skipped and the
 					// pages stay.
 					Directory.Delete(string.Concat(this.appDataPath, StringTable.ReadString(26057)), true);
-					DirectoryInfo directoryInfo = Directory.CreateDirectory(string.Concat(this.appDataPath, StringTable.ReadString(26057)));
+					Directory.CreateDirectory(string.Concat(this.appDataPath, StringTable.ReadString(26057)));
 				}
 				catch (Exception ex3)
 				{
 					Logger2.Instance.Write(string.Concat(StringTable.ReadString(25997), ex3.Message), LogLevel.DefaultLogCategory, true);
-					DialogResult dialogResult3 = TopmostMessageBox.Show(string.Concat(StringTable.ReadString(31668), ex3.Message), StringTable.ReadString(31753));
+					TopmostMessageBox.Show(string.Concat(StringTable.ReadString(31668), ex3.Message), StringTable.ReadString(31753));
 				}
 				// Runs whether or not the merge succeeded.
 				Application.Exit();
@@ -292,8 +292,7 @@ namespace App
 				StringTable.ReadString(31834)
 			});
 			saveFileDialog.Title = StringTable.ReadString(31875);
-			bool flag = saveFileDialog.ShowDialog() == DialogResult.OK;
-			if (flag)
+			if (saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				try
 				{

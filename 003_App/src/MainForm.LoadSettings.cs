@@ -245,7 +245,7 @@ namespace App {
                 } catch (Exception) {
                     ResetControls(); // Load default settings...
                     
-                    DialogResult result = TopmostMessageBox.Show(StringTable.ReadString(28650), StringTable.ReadString(28753), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    TopmostMessageBox.Show(StringTable.ReadString(28650), StringTable.ReadString(28753), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             } else {
                 SourceCombo.Text = StringTable.ReadString(28792);
@@ -288,7 +288,7 @@ namespace App {
             } catch (Exception ex) {
                 // Failures from showing the dialog or from the copy are reported to the user here
                 // and not rethrown.
-                DialogResult t = TopmostMessageBox.Show(ex.Message);
+                TopmostMessageBox.Show(ex.Message);
             }
         }
         

@@ -119,8 +119,7 @@ namespace App
 
                 Logger2.Instance.Write(string.Format(StringTable.ReadString(27372), status), LogLevel.DefaultLogCategory, true);
 
-                if (status) return true;
-                else return false;
+                return status;
             }
 
             return true;
