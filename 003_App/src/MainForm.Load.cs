@@ -15,7 +15,7 @@ namespace App
             // The log write comes first, so the start of loading is recorded even if a later step
             // throws.
             Logger2.Instance.Write(StringTable.ReadString(0x6524), LogLevel.DefaultLogCategory, true);
-            Application.ApplicationExit += new EventHandler(this.OnFormClosing);
+            Application.ApplicationExit += new EventHandler(this.OnApplicationExit);
             // UsesSessionChannel is assigned only when CheckSession fails; otherwise it keeps whatever
             // value it already had. Every later branch depends on it.
             if (!NativeMethods.CheckSession(Process.GetCurrentProcess().SessionId))
@@ -27,7 +27,7 @@ namespace App
             if (UsesSessionChannel)
             {
                 Logger2.Instance.Write(StringTable.ReadString(0x655B), LogLevel.DefaultLogCategory, true);
-                SessionChannel.StartReading(new ResponseHandler(ProcessResponse), new ValueHandler(LogValue), new ValueHandler(ReplayValue));
+                SessionChannel.StartReading(new ResponseHandler(ProcessResponse), new ValueHandler(LogValue), new ValueHandler(OnFileReceived));
             }
             Thread progressThread = new Thread(new ThreadStart(IProgressReporter.Run));
             progressThread.Start();
@@ -200,7 +200,7 @@ namespace App
             return true;
         }
 
-        private void OnFormClosing(object sender, EventArgs e)
+        private void OnApplicationExit(object sender, EventArgs e)
         {
             // Nothing is shut down with the session channel, because no threads or channels were started here.
             if (!UsesSessionChannel)

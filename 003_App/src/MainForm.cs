@@ -223,7 +223,7 @@ namespace App
         private void Receive()
         {
             SessionState.IsConnected = true;
-            SessionChannel.Receive(ChannelReader, PagesFolder, ProcessResponse, LogValue, ReplayValue);
+            SessionChannel.Receive(ChannelReader, PagesFolder, ProcessResponse, LogValue, OnFileReceived);
             SessionState.IsConnected = false;
         }
 
@@ -299,7 +299,7 @@ namespace App
         }
 
         /// <summary>A received file: listed alone in the file list, whose change shows and files it.</summary>
-        private void ReplayValue(string path)
+        private void OnFileReceived(string path)
         {
             SessionState.ReceivedFile = path;
             ClearReceivedFiles(null);
