@@ -46,7 +46,7 @@ namespace Logging
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
 
         }
@@ -145,7 +145,7 @@ namespace Logging
 
         string GetOldestFile(string LogsDirectory, string pattern)
         {
-            string UserName = LogsDirectory + "\\user-" + 0 + ".log";
+            string fallbackFile = LogsDirectory + "\\user-" + 0 + ".log";
 
             try
             {
@@ -170,10 +170,10 @@ namespace Logging
             catch (Exception ex)
             {
 
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
             
-            return UserName;
+            return fallbackFile;
         }
 
         private void LoadConfiguration()
@@ -228,7 +228,7 @@ namespace Logging
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
 
 
@@ -341,7 +341,7 @@ namespace Logging
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
 
             return false;
@@ -391,7 +391,7 @@ namespace Logging
             catch (Exception ex)
             {
                 // Failures are only written to the console, so logging never throws to the caller.
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
 
             }
         }

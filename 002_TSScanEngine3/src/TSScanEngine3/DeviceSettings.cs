@@ -57,10 +57,8 @@ namespace TSScanEngine3
             {
                 // get supported resolutions
                 float[] supportedResolutions = device.GetSupportedHorizontalResolutions().GetAsFloatArray();
-                foreach (float r in supportedResolutions)
+                foreach (float supportedResolution in supportedResolutions)
                 {
-
-                    float supportedResolution = (float)r;
                     if (supportedResolution == resolution)
                     {
                         isSupported = true;

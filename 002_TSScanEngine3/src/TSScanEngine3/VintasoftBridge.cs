@@ -185,11 +185,10 @@ namespace TSScanEngine3
                                     currentDevice.AcquiredImage.ChangeContrast(deviceSettings.Contrast);
                                }
                                
-                                string fileName1 = directoryForImages;
                                 // imageCount is raised only for JPEG output, so TIFF and PDF pages
                                 // keep writing to the same name and rely on the multi-page
                                 // encoders to append pages.
-                                fileName = Path.Combine(fileName1, "Image0" + imageCount + "." + deviceSettings.Format);
+                                fileName = Path.Combine(directoryForImages, "Image0" + imageCount + "." + deviceSettings.Format);
 
                                 
                                 Logger.Instance.Log(LogLevel.INFO, "Engine 3 -> ImageAcquired -> deviceSettings.Format: " + deviceSettings.Format + ", deviceSettings.DataSourceCompression: " + deviceSettings.DataSourceCompression);
@@ -373,7 +372,7 @@ namespace TSScanEngine3
                                     // A skipped JPEG page takes no number, and the name reported
                                     // stays the last one saved.
                                     imageCount--;
-                                    fileName = Path.Combine(fileName1, "Image0" + (imageCount - 1) + ".jpg");
+                                    fileName = Path.Combine(directoryForImages, "Image0" + (imageCount - 1) + ".jpg");
                                 }
 
                                 imageAcquiringProgress = 0;
@@ -498,7 +497,7 @@ namespace TSScanEngine3
 
             int progress = (int)e.Progress;
 
-            if (int.Parse(progress.ToString()) > imageAcquiringProgress)
+            if (progress > imageAcquiringProgress)
             {
                 imageAcquiringProgress = imageAcquiringProgress + 5;
                 TwainConsoleDemo.Functions.ScanningUpdate(e.Progress.ToString());

@@ -34,8 +34,8 @@ namespace TSScanEngine_v3
             string profilelocation = TwainConsoleDemo.Functions.profilelocation("");
 
 
-            IniFile ISR = new IniFile(profilelocation +  "ScanStatus.ini");
-            IniFile SIF = new IniFile(profilelocation  +  "Scanners.ini");
+            IniFile scanStatusIni = new IniFile(profilelocation +  "ScanStatus.ini");
+            IniFile scannersIni = new IniFile(profilelocation  +  "Scanners.ini");
             
            
             VintasoftBridge VFB = new VintasoftBridge();
@@ -97,15 +97,15 @@ namespace TSScanEngine_v3
             {
                 //get the scanner list
                 List<string> ScannersList = VFB.GetScannerList();
-                string last = SIF.IniReadValue("Scanners", "Last"); //get last scanner
+                string last = scannersIni.IniReadValue("Scanners", "Last"); //get last scanner
                 bool lastfound = false;
                 // Count is rewritten on every iteration, so it ends at the number of scanners
                 // written. Stale Scanner entries beyond the new count are not removed.
                 for (int i = 0; i < ScannersList.Count; i++)
                 {
                     //save scanners to file
-                    SIF.IniWriteValue("Scanners", "Scanner" + i, ScannersList[i]); //write the list of scanners
-                    SIF.IniWriteValue("Scanners", "Count", (1 + i).ToString());
+                    scannersIni.IniWriteValue("Scanners", "Scanner" + i, ScannersList[i]); //write the list of scanners
+                    scannersIni.IniWriteValue("Scanners", "Count", (1 + i).ToString());
 
                     if (!lastfound)
                     {
@@ -123,11 +123,11 @@ namespace TSScanEngine_v3
                 {
                     if(ScannersList.Count > 0)
                     {
-                        SIF.IniWriteValue("Scanners", "Last", ScannersList[0]); //write scanner in ini file
+                        scannersIni.IniWriteValue("Scanners", "Last", ScannersList[0]); //write scanner in ini file
                     }
                     else
                     {
-                        SIF.IniWriteValue("Scanners", "Last", ""); //write scanner in ini file
+                        scannersIni.IniWriteValue("Scanners", "Last", ""); //write scanner in ini file
                     }
                                                                                
                 }
@@ -135,15 +135,15 @@ namespace TSScanEngine_v3
                 if(ScannersList.Count == 0)
                 {
                    
-                        SIF.IniWriteValue("Scanners", "Count", "0"); // no scanners available
+                        scannersIni.IniWriteValue("Scanners", "Count", "0"); // no scanners available
                     
                 } 
                 // Status 0 is written after listing, even when no scanners were found.
-                ISR.IniWriteValue("status", "info", "0"); //scanner exists
+                scanStatusIni.IniWriteValue("status", "info", "0"); //scanner exists
             }
             else if (dogetpagesizes)
             {
-                string scannername = SIF.IniReadValue("SelectedScanner", "scanner");
+                string scannername = scannersIni.IniReadValue("SelectedScanner", "scanner");
                 // The name read back from the ini can hold ? where ® was, so it is restored before
                 // the lookup by name.
                 if (scannername.Contains("?"))
@@ -152,9 +152,9 @@ namespace TSScanEngine_v3
                 }
                 string pagesizesstringlist = VFB.GetScannerPageSizes(scannername);
                 //save scanners pagesizes
-                SIF.IniWriteValue("SelectedScanner", "pagesizes", pagesizesstringlist);
+                scannersIni.IniWriteValue("SelectedScanner", "pagesizes", pagesizesstringlist);
 
-                ISR.IniWriteValue("status", "info", "0"); //scanner exists
+                scanStatusIni.IniWriteValue("status", "info", "0"); //scanner exists
             }
 
         }

@@ -66,7 +66,7 @@ namespace TwainConsoleDemo
             if (installdirectory == null)
             {
 
-                appPath = appPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToString() + "\\QuaroRio\\" + "TSScan\\" + file;
+                appPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\QuaroRio\\" + "TSScan\\" + file;
 
             }
 
@@ -138,7 +138,7 @@ namespace TwainConsoleDemo
         public static string profilelocation(String foldertype)
         {
 
-            String cSidDirPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).ToString();
+            String cSidDirPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
             
 

@@ -257,11 +257,11 @@ namespace TwainConsoleDemo
 
             }
 
-            string threadhold = ini.IniReadValue("scanoptions", "threshold");
+            string threshold = ini.IniReadValue("scanoptions", "threshold");
 
             // On failure the field holds 0, so the 128 default is put back and thresholdsetup
             // stays false.
-            Boolean thresholdcheck = Int32.TryParse(threadhold, out _Threshold);
+            Boolean thresholdcheck = Int32.TryParse(threshold, out _Threshold);
             if (!thresholdcheck)
             {
 
@@ -307,13 +307,13 @@ namespace TwainConsoleDemo
 
             string papersize = ini.IniReadValue("scanoptions", "size");
 
-            // ChechPagesize sets papersizesetup true on an enum-name match; the EZ mapping that
+            // CheckPageSize sets papersizesetup true on an enum-name match; the EZ mapping that
             // follows only ever clears it, and only for the same two keywords.
-            ChechPagesize(papersize);
+            CheckPageSize(papersize);
 
             //converting pagesize for EZTwain
             
-            _EZPageSize = EZChechPagesize(papersize);
+            _EZPageSize = EZCheckPageSize(papersize);
 
 
 
@@ -830,7 +830,7 @@ namespace TwainConsoleDemo
 
         }
 
-        private void ChechPagesize(string pagesize)
+        private void CheckPageSize(string pagesize)
         {
 
 
@@ -871,7 +871,7 @@ namespace TwainConsoleDemo
         /// Returns a numeric page-size code for the EZ settings; "None" and any unlisted name,
         /// including "Automatic" and "Auto Crop", give 0.
         /// </summary>
-        private int EZChechPagesize(string pagesize)
+        private int EZCheckPageSize(string pagesize)
         {
 
 
@@ -1186,7 +1186,7 @@ namespace TwainConsoleDemo
             {
                 float left = 0;
                 float top = 0;
-                float buttom = 0;
+                float bottom = 0;
                 float right = 0;
                 
                     string Left = ini.IniReadValue("scanoptions", "left").Replace(".", ",");
@@ -1238,10 +1238,10 @@ namespace TwainConsoleDemo
                 left = float.Parse(Left, new CultureInfo("nl-NL").NumberFormat)/width ;
                 top = float.Parse(Top, new CultureInfo("nl-NL").NumberFormat) / height;
                 right = float.Parse(Right, new CultureInfo("nl-NL").NumberFormat) / width ;
-                buttom = float.Parse(Bottom, new CultureInfo("nl-NL").NumberFormat) / height;
+                bottom = float.Parse(Bottom, new CultureInfo("nl-NL").NumberFormat) / height;
 
 
-                return RectangleF.FromLTRB(left, top, right, buttom);
+                return RectangleF.FromLTRB(left, top, right, bottom);
 
             }
             catch (Exception ex)
