@@ -28,7 +28,7 @@ namespace addreg
             // system whose single program files folder holds the install.
             if (x86 == null)
             {
-                return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToString() + @"\TerminalWorks\TSScan\" + file;
+                return Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\TerminalWorks\TSScan\" + file;
             }
             else
             {
