@@ -60,7 +60,7 @@ namespace App
 					if (isImage)
 					{
 						this.ClearSelection();
-						this.PreviewBox.Image = ImageHolder03.Picture;
+						this.PreviewBox.Image = PreviewPlaceholder.Picture;
 						System.Threading.Thread.Sleep(50);
 						// If the first decoder throws, the same stream is decoded through a
 						// FIBITMAP instead.

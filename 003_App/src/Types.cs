@@ -85,7 +85,7 @@ namespace App
         internal static Type Value;
     }
 
-    internal sealed class ImageHolder03
+    internal sealed class PreviewPlaceholder
     {
         internal static Image Picture;
     }
