@@ -65,7 +65,7 @@ namespace App
             {
                 Logger2.Instance.Write(string.Concat(StringTable.ReadString(0x658D), createError.Message), LogLevel.DefaultLogCategory, true);
             }
-            this.PreviewBox.Image = this.placeholderImage;
+            this.PreviewBox.Image = PreviewPlaceholder.Picture;
             if (!UsesSessionChannel)
             {
                 // The handle is kept both on the form and in SessionState, and the two must stay

@@ -43,7 +43,6 @@ namespace App
         private HostBase optionPanel;
         private SelectionOverlay selectionOverlay;
         private StatusPanel statusPanel;
-        private Image placeholderImage;
         private readonly string appDataPath = PathHelper.GetAppDataPath(StringTable.ReadString(0x6584));
         private readonly bool isWindowsVersionAtLeast = Environment.OSVersion.Version.Major >= 6;
 
